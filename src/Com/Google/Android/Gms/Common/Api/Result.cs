@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+namespace Com.Google.Android.Gms.Common.Api {
+    public interface Result {
+
+        Status getStatus();
+    }
+}

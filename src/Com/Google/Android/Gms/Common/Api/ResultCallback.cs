@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+namespace Com.Google.Android.Gms.Common.Api {
+    public interface ResultCallback<R>
+    where R : Result {
+
+        void onResult(R arg_Result_1);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Cross {
+    public enum CountryCode {
+
+        JP = 0,
+        US
+    }
+}

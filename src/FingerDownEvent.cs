@@ -1,0 +1,8 @@
+/*
+ * Finger-down event carrying only the fields shared by every FingerEvent.
+ */
+using UnityEngine;
+
+public class FingerDownEvent : FingerEvent
+{
+}

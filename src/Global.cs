@@ -1,0 +1,14 @@
+/*
+ * Static fields shared app-wide; SaveData.InitGlobal fills mono, deviceId and country at startup.
+ */
+using UnityEngine;
+using ORMAccess; 
+
+public class Global : MonoBehaviour
+{
+	// スタートアップした時にここに値が入るらしい
+	public static MonoBehaviour mono;
+	public static SceneManager scene;
+	public static string deviceId;
+	public static string country;
+}

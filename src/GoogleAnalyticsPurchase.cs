@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GoogleAnalyticsPurchase : MonoBehaviour {
+    public static void MeasureTransaction(string productName, int price, string transactionId)
+	{
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+using CrossPurchase;
+
+public class InAppPurchaseManagerScript : MonoBehaviour {
+}

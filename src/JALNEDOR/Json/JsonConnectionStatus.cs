@@ -1,0 +1,21 @@
+namespace JALNEDOR.Json {
+
+    public enum JsonConnectionStatus {
+
+        Connecting,
+
+        Success,
+
+        Failure,
+
+        Error,
+
+        WWWError,
+
+        JsonLack,
+
+        JsonDeserializationFailure,
+
+        TimeOut
+    }
+}

@@ -1,0 +1,14 @@
+using JALNEDOR.Purchase;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class NewBehaviourScriptRuntimePermissions : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,6 @@
+namespace ObveZa.Basic {
+    public static class Rect {
+
+        public static UnityEngine.Rect temporary;
+    }
+}

@@ -1,0 +1,4 @@
+namespace ObveZa.MonoBehaviour.Profiler {
+
+    internal delegate string DrawScreen();
+}

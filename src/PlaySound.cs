@@ -1,0 +1,54 @@
+/*
+ * Plays a MainManager sound chosen by name in the inspector, either through a call to Play or by
+ * ticking play, which Update clears and acts on once.
+ */
+using UnityEngine;
+using ObveZa;
+using ObveZa.Scene;
+
+public class PlaySound : MonoBehaviour
+{
+	[SerializeField()] private bool checkIsPlay;
+	[SerializeField()] private string soundName = string.Empty;
+	[SerializeField()] private bool play;
+
+	private MainManager.SoundType soundType;
+	private bool exist;
+
+	private void OnEnable()
+	{
+		if(!exist && !string.IsNullOrEmpty(soundName))
+		{
+			var beforeSoundType = soundType;
+			soundType = (MainManager.SoundType)System.Enum.Parse(typeof(MainManager.SoundType), soundName);
+			// exist becomes true only when the parsed value differs from what soundType held
+			// before, and until then Update ignores the play tick.
+			exist = (beforeSoundType != soundType);
+		}
+	}
+
+	void Update()
+	{
+		if(!exist)
+		{
+			return;
+		}
+
+		if(play)
+		{
+			play = false;
+
+			Play();
+		}
+	}
+
+	public void Play()
+	{
+		if(MainManager.instance == null)
+		{
+			return;
+		}
+
+		MainManager.instance.PlaySound(soundType, checkIsPlay);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RainDrop : MonoBehaviour 
+{
+	public UISprite sprite;
+	public float speed;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// リワードのBox
+/// </summary>
+public class RewardBox : MonoBehaviour {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// リワードウィンドウ
+/// </summary>
+public class RewardWindow : MonoBehaviour {
+}

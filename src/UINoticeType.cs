@@ -1,0 +1,14 @@
+using Cross.Android.Ad;
+
+public enum UINoticeType
+{
+    None,
+    Present,
+    Achieve,
+    Box,
+    Order,
+    Shop,
+    Album,
+    Mission,
+    All
+}
