@@ -67,11 +67,49 @@ public class AchieveManager : MonoBehaviour
     //AchieveType順に生成の事
     public static List<Achieve> StrokeAchieveList = new List<Achieve>
     {
+        new Achieve(0, AchieveType.Stroke, BuyDiamondWindow.Category.LifeUp, 1, 1, 10),
+        new Achieve(1, AchieveType.Stroke, BuyDiamondWindow.Category.Bomb, 1, 1, 30),
+        new Achieve(2, AchieveType.Stroke, BuyDiamondWindow.Category.Cross, 1, 1, 100),
+        new Achieve(3, AchieveType.Stroke, BuyDiamondWindow.Category.Rainbow, 1, 1, 300),
+        new Achieve(4, AchieveType.Stroke, BuyDiamondWindow.Category.Hammer, 1, 1, 500),
 
+        new Achieve(5, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 5, 1000),
+        new Achieve(6, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 5, 1500),
+        new Achieve(7, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 5, 3000),
+        new Achieve(8, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 10, 5000),
+        new Achieve(9, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 10, 7500),
+
+        new Achieve(10, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 10, 10000),
+        new Achieve(11, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 15, 15000),
+        new Achieve(12, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 15, 25000),
+        new Achieve(13, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 15, 40000),
+        new Achieve(14, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 20, 60000),
+
+        new Achieve(15, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 20, 85000),
+        new Achieve(16, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 20, 115000),
+        new Achieve(17, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 25, 150000),
+        new Achieve(18, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 25, 200000),
+        new Achieve(19, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 25, 300000),
+
+        new Achieve(20, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 30, 400000),
+        new Achieve(21, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 30, 500000),
+        new Achieve(22, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 30, 1000000),
+        new Achieve(23, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 30, 1500000),
+        new Achieve(24, AchieveType.Stroke, BuyDiamondWindow.Category.Diamond, 1, 30, 3000000),
     };
     public static List<Achieve> EatAchieveList = new List<Achieve>
     {
-   
+        new Achieve(0, AchieveType.Eat, BuyDiamondWindow.Category.LifeUp, 1, 1, 3),
+        new Achieve(1, AchieveType.Eat, BuyDiamondWindow.Category.Bomb, 1, 1, 10),
+        new Achieve(2, AchieveType.Eat, BuyDiamondWindow.Category.Cross, 1, 1, 50),
+        new Achieve(3, AchieveType.Eat, BuyDiamondWindow.Category.Rainbow, 1, 1, 100),
+        new Achieve(4, AchieveType.Eat, BuyDiamondWindow.Category.Hammer, 1, 1, 300),
+
+        new Achieve(5, AchieveType.Eat, BuyDiamondWindow.Category.Diamond, 1, 5, 1000),
+        new Achieve(6, AchieveType.Eat, BuyDiamondWindow.Category.Diamond, 1, 10, 2000),
+        new Achieve(7, AchieveType.Eat, BuyDiamondWindow.Category.Diamond, 1, 15, 5000),
+        new Achieve(8, AchieveType.Eat, BuyDiamondWindow.Category.Diamond, 1, 20, 10000),
+        new Achieve(9, AchieveType.Eat, BuyDiamondWindow.Category.Diamond, 1, 30, 30000),
     };
     public static List<Achieve> LoveAchieveList = new List<Achieve>
     {
@@ -141,11 +179,21 @@ public class AchieveManager : MonoBehaviour
     };
     public static List<Achieve> StageClearAchieveList = new List<Achieve>
     {
+        new Achieve(0, AchieveType.StageClear, BuyDiamondWindow.Category.Bomb, 1, 1, 10),
+        new Achieve(1, AchieveType.StageClear, BuyDiamondWindow.Category.Cross, 1, 1, 50),
+        new Achieve(2, AchieveType.StageClear, BuyDiamondWindow.Category.Rainbow, 1, 1, 100),
+        new Achieve(3, AchieveType.StageClear, BuyDiamondWindow.Category.LifeUp, 1, 3, 300),
+        new Achieve(4, AchieveType.StageClear, BuyDiamondWindow.Category.Diamond, 1, 5, 500),
 
+        new Achieve(5, AchieveType.StageClear, BuyDiamondWindow.Category.Diamond, 1, 10, 1000),
     };
     public static List<Achieve> StageGameOverAchieveList = new List<Achieve>
     {
-
+        new Achieve(0, AchieveType.StageGameOver, BuyDiamondWindow.Category.LifeUp, 1, 1, 10),
+        new Achieve(1, AchieveType.StageGameOver, BuyDiamondWindow.Category.Bomb, 1, 1, 50),
+        new Achieve(2, AchieveType.StageGameOver, BuyDiamondWindow.Category.Cross, 1, 1, 100),
+        new Achieve(3, AchieveType.StageGameOver, BuyDiamondWindow.Category.Rainbow, 1, 1, 300),
+        new Achieve(4, AchieveType.StageGameOver, BuyDiamondWindow.Category.Diamond, 1, 5, 500),
     };
     public static List<Achieve> ItemUseAchieveList = new List<Achieve>
     {
@@ -189,7 +237,11 @@ public class AchieveManager : MonoBehaviour
     };
     public static List<Achieve> BadgeAchieveList = new List<Achieve>
     {
-
+        new Achieve(0, AchieveType.Badge, BuyDiamondWindow.Category.Bomb, 1, 1, 1),
+        new Achieve(1, AchieveType.Badge, BuyDiamondWindow.Category.Cross, 1, 1, 5),
+        new Achieve(2, AchieveType.Badge, BuyDiamondWindow.Category.Rainbow, 1, 1, 10),
+        new Achieve(3, AchieveType.Badge, BuyDiamondWindow.Category.LifeUp, 1, 3, 30),
+        new Achieve(4, AchieveType.Badge, BuyDiamondWindow.Category.Diamond, 1, 5, 50),
     };
 
     public static List<List<Achieve>> AchieveAll = new List<List<Achieve>>

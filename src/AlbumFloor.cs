@@ -98,7 +98,7 @@ public class AlbumFloor : MonoBehaviour
 			spriteRenderer.transform.SetLocalScaleX(Random.Range(0, 2) * 2 - 1);
 			spriteRenderer.gameObject.SetActive(true);
 
-			CatManager.SpriteLoader loader = new CatManager.SpriteLoader(ObveZa.MonoBehaviour.WWW.Json.URL.AssetBundle, LoaderType.TILE, spriteRenderer);
+			CatManager.SpriteLoader loader = new CatManager.SpriteLoader(ObveZa.MonoBehaviour.WWW.Json.URL.AssetBundle, CatManager.AssetBundleVersion, spriteRenderer);
 			loader.Load(catItemList[i].item_id, useCatActionSprite[Random.Range(0, useCatActionSprite.Length)]);
 			catSpriteList.Add(spriteRenderer);
 		}

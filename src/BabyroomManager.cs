@@ -403,9 +403,9 @@ public class BabyroomManager : MonoBehaviour
         //図鑑登録/ 旧方式
         SaveData.instance.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, catId, 0, 0, 1, 0, selectSize, 0, 0, 0, 0, 0,
             ORMAccess.UseFlagType.Get);
-        SaveData.instance.SendGetCatData(catId, CatManager.GrowthType.Child, selectSize, ORMAccess.CategoryType.Cat);
+        SaveData.instance.SendGetCatData(catId, (int)CatManager.GrowthType.Child, selectSize, ORMAccess.CategoryType.Cat);
         SaveData.instance.LoadUserCat();
-        SaveData.instance.CheckAndAddStrokeCoolTimeCat(catId, CatManager.GrowthType.Child);
+        SaveData.instance.CheckAndAddStrokeCoolTimeCat(catId, (int)CatManager.GrowthType.Child);
 
 
         SaveData.instance.data.babyId = 0;

@@ -1187,7 +1187,7 @@ public class BattleEventRankingManager : MonoBehaviour
         if (jo != null)
         {
             //Networkチェック失敗したら戻す
-            Header.BattleEventWindowStartOpen = false;
+            CityHeader.BattleEventWindowStartOpen = false;
         }
         EventId = -1;
         CurrentScore = 0;

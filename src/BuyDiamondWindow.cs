@@ -503,7 +503,7 @@ public class BuyDiamondWindow : MonoBehaviour
 
 	///////////////////////////////////////////////////
 	//ログメッセージを送るメソッド
-	public static void SendUserItemsData(int itemCategory , int itemId , int stageNumber , int itemNum , int itemBefore , int itemAfter , int diamondValue , int diamondBefore , int diamondAfter)
+	public static void SendUserItemsData(int itemCategory , int itemId = 0 , int stageNumber = 0 , int itemNum = 0 , int itemBefore = 0 , int itemAfter = 0 , int diamondValue = 0 , int diamondBefore = 0 , int diamondAfter = 0)
 	{
 		//ログメッセージを送る処理
 		JsonOperation json=null;

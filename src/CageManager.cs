@@ -102,7 +102,7 @@ public class CageManager : MonoBehaviour
     }
 
     public HelpManager catHelpManager;
-    public CatStatusWindow catStatusWindow;
+    public CatInfoWindow catStatusWindow;
 
     public MessageWindow userTiredWindow;
     public MessageWindow userTiredMaxWindow;
@@ -206,6 +206,7 @@ public class CageManager : MonoBehaviour
         extensionManager.CreateInstance();
         CreateCat();
         createFurniture.Init();
+        InitItem();
         InitAchieve();
         messageWindowList = Resources.FindObjectsOfTypeAll(typeof(MessageWindow)) as MessageWindow[];
 
@@ -232,6 +233,7 @@ public class CageManager : MonoBehaviour
 
 	void Update()
 	{
+		UpdateStrokeNumLabel();
 	}
 	
     private void CreateBackground()
@@ -639,7 +641,7 @@ public class CageManager : MonoBehaviour
     {
     }
 
-    public void DispCatOpenDescription(string openDescription, bool catBuyButtonActive)
+    public void DispCatOpenDescription(string openDescription, bool catBuyButtonActive = false)
     {
         OpenCatOverWindow(openDescription);
         if(catBuyButtonActive) {
@@ -698,7 +700,7 @@ public class CageManager : MonoBehaviour
         }
         if(catIcon.lockSprite.gameObject.activeSelf == false) {
             catSelectWindow.SetDesLabel();
-            catStatusWindow.Open(catNo, identityNo, scale, catIcon);
+            catStatusWindow.Open(catNo, identityNo);
         }
     }
 

@@ -12,6 +12,10 @@ public class CallMethod
 
     }
 
+    public CallMethod(GameObject target, string methodName) : this(target, methodName, string.Empty)
+    {
+    }
+
     public CallMethod(GameObject target, string methodName, string stringParam)
     {
         this.target = target;
@@ -22,6 +26,11 @@ public class CallMethod
     public void Send()
     {
         Send(this.stringParam);
+    }
+
+    public void Call()
+    {
+        Send();
     }
 
     public void Send(string stringParam)

@@ -151,7 +151,7 @@ public class CareSelectWindow : MonoBehaviour
             for (int ii = 0, iiMax = runOrderList.Count; ii < iiMax; ii++)
             {
                 //料理作成中か、料理の種類が猫とあっているか
-                if (runOrderList[ii].state03 != (int)RestaurantOrder.MoveState.Recipe ||
+                if (runOrderList[ii].state03 != (int)SaveData.RestaurantOrder.MoveState.Recipe ||
                     runOrderList[ii].state04 != furnitureManager.mstBuilding.category)
                 {
                     continue;

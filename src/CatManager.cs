@@ -171,6 +171,26 @@ public class CatManager : MonoBehaviour
 		Max = 40,
 
 		RandomType = 41,//ランダムの種類(nextMotionTypeに設定できないように)
+
+		Happy = Stroke,		//喜ぶ(なでられたと同じ動作)
+		Sad = GiveUp,		//悲しむ(目がまわると同じ動作)
+	}
+
+	/// <summary>
+	/// 一覧のアイコン種別(猫の use_flag)
+	/// </summary>
+	public enum IconType
+	{
+		Delete = (int)ORMAccess.UseFlagType.Sell,	//手放した(一覧に出さない)
+	}
+
+	/// <summary>
+	/// 成長種別(ベビールームで育った子は個体番号1)
+	/// </summary>
+	public enum GrowthType
+	{
+		Adult = 0,	//大人
+		Child = 1,	//ベビールームで育った子
 	}
 
 	public CageManager cageManager;
@@ -2353,6 +2373,7 @@ public class CatManager : MonoBehaviour
             AchieveManager.Achieve achieve = AchieveManager.CheckAchieve(AchieveManager.AchieveType.Stroke, StrokeNum);
             thisStrokeNum = SaveData.instance.oRMAccess.AddDataState(ORMAccess.CategoryType.Cat, catNo, identityNo, (int)ORMAccess.CatColumn.Stroke, 1);
             SaveData.instance.loginStrokeNum++;
+			if (cageManager != null) cageManager.PlayStrokeNum();
 			Debug.Log("猫ちゃんの撫で総数" + StrokeNum);
 			CheckAchieve(achieve);
 

@@ -10,7 +10,7 @@ public class CatSelectWindow : MonoBehaviour {
 
 	public CageManager cageManager;
 
-	public Header header;
+	public CityHeader header;
 	public CatIcon catIconBase;
 	/// <summary>猫ウィンドウ</summary>
 	public MessageWindow catSelectWindow;

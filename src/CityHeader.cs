@@ -56,6 +56,16 @@ public class CityHeader : MonoBehaviour {
 	[SerializeField]
 	private GameObject missionButton;
 
+	[SerializeField]
+	private MessageWindow levelLockWindow;
+
+	/// <summary>
+	/// 開始時にイベントウィンドウを開くか（イベントが無ければ各ランキングが下ろす）
+	/// </summary>
+	public static bool EventWindowStartOpen = true;
+	public static bool GuildEventWindowStartOpen = true;
+	public static bool BattleEventWindowStartOpen = true;
+
 	private int dispCoin;
 	private int coinNumPrev;
 	private int addNum;
@@ -251,6 +261,26 @@ public class CityHeader : MonoBehaviour {
 			this.diamondNum.gameObject.SetActive(true);
 			this.diamondNum.text = SaveData.instance.data.diamondPoint.ToString();
 		}
+	}
+
+	/// <summary>
+	/// 街のレベルが足りているか
+	/// </summary>
+	/// <param name="needLevel">必要レベル</param>
+	/// <param name="openWindow">足りない時にお知らせを出すか</param>
+	public bool CheckLevel(int needLevel, bool openWindow)
+	{
+		if (SaveData.instance.GetCurrentLevelNum() >= needLevel)
+		{
+			return true;
+		}
+		if (openWindow && this.levelLockWindow != null)
+		{
+			this.levelLockWindow.text = LocalizationCustom.Japanese(LocalizationCustom.LocalizeType.Normal)
+				? "レベル" + needLevel + "で解放されます" : "Unlocked at level " + needLevel + ".";
+			this.levelLockWindow.openFlag = true;
+		}
+		return false;
 	}
 
 	/// <summary>

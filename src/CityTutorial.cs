@@ -479,6 +479,7 @@ public class CityTutorial : MonoBehaviour
     void Finish()
     {
         Tutorial = false;
+        CageManager.CatTutorialFlag = true;
 
         activeFalseObject.SetActive(false);
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml.Schema;
-using ZDatabase;
 
 public class CollectionManager : MonoBehaviour
 {

@@ -8,8 +8,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ORMAccess;
-using ORMAccessMst;
+using static ORMAccess;
+using static ORMAccessMst;
 
 public class CreateBabyroomFurniture : MonoBehaviour
 {

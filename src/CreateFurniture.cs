@@ -86,7 +86,7 @@ public class CreateFurniture : MonoBehaviour {
 	//==================================================
 	//　家具を生成する
 	//==================================================
-	public void Create(ORMAccessMst.BuildingCategory buildingCategory, int itemNo, int identityNo, ShopItem shopItem, BoxItem boxItem, bool buyContinue = false, Vector3 prevPos = new Vector3(), Tbl_User_Item userItem = null, bool seedFlag = false) {
+	public void Create(ORMAccessMst.BuildingCategory buildingCategory, int itemNo, int identityNo, ShopItem shopItem, BoxItem boxItem = null, bool buyContinue = false, Vector3 prevPos = new Vector3(), Tbl_User_Item userItem = null, bool seedFlag = false) {
 		//==================================================
 		//　基礎となるフォルダからアイテムをコピー
 		//==================================================

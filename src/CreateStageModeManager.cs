@@ -1,13 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using ZPlayerData;
 using ObveZa.MonoBehaviour.WWW.Json;
-using ObveZa.ZNative;
-using Network;
 using LitJson;
-using Stage;
-using Local;
 
 public class CreateStageModeManager : MonoBehaviour {
 

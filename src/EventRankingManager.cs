@@ -485,7 +485,7 @@ eventInfoDto.ttlStartDatetime + " ～ " + eventInfoDto.ttlEndDatetime + "\n\n" +
 				if (eventReward.EventRewardBeanList [i] == null) {
 					continue;
 				}
-				if ((eventReward.EventRewardBeanList [i].presentCatId == (int)BuyDiamondWindow.Category.NekoAll &&
+				if ((eventReward.EventRewardBeanList [i].presentCatId == (int)BuyDiamondWindow.Category.Cat &&
 					 eventReward.EventRewardBeanList [i].presentId > CatManager.CatMax) ||
 					eventReward.EventRewardBeanList [i].presentId <= 0) {
 					buttonEnabled = false;
@@ -849,7 +849,7 @@ eventInfoDto.ttlStartDatetime + " ～ " + eventInfoDto.ttlEndDatetime + "\n\n" +
 	private void CheckEventFailure (JsonOperation jo)
 	{
 		if (jo != null) {
-			Header.EventWindowStartOpen = false;
+			CityHeader.EventWindowStartOpen = false;
 		}
 		EventRankingManager.EventId = -1;
 		EventRankingManager.CurrentScore = 0;

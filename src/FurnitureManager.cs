@@ -854,9 +854,9 @@ public class FurnitureManager : MonoBehaviour {
                 }
             }
 
-            if (mstBuilding.category == (int)ORMAccessMst.BuildingCreateCategory.kitchen) {
+            if (mstBuilding.category == (int)ORMAccessMst.BuildingCategory.kitchen) {
                 //料理の再起動
-                if (mstBuilding.category == (int)ORMAccessMst.BuildingCreateCategory.kitchen
+                if (mstBuilding.category == (int)ORMAccessMst.BuildingCategory.kitchen
                 && buildingItem != null && buildingItem.createNo > 0) {
                     StratCooking ();
                 }

@@ -5,7 +5,6 @@ using JsonFx;
 using JsonFx.Json;
 using Facebook.Unity;
 using ObveZa.MonoBehaviour.WWW.Json;
-using GameDataEditor;
 
 public class GuildEventRankingManager : MonoBehaviour
 {
@@ -1183,7 +1182,7 @@ public class GuildEventRankingManager : MonoBehaviour
     private void CheckEventFailure(JsonOperation jo)
     {
         if (jo != null){
-            Header.GuildEventWindowStartOpen = false;
+            CityHeader.GuildEventWindowStartOpen = false;
         }
 
         EventId = -1;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CrossPurchase;
 
 public class InAppPurchaseManagerScript : MonoBehaviour {
 }

@@ -9,7 +9,7 @@ public class LevelMeter : MonoBehaviour
 	public UILabel levelMaxLabel;
 	public UISprite levelMeter;
 	public ParticleSystem heartParticle;
-	public Cross.CallMethod callMethod;
+	public CallMethod callMethod;
 	public bool notStart;
 	public bool maxStart;
 	private int haveStar = -1;

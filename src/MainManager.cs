@@ -12,6 +12,8 @@ using JALNEDOR.Purchase;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using JsonManager = ObveZa.MonoBehaviour.WWW.Json.JsonManager;
+using JsonOperation = ObveZa.MonoBehaviour.WWW.Json.JsonOperation;
 
 public class MainManager : MonoBehaviour,IPurchaseListener
 {
@@ -99,6 +101,8 @@ public class MainManager : MonoBehaviour,IPurchaseListener
 	[Serializable]
 	public class AdList
 	{
+		public enum AdName { NO_LIFE = 1 }
+
 		public Ad[] adList;
 
 		[Serializable]

@@ -25,8 +25,8 @@ public class MessageWindow : MonoBehaviour
 	public List<GameObject> tweenInvisibleObjects = null;
 
 
-	public List<Cross.CallMethod> openFinishMethodList = new List<Cross.CallMethod>();
-	public List<Cross.CallMethod> closeFinishMethodList = new List<Cross.CallMethod>();
+	public List<CallMethod> openFinishMethodList = new List<CallMethod>();
+	public List<CallMethod> closeFinishMethodList = new List<CallMethod>();
 	public float tweenTime = 0.5f;
 	
 

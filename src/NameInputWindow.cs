@@ -180,7 +180,7 @@ public class NameInputWindow : MonoBehaviour {
       window.closeFinishMethodList.Clear();
 
       if (CityTutorial.Tutorial) {
-         window.closeFinishMethodList.Add (new Cross.CallMethod (this.gameObject, "Tutorial"));
+         window.closeFinishMethodList.Add (new CallMethod (this.gameObject, "Tutorial"));
          ClickRandom ();
       }
       iconObject.SetActive (!CityTutorial.Tutorial);

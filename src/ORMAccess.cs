@@ -13,7 +13,8 @@ public class ORMAccess : MonoBehaviour
 		Coupling,
 		Waiting,
 		Get,
-		Cage1
+		Cage1,
+		Seed = Building,
 	}
 
 	public enum StateType
@@ -48,6 +49,40 @@ public class ORMAccess : MonoBehaviour
 		NotUse,
 		Use,
 		LastUse,
+	}
+
+	// 猫の状態の列(state01～state10の番号)
+	public enum CatColumn
+	{
+		Stroke = 1,
+		Eat = 2,
+		CityEat = 6,
+	}
+
+	// 自分の猫ではない(お客さん、訪問先)
+	public enum IdentityType
+	{
+		NoIdentity = -1,
+	}
+
+	// 撫でた数の代わり(数えない)
+	public enum UserFlagCatType
+	{
+		NoFace = 0,
+	}
+
+	// 食べた数の代わり(数えない)
+	public enum FaceFlagCatType
+	{
+		State_Normal = 0,
+	}
+
+	// 子育てで決めた大きさ(猫の state05)
+	public enum SizeType
+	{
+		None = 0,
+		Normal = 1,
+		Baby = 2,
 	}
 
     public SimpleSQL.SimpleSQLManager dbManager;
@@ -186,7 +221,7 @@ public class ORMAccess : MonoBehaviour
             return new Tbl_Data_Int();
         }
 
-        string query = " SELECT * FROM Tbl_Data Where ID = ?";
+        string query = " SELECT * FROM Tbl_Data_Int Where ID = ?";
         List<Tbl_Data_Int> dr = dbManager.Query<Tbl_Data_Int>(query, id);
 
         if (dr.Count >= (1))

@@ -676,7 +676,7 @@ public class OrderManager : MonoBehaviour
 		}
 	}
 
-	public static void OrderAddProgress (OrderType orderType, int itemId, int add, bool max, int runCatId = -1, int mstId = -1)
+	public static void OrderAddProgress (OrderType orderType, int itemId, int add, bool max = false, int runCatId = -1, int mstId = -1)
 	{
 		List<Tbl_User_Item> orderList = SaveData.instance.oRMAccess.GetDataItemList (ORMAccess.CategoryType.Order);
 		List<Tbl_User_Item> cageList = CageManager.GetCageCats (0);

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using ObveZa;
-using ObveZa.Scene;
 
 public class PlaySound : MonoBehaviour
 {

@@ -11,6 +11,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Cross;
+using URL = ObveZa.MonoBehaviour.WWW.Json.URL;
 
 public class PostManager : MonoBehaviour
 {
@@ -322,7 +323,7 @@ public class PostManager : MonoBehaviour
 			if(dataList[i] == 0) continue;
 			// The recipe category is looked up in the master table under bakery; other categories
 			// use themselves.
-			mstItem = SaveData.instance.GetMstItem(category != ORMAccessMst.MstItemCategory.recipe ? category : ORMAccessMst.MstItemCategory.bakery, i + 1);
+			mstItem = SaveData.instance.GetMstItem(category != ORMAccessMst.MstItemCategory.recipe ? category : ORMAccessMst.MstItemCategory.food, i + 1);
 			if(mstItem == null) continue;
 
 			itemBase = Instantiate(requestBoxItem) as RequestBoxItem;

@@ -1,4 +1,3 @@
-using CrossPurchase;
 
 
 public class ProductList

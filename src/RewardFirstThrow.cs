@@ -1,7 +1,6 @@
 using JsonFx.Json;
 using ObveZa.MonoBehaviour.WWW;
 using ObveZa.MonoBehaviour.WWW.Json;
-using ObveZa.Serialization;
 
 using UnityEngine;
 using UnityEngine.UI;

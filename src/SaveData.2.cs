@@ -22,48 +22,13 @@ public partial class SaveData : MonoBehaviour
 	/// 開発用機能-無限所持金,無限レシピ-が有効か
 	public static bool StageFreePlay = false;
 
-	// Obstacleの初期配置
-	public struct ObstacleData
-	{
-		/// <summary>
-		/// Stage the placement belongs to; the table below only uses the values 21, 22, 23 and 24.
-		/// </summary>
-		public int stageIndex;
-		/// <summary>
-		/// Counts from 0 within each stage, so the same value repeats across stages; in the table
-		/// every (stageIndex, buildingId) pair is unique, e.g. (21, 0) and (22, 0) are different
-		/// entries.
-		/// </summary>
-		public int buildingId;
-		/// <summary>
-		/// Placement coordinates as given in the table, spanning about -1303 to 1856 on x and -600
-		/// to 920 on y.
-		/// </summary>
-		public Vector2 position;
-		/// <summary>
-		/// True only on some of the later-appended stage 23 and 24 entries; every other entry
-		/// passes false.
-		/// </summary>
-		public bool flipX;
-
-		/// <summary>
-		/// Copies all four values unchanged; ObstacleData is a struct, so each list element holds
-		/// its own copy.
-		/// </summary>
-		public ObstacleData(int stageIndex, int buildingId, Vector2 position, bool flipX)
-		{
-			this.stageIndex = stageIndex;
-			this.buildingId = buildingId;
-			this.position = position;
-			this.flipX = flipX;
-		}
-	}
+	// Obstacleの初期配置 (ObstacleData は SaveData.6.cs: itemNo, identityNo, pos, r)
 
 	/// <summary>
 	/// Entries are not contiguous per stage: stages 21 to 24 first list ids from 0 upward, then
 	/// more ids for each stage are appended after the stage 24 block (e.g. stage 21 runs 0 to 47,
 	/// then 48 to 65 follow later). Code that needs one stage's placements must filter on
-	/// stageIndex rather than take a slice. readonly only fixes the list reference, so Add or
+	/// itemNo rather than take a slice. readonly only fixes the list reference, so Add or
 	/// Remove on it would still change the shared table.
 	/// </summary>
 	public static readonly List<ObstacleData> ObstacleDataList = new List<ObstacleData>()

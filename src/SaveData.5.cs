@@ -12,7 +12,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ObveZa.Database.CustomClasses;
 
 /// <summary>
 /// セーブデータ

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
-using ORMAccess;
+using static ORMAccess;
 
 
 public partial class SaveData : MonoBehaviour
@@ -468,6 +468,11 @@ public partial class SaveData : MonoBehaviour
 		Water,
 		
 		Max,
+
+		/// <summary>
+		/// もっと運動したい(CatManager での呼び名). Wheel と同じ.
+		/// </summary>
+		Exercice = Wheel,
 	}
 
 	public enum PlayUnlockType
@@ -584,6 +589,19 @@ public partial class SaveData : MonoBehaviour
 		public int cheese;
 		public int expand;
 		public float angryTime;
+
+		/// <summary>
+		/// 猫が何をしに行っているか. 注文(OrderManager.OrderType)の種類と同じ番号.
+		/// </summary>
+		public enum MoveState
+		{
+			None = 0,
+			Care = 1,
+			Funiture = 2,
+			Puzzle = 3,
+			Plant = 4,
+			Recipe = 5,
+		}
 
 		public RestaurantOrder () {}
 
@@ -727,6 +745,9 @@ public partial class SaveData : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// 障害物の配置. itemNo:障害物の建物ID identityNo:識別番号 pos:位置 r:左右反転.
+	/// </summary>
 	public class ObstacleData {
 		public int itemNo; public int identityNo;
 		public Vector2 pos;

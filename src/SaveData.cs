@@ -6,16 +6,11 @@
  * ranks. Limits for chances, cat capacity, play locks and stroke cooldowns are fixed as constants.
  */
 using UnityEngine;
-using Message;
 using System.Collections.Generic;
-using Wizard;
 using System;
 using Stateless;
-using ZDatabase;
 using LitJson;
 using UnityEngine.UI;
-using Utage;
-using Carrot;
 
 public partial class SaveData : MonoBehaviour
 {

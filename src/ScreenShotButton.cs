@@ -12,11 +12,6 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using ObveZa.Scene;
-using ObveZa.Plugin.Native;
-using ObveZa.String;
-using ObveZa.Debugger;
-using ObveZa.MonoBehaviour.NetWork;
 
 public class ScreenShotButton : MonoBehaviour
 {

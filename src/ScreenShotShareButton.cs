@@ -5,7 +5,6 @@
  */
 using System;
 using UnityEngine;
-using Twitter;
 using ObveZa;
 using ObveZa.MonoBehaviour.WWW.Json;
 

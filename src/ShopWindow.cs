@@ -3,9 +3,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using GameDataEditor;
-using ORMLite;
-using ZDatabase;
 
 public class ShopWindow : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -76,7 +75,7 @@ public class StageSelectManager : MonoBehaviour
     public GameObject playButton;
     public GameObject playEventButton;
     [SerializeField]
-    Header header;
+    CityHeader header;
 
     //アイテムのヒントラベル
     public UILabel itemHelpLabel;

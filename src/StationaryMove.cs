@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using AppUtil;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

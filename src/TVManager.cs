@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using UnityEngine.Events;
 using Cross.Android.Ad;
-using Cross.AdTable;
+using static Cross.AdTable;
 
 /// <summary>
 /// TV。

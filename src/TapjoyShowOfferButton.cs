@@ -4,9 +4,6 @@
  */
 using System.Linq;
 using UnityEngine;
-using ObveZa.Scene;
-using ObveZa.Plugin.Native;
-using ObveZa.String;
 using ObveZa;
 
 public class TapjoyShowOfferButton : MonoBehaviour

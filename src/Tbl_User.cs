@@ -51,3 +51,57 @@ public class Tbl_Utility
     public Tbl_Utility() {}
     public int id {get;set;}
 }
+/**
+ * 保存データ 整数  (Id は SaveData.tbl_data_int_index)
+ */
+public class Tbl_Data_Int
+{
+    public Tbl_Data_Int() {}
+
+    [PrimaryKey]
+    public int Id { get; set; }
+    public int Data { get; set; }
+}
+/**
+ * 保存データ 文字列  (Id は SaveData.tbl_data_str_index)
+ */
+public class Tbl_Data_Str
+{
+    public Tbl_Data_Str() {}
+
+    [PrimaryKey]
+    public int Id { get; set; }
+    public string Data { get; set; }
+
+    /**
+     * 直接読み書きする行の Id
+     */
+    public static class Category
+    {
+        // 最後にログインした時間(SaveData.tbl_data_str_index.loginTime)
+        public const int Save = (int)SaveData.tbl_data_str_index.loginTime;
+    }
+}
+/**
+ * スコアリスト
+ */
+public class Tbl_Score
+{
+    public Tbl_Score() {}
+
+    public int Score { get; set; }
+    public string Name { get; set; }
+    public string Country { get; set; }
+    public string Date { get; set; }
+}
+/**
+ * ステージの星  (Game_Mode は WorldManager.Mode、100 は作成ステージ)
+ */
+public class Tbl_Stage
+{
+    public Tbl_Stage() {}
+
+    public int Game_Mode { get; set; }
+    public int Stage_Id { get; set; }
+    public int Stage_Data { get; set; }
+}

@@ -6,11 +6,6 @@
  */
 using UnityEngine;
 using ObveZa;
-using ObveZa.Scene;
-using Cross.Shape.GDrawing;
-using DG.Tweening;
-using ObveZa.String;
-using ObveZa.Debugger;
 using ObveZa.MonoBehaviour.WWW.Json;
 
 public class TitleManager : MonoBehaviour

@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameScene;
 [AddComponentMenu("UI/TouchUtility")]
 public class TouchUtility:MonoBehaviour {
 

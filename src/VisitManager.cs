@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ObveZa.CommonData.WWW.Json;
 using ObveZa.MonoBehaviour.WWW.Json;
 
 public class VisitManager : MonoBehaviour {

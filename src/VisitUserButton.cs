@@ -12,7 +12,7 @@ public class VisitUserButton : MonoBehaviour
 
 	void Start()
 	{
-		cat.ChangeAtlas(catId);
+		cat.ChangeAtlas(catId, (int)ORMAccess.IdentityType.NoIdentity);
 		bed.spriteName = BuyDiamondWindow.GetItemSpriteName(BuyDiamondWindow.Category.Kitchen, bedId);
 	}
 

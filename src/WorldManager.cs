@@ -20,6 +20,13 @@ public class WorldManager : MonoBehaviour
 		Friday,							// 金曜
 	};
 
+	// 旧名(WorldMode)での参照用 STAGE は通常ステージ
+	public static class WorldMode
+	{
+		public const Mode Normal = Mode.Normal;
+		public const Mode STAGE = Mode.Normal;
+	}
+
 	public static Mode prevWorldMode = Mode.Normal;		// 前回プレイしたワールドのタイプ
     public static Mode worldMode = Mode.Normal;			// プレイしているワールドのタイプ
 	private static readonly System.Collections.Generic.List<string> debugDeviceIdList =

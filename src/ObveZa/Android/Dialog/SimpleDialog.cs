@@ -7,7 +7,7 @@ namespace ObveZa.Android.Dialog
     /// <summary>
     /// ダイアログ制御
     /// </summary>
-    public class SimpleDialog : MonoBehaviour
+    public class SimpleDialog : UnityEngine.MonoBehaviour
     {
         public bool open = false;
 

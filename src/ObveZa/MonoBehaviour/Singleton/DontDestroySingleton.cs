@@ -8,7 +8,7 @@ namespace ObveZa.MonoBehaviour.Singleton
     /// Generic for the Singleton pattern based on derived classes
     /// </summary>
     /// <typeparam name="T">type of the derived class</typeparam>
-    public class DontDestroySingleton<T> : MonoBehaviour where T : UnityEngine.MonoBehaviour
+    public class DontDestroySingleton<T> : UnityEngine.MonoBehaviour where T : UnityEngine.MonoBehaviour
     {
         /// <summary>
         /// インスタンス

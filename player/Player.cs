@@ -1,0 +1,189 @@
+// The start: does the engine's part and no more. It builds the Start scene and each scene the game loads from a table
+// of that scene's root components (and the scene's data file, src/Resources/Scenes/<name>.json), runs the player loop,
+// and takes input as a person gives it, as lines of a script.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Player
+	{
+		/// <summary>
+		/// Each scene's root objects: one entry a root GameObject, its components joined by '+'.
+		/// </summary>
+		public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
+		{
+			{ "Start", new[] { "StartManager", "SaveData+MainManager", "ORMAccess", "ORMAccessMst", "ORMAccessDeviceId", "SceneManager2",
+				"ObveZa.MonoBehaviour.WWW.Json.JsonManager", "Cross.JsonManager" } },
+			{ "AssetBundleLoad", new[] { "AssetBundleLoadManager" } },
+			{ "Title", new[] { "TitleManager" } },
+			{ "Cage", new[] { "CageManager", "CatManager", "CageWindowManager", "CityHeader", "CityFooter", "CityTutorial" } },
+		};
+
+		/// <summary>
+		/// Prefabs that the game loads by path and looks into: their root components.
+		/// </summary>
+		public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
+		{
+			{ "Database/MasterDB", new[] { "SimpleSQL.SimpleSQLManager" } },
+			{ "Database/UserDB", new[] { "SimpleSQL.SimpleSQLManager" } },
+			{ "Database/DeviceDB", new[] { "SimpleSQL.SimpleSQLManager" } },
+		};
+
+		static readonly Assembly[] assemblies = { typeof(SaveData).Assembly, typeof(SimpleSQL.SimpleSQLManager).Assembly };
+
+		public static Type FindType(string name)
+		{
+			return assemblies.Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+				?? assemblies.SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
+		}
+
+		/// <summary>Builds the named scene whole: its objects, their data, then Awake and OnEnable (EngineLoop.EndScene).</summary>
+		public static bool BuildScene(string name)
+		{
+			string[] roots;
+			if (!Scenes.TryGetValue(name, out roots))
+			{
+				Debug.LogError("The player has no scene named " + name);
+				return false;
+			}
+			EngineLoop.BeginScene(name);
+			var built = Build(roots);
+			ApplyData("Scenes/" + name, built);
+			EngineLoop.EndScene();
+			return true;
+		}
+
+		/// <summary>Builds a prefab that the game loads by path, as an asset.</summary>
+		public static GameObject BuildPrefab(string path)
+		{
+			string[] roots;
+			if (!Prefabs.TryGetValue(path, out roots)) return null;
+			EngineLoop.BeginAsset();
+			var built = Build(roots);
+			ApplyData("Prefabs/" + path, built);
+			EngineLoop.EndAsset();
+			return built.Values.First().gameObject;
+		}
+
+		static Dictionary<string, Component> Build(string[] roots)
+		{
+			var built = new Dictionary<string, Component>();
+			foreach (var root in roots)
+			{
+				string[] names = root.Split('+');
+				var go = new GameObject(names[0].Substring(names[0].LastIndexOf('.') + 1));
+				foreach (var typeName in names)
+				{
+					Type type = FindType(typeName);
+					if (type == null) { Debug.LogError("The player finds no component " + typeName); continue; }
+					built[type.Name] = go.AddComponent(type);
+				}
+			}
+			return built;
+		}
+
+		/// <summary>The values a scene would hold: {"Type": {fields}} applied with JsonUtility.FromJsonOverwrite.</summary>
+		static void ApplyData(string file, Dictionary<string, Component> built)
+		{
+			string path = Path.Combine(EngineLoop.ResourcesPath, file + ".json");
+			if (!File.Exists(path)) return;
+			var doc = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(path)).AsObject();
+			foreach (var entry in doc)
+			{
+				Component c;
+				if (built.TryGetValue(entry.Key, out c)) JsonUtility.FromJsonOverwrite(entry.Value.ToJsonString(), c);
+				else Debug.LogError("No root component " + entry.Key + " for " + file);
+			}
+		}
+
+		/// <summary>The live instance of a component named in a script (active ones first).</summary>
+		public static Component Find(string typeName)
+		{
+			Type type = FindType(typeName);
+			if (type == null) return null;
+			var all = EngineLoop.SceneObjects().SelectMany(go => go.GetComponents(type)).ToList();
+			return all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
+		}
+
+		/// <summary>Runs one line of a script; false when the script asks to end.</summary>
+		public static bool Run(string line, TextWriter output)
+		{
+			string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#")) return true;
+			switch (words[0])
+			{
+				case "frames":
+					int n = words.Length > 1 ? int.Parse(words[1]) : 1;
+					for (int i = 0; i < n && !EngineLoop.QuitRequested; i++) EngineLoop.Frame();
+					break;
+				case "until":
+					// until <scene> [max frames]: runs frames until the scene is the active one.
+					int max = words.Length > 2 ? int.Parse(words[2]) : 2000;
+					for (int i = 0; i < max && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != words[1] && !EngineLoop.QuitRequested; i++) EngineLoop.Frame();
+					output.WriteLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+					break;
+				case "tap":
+					Tap(words[1], words.Length > 2 ? words[2] : null, output);
+					EngineLoop.Frame();
+					break;
+				case "key":
+					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+					EngineLoop.Frame();
+					break;
+				case "labels":
+					foreach (var go in EngineLoop.SceneObjects())
+						foreach (var label in go.GetComponents<UILabel>())
+							if (go.activeInHierarchy && !string.IsNullOrEmpty(label.text)) output.WriteLine("label " + PathOf(go.transform) + ": " + label.text);
+					break;
+				case "scene":
+					output.WriteLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+					break;
+				case "pause":
+					EngineLoop.Pause(true);
+					break;
+				case "resume":
+					EngineLoop.Pause(false);
+					break;
+				case "quit":
+					EngineLoop.Quit();
+					return false;
+				default:
+					output.WriteLine("unknown command: " + line);
+					break;
+			}
+			return !EngineLoop.QuitRequested;
+		}
+
+		/// <summary>tap Component.Method [arg]: the message an NGUI button sends to the scene's instance.</summary>
+		static void Tap(string target, string arg, TextWriter output)
+		{
+			int dot = target.LastIndexOf('.');
+			Component c = Find(target.Substring(0, dot));
+			if (c == null) { output.WriteLine("tap: no " + target.Substring(0, dot) + " in the scene"); return; }
+			string name = target.Substring(dot + 1);
+			var method = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+				.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == (arg == null ? 0 : 1));
+			if (method == null) { output.WriteLine("tap: no method " + target); return; }
+			object[] args = arg == null ? new object[0] : new[] { Convert(arg, method.GetParameters()[0].ParameterType) };
+			method.Invoke(c, args);
+		}
+
+		static object Convert(string text, Type type)
+		{
+			if (type.IsEnum) return Enum.Parse(type, text);
+			if (type == typeof(GameObject)) return Find(text)?.gameObject;
+			if (typeof(Component).IsAssignableFrom(type)) return Find(text);
+			return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		static string PathOf(Transform t)
+		{
+			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+		}
+	}
+}

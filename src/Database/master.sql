@@ -1,0 +1,185 @@
+-- The game's SQLite databases: schema and rows. make_db.py builds Resources/Database/master.bytes, user.bytes and device.bytes from it.
+-- mst_*: master data (ORMAccessMst). tbl_*: the player's data (ORMAccess, ORMAccessDeviceId), empty at first.
+-- Columns follow the row classes (Mst_* in SimpleSQL/ORMAccessMst.cs, Tbl_* in Tbl_User.cs, tbl_device_id in ORMAccessDeviceId.cs)
+-- and the order the game's INSERT ... VALUES statements use.
+
+-- ===== master =====
+
+-- hamsters (id = image id; purchase 0: can visit as a guest; stage_no -3: born by pairing, condition_patterns1 = per mille)
+CREATE TABLE mst_cat (id INTEGER PRIMARY KEY, name TEXT, image_id INTEGER, need_star INTEGER, like_recipe_id INTEGER, eating_exp INTEGER, purchase INTEGER, name_en TEXT, pattern_id INTEGER, need_stroke INTEGER, need_eat INTEGER, skill_id INTEGER, skill_score_id INTEGER, skill_value INTEGER, stage_no INTEGER, condition_patterns1 INTEGER, condition_patterns1_value INTEGER, condition_patterns2 INTEGER, condition_patterns2_value INTEGER, condition_patterns3 INTEGER, condition_patterns3_value INTEGER, description TEXT);
+INSERT INTO mst_cat VALUES (1, 'ハム', 1, 0, 3, 10, 0, 'Ham', 1, 10, 5, 1, 2, 10, 0, 0, 0, 0, 0, 0, 0, 'Ham');
+INSERT INTO mst_cat VALUES (2, 'チョコ', 2, 0, 4, 10, 0, 'Choco', 1, 20, 10, 2, 3, 10, 0, 0, 0, 0, 0, 0, 0, 'Choco');
+INSERT INTO mst_cat VALUES (3, 'ミルク', 3, 5, 8, 10, 0, 'Milk', 1, 30, 15, 3, 1, 10, 0, 0, 0, 0, 0, 0, 0, 'Milk');
+INSERT INTO mst_cat VALUES (4, 'クルミ', 4, 10, 12, 10, 0, 'Walnut', 1, 40, 20, 1, 2, 10, 0, 0, 0, 0, 0, 0, 0, 'Walnut');
+INSERT INTO mst_cat VALUES (5, 'ゴマ', 5, 15, 16, 10, 0, 'Sesame', 1, 50, 25, 2, 3, 10, 0, 0, 0, 0, 0, 0, 0, 'Sesame');
+INSERT INTO mst_cat VALUES (6, 'モモ', 6, 20, 17, 10, 0, 'Momo', 1, 60, 30, 3, 1, 10, 0, 0, 0, 0, 0, 0, 0, 'Momo');
+INSERT INTO mst_cat VALUES (7, 'キング', 7, 0, 5, 10, 1, 'King', 1, 70, 35, 1, 2, 10, 0, 0, 0, 0, 0, 0, 0, 'King');
+INSERT INTO mst_cat VALUES (8, 'ベビーハム', 8, 0, 6, 10, 0, 'Baby Ham', 1, 80, 40, 2, 3, 10, -3, 300, 0, 0, 0, 0, 0, 'Baby Ham');
+
+-- levels by stage stars (item_type 1: diamonds, 2: coins)
+CREATE TABLE mst_level (id INTEGER PRIMARY KEY, star INTEGER, item_type INTEGER, item_num INTEGER);
+INSERT INTO mst_level VALUES (1, 0, 2, 500);
+INSERT INTO mst_level VALUES (2, 3, 1, 5);
+INSERT INTO mst_level VALUES (3, 6, 2, 500);
+INSERT INTO mst_level VALUES (4, 10, 1, 5);
+INSERT INTO mst_level VALUES (5, 15, 2, 500);
+INSERT INTO mst_level VALUES (6, 21, 1, 5);
+INSERT INTO mst_level VALUES (7, 28, 2, 500);
+INSERT INTO mst_level VALUES (8, 36, 1, 5);
+INSERT INTO mst_level VALUES (9, 45, 2, 500);
+INSERT INTO mst_level VALUES (10, 55, 1, 5);
+
+-- puzzle skills of the hamsters (mst_cat.skill_id, skill_score_id)
+CREATE TABLE mst_skill (id INTEGER PRIMARY KEY, type INTEGER, change INTEGER, block INTEGER, power INTEGER, time INTEGER, description TEXT, description_en TEXT);
+INSERT INTO mst_skill VALUES (1, 1, 0, 1, 3, 3600, 'ランダムにブロックを3つ消す', 'Clears 3 random blocks');
+INSERT INTO mst_skill VALUES (2, 2, 0, 3, 1, 7200, '選んだ縦の列を消す', 'Clears a chosen column');
+INSERT INTO mst_skill VALUES (3, 3, 0, 5, 100, 10800, 'スコアが増える', 'Adds to the score');
+
+-- pairing: chance (per mille) and the hamster born
+CREATE TABLE mst_mix (id INTEGER PRIMARY KEY, probability1 INTEGER, probability2 INTEGER, probability3 INTEGER, probability4 INTEGER, probability5 INTEGER, born_id1 INTEGER, born_id2 INTEGER, born_id3 INTEGER, born_id4 INTEGER, born_id5 INTEGER);
+INSERT INTO mst_mix VALUES (1, 500, 300, 200, 0, 0, 1, 2, 8, 0, 0);
+
+-- coins for a stage cleared with 1, 2, 3 stars
+CREATE TABLE mst_stage_coin (id INTEGER PRIMARY KEY, star1 INTEGER, star2 INTEGER, star3 INTEGER);
+INSERT INTO mst_stage_coin VALUES (1, 10, 20, 30);
+INSERT INTO mst_stage_coin VALUES (2, 20, 40, 60);
+INSERT INTO mst_stage_coin VALUES (3, 30, 60, 90);
+INSERT INTO mst_stage_coin VALUES (4, 40, 80, 120);
+INSERT INTO mst_stage_coin VALUES (5, 50, 100, 150);
+
+-- training menu
+CREATE TABLE mst_training (id INTEGER PRIMARY KEY, exp INTEGER, stamina INTEGER, item_type INTEGER, item_num INTEGER);
+INSERT INTO mst_training VALUES (1, 10, 1, 2, 100);
+INSERT INTO mst_training VALUES (2, 20, 2, 2, 200);
+INSERT INTO mst_training VALUES (3, 30, 3, 2, 300);
+
+-- collection (condition: CollectionManager.Condition; condition_value -1: not in the game yet)
+CREATE TABLE mst_collection (id INTEGER PRIMARY KEY, condition INTEGER, condition_value INTEGER, description TEXT);
+INSERT INTO mst_collection VALUES (1, 1, 10, 'Collection 1');
+INSERT INTO mst_collection VALUES (2, 2, 20, 'Collection 2');
+INSERT INTO mst_collection VALUES (3, 3, 30, 'Collection 3');
+INSERT INTO mst_collection VALUES (4, 1, 40, 'Collection 4');
+INSERT INTO mst_collection VALUES (5, 2, 50, 'Collection 5');
+
+-- race rivals (three of each difficulty) and accessories (type 15 head, 16 clothes, 17 face)
+CREATE TABLE mst_race_rival (id INTEGER PRIMARY KEY, difficult INTEGER, cpu_level INTEGER, head_item INTEGER, clothes_item INTEGER, face_item INTEGER, speed INTEGER, gluttonous INTEGER, stamina INTEGER, guts INTEGER);
+INSERT INTO mst_race_rival VALUES (1, 1, 5, 1, 1, 1, 10, 10, 10, 10);
+INSERT INTO mst_race_rival VALUES (2, 1, 6, 1, 1, 1, 11, 10, 11, 10);
+INSERT INTO mst_race_rival VALUES (3, 1, 7, 1, 1, 1, 12, 10, 12, 10);
+INSERT INTO mst_race_rival VALUES (4, 2, 10, 1, 1, 1, 20, 20, 20, 20);
+INSERT INTO mst_race_rival VALUES (5, 2, 11, 1, 1, 1, 21, 20, 21, 20);
+INSERT INTO mst_race_rival VALUES (6, 2, 12, 1, 1, 1, 22, 20, 22, 20);
+CREATE TABLE mst_accessory (type INTEGER, id INTEGER, level INTEGER, speed INTEGER, gluttonous INTEGER, stamina INTEGER, guts INTEGER);
+INSERT INTO mst_accessory VALUES (15, 1, 1, 1, 1, 1, 1);
+INSERT INTO mst_accessory VALUES (15, 1, 2, 2, 2, 2, 2);
+INSERT INTO mst_accessory VALUES (16, 1, 1, 1, 1, 1, 1);
+INSERT INTO mst_accessory VALUES (16, 1, 2, 2, 2, 2, 2);
+INSERT INTO mst_accessory VALUES (17, 1, 1, 1, 1, 1, 1);
+INSERT INTO mst_accessory VALUES (17, 1, 2, 2, 2, 2, 2);
+
+-- recipes: category = cooking type = the kitchen's recipe_category; item_id = the dish in mst_item;
+-- need_level 'type_level' (a list 'type_level,...' opens the recipe); reward_exp 'type_exp,...'; times in seconds
+CREATE TABLE mst_recipe (id INTEGER PRIMARY KEY, category INTEGER, name TEXT, item_id INTEGER, money INTEGER, time INTEGER, need_level TEXT, reward_exp TEXT, eat_time INTEGER, cool_time INTEGER, cource_order INTEGER, reward_coin INTEGER, reward_user_exp INTEGER);
+INSERT INTO mst_recipe VALUES (1, 1, 'Salad', 3, 20, 120, '1_1', '1_6', 40, 120, 1, 40, 6);
+INSERT INTO mst_recipe VALUES (2, 1, 'Toast', 4, 40, 180, '1_2', '1_7', 50, 120, 2, 50, 7);
+INSERT INTO mst_recipe VALUES (3, 2, 'Corn Soup', 5, 60, 240, '2_1', '2_6', 40, 120, 1, 60, 8);
+INSERT INTO mst_recipe VALUES (4, 2, 'Omelette', 6, 80, 360, '2_2', '2_7', 50, 120, 2, 70, 9);
+INSERT INTO mst_recipe VALUES (5, 2, 'Pancake', 7, 100, 480, '2_3', '2_8', 60, 120, 3, 80, 10);
+INSERT INTO mst_recipe VALUES (6, 2, 'Pudding', 8, 120, 600, '2_4', '2_9', 70, 120, 1, 90, 11);
+INSERT INTO mst_recipe VALUES (7, 2, 'Curry', 9, 140, 720, '2_5', '2_10', 80, 120, 2, 100, 12);
+INSERT INTO mst_recipe VALUES (8, 3, 'Pizza', 10, 160, 360, '3_1', '3_6', 40, 120, 1, 110, 13);
+INSERT INTO mst_recipe VALUES (9, 3, 'Spaghetti', 11, 180, 540, '3_2', '3_7', 50, 120, 2, 120, 14);
+INSERT INTO mst_recipe VALUES (10, 3, 'Gratin', 12, 200, 720, '3_3', '3_8', 60, 120, 3, 130, 15);
+INSERT INTO mst_recipe VALUES (11, 3, 'Hamburger', 13, 220, 900, '3_4', '3_9', 70, 120, 1, 140, 16);
+INSERT INTO mst_recipe VALUES (12, 4, 'Sushi', 14, 240, 480, '4_1', '4_6', 40, 120, 1, 150, 17);
+INSERT INTO mst_recipe VALUES (13, 4, 'Tempura', 15, 260, 720, '4_2', '4_7', 50, 120, 2, 160, 18);
+INSERT INTO mst_recipe VALUES (14, 4, 'Udon', 16, 280, 960, '4_3', '4_8', 60, 120, 3, 170, 19);
+INSERT INTO mst_recipe VALUES (15, 4, 'Ramen', 17, 300, 1200, '4_4', '4_9', 70, 120, 1, 180, 20);
+INSERT INTO mst_recipe VALUES (16, 5, 'Cake', 18, 320, 600, '5_1', '5_6', 40, 120, 1, 190, 21);
+INSERT INTO mst_recipe VALUES (17, 6, 'Parfait', 19, 340, 720, '6_1', '6_6', 40, 120, 1, 200, 22);
+INSERT INTO mst_recipe VALUES (18, 6, 'Shaved Ice', 20, 360, 1080, '6_2', '6_7', 50, 120, 2, 210, 23);
+
+-- items: category 1 = expand (tools for obstacles, crops), 2 = food (the dishes of the recipes); ids run 1, 2, 3 … without gaps
+CREATE TABLE mst_item (id INTEGER PRIMARY KEY, category INTEGER, name TEXT);
+INSERT INTO mst_item VALUES (1, 1, 'Shovel');
+INSERT INTO mst_item VALUES (2, 1, 'Saw');
+INSERT INTO mst_item VALUES (3, 2, 'Salad');
+INSERT INTO mst_item VALUES (4, 2, 'Toast');
+INSERT INTO mst_item VALUES (5, 2, 'Corn Soup');
+INSERT INTO mst_item VALUES (6, 2, 'Omelette');
+INSERT INTO mst_item VALUES (7, 2, 'Pancake');
+INSERT INTO mst_item VALUES (8, 2, 'Pudding');
+INSERT INTO mst_item VALUES (9, 2, 'Curry');
+INSERT INTO mst_item VALUES (10, 2, 'Pizza');
+INSERT INTO mst_item VALUES (11, 2, 'Spaghetti');
+INSERT INTO mst_item VALUES (12, 2, 'Gratin');
+INSERT INTO mst_item VALUES (13, 2, 'Hamburger');
+INSERT INTO mst_item VALUES (14, 2, 'Sushi');
+INSERT INTO mst_item VALUES (15, 2, 'Tempura');
+INSERT INTO mst_item VALUES (16, 2, 'Udon');
+INSERT INTO mst_item VALUES (17, 2, 'Ramen');
+INSERT INTO mst_item VALUES (18, 2, 'Cake');
+INSERT INTO mst_item VALUES (19, 2, 'Parfait');
+INSERT INTO mst_item VALUES (20, 2, 'Shaved Ice');
+
+-- stage rewards: recipes given by stages
+CREATE TABLE mst_stage_item (id INTEGER PRIMARY KEY, stage INTEGER, recipe INTEGER, recipe_id INTEGER);
+INSERT INTO mst_stage_item VALUES (1, 5, 1, 2);
+INSERT INTO mst_stage_item VALUES (2, 10, 1, 4);
+INSERT INTO mst_stage_item VALUES (3, 15, 1, 9);
+
+-- buildings: category 1 kitchen, 2 table, 3 obstacle (ids 21-24: SaveData.ObstacleDataList), 4 decoration;
+-- obstacles: money_type indexes ObstacleRemovalWindow.NeedExpandItem, money = tools needed
+CREATE TABLE mst_building (id INTEGER PRIMARY KEY, category INTEGER, name TEXT, money INTEGER, recipe_category INTEGER, money_type INTEGER, size1 INTEGER, size2 INTEGER, release_lv INTEGER, anim_type INTEGER, new_flag INTEGER, entry INTEGER, bottom INTEGER, reverce INTEGER, sound_id INTEGER, acquired INTEGER);
+INSERT INTO mst_building VALUES (1, 1, 'Salad Counter', 500, 1, 0, 2, 2, 1, 1, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (2, 1, 'Soup Kitchen', 1000, 2, 0, 2, 2, 3, 1, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (3, 1, 'Oven', 1500, 3, 0, 2, 2, 5, 1, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (4, 1, 'Stove', 2000, 4, 0, 2, 2, 7, 1, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (5, 1, 'Cake Stand', 2500, 5, 0, 2, 2, 9, 1, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (6, 1, 'Ice Machine', 3000, 6, 0, 2, 2, 11, 1, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (7, 2, 'Wooden Table', 300, 0, 0, 1, 1, 1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (8, 2, 'Round Table', 600, 0, 0, 1, 1, 4, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (9, 2, 'Terrace Table', 900, 0, 0, 1, 1, 7, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (21, 3, 'Grass', 1, 0, 2, 1, 1, 1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (22, 3, 'Stone', 1, 0, 2, 1, 1, 1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (23, 3, 'Tree', 1, 0, 3, 1, 1, 1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (24, 3, 'Rock', 1, 0, 3, 1, 1, 1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (31, 4, 'Flower Pot', 100, 0, 0, 1, 1, 1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (32, 4, 'Lamp', 200, 0, 0, 1, 1, 3, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (33, 4, 'Bench', 300, 0, 0, 1, 1, 5, 0, 0, 0, 0, 0, 0, 0);
+
+-- the player's levels by EXP (trainingExp): floors that may be opened, cooking levels (cook_exp), menu slots,
+-- dishes per order 'count_weight,...', kitchens and tables allowed
+CREATE TABLE mst_user_level (id INTEGER PRIMARY KEY, exp INTEGER, extended_lv INTEGER, cook_exp INTEGER, menu_num INTEGER, order_num_rate TEXT, kitchen_num INTEGER, table_num INTEGER);
+INSERT INTO mst_user_level VALUES (1, 0, 1, 0, 1, '1_100', 1, 1);
+INSERT INTO mst_user_level VALUES (2, 50, 1, 10, 1, '1_100', 1, 1);
+INSERT INTO mst_user_level VALUES (3, 120, 2, 30, 1, '1_100', 1, 1);
+INSERT INTO mst_user_level VALUES (4, 210, 2, 60, 2, '1_70,2_30', 2, 1);
+INSERT INTO mst_user_level VALUES (5, 320, 2, 100, 2, '1_70,2_30', 2, 2);
+INSERT INTO mst_user_level VALUES (6, 450, 3, 150, 2, '1_70,2_30', 2, 2);
+INSERT INTO mst_user_level VALUES (7, 600, 3, 210, 3, '1_70,2_30', 3, 2);
+INSERT INTO mst_user_level VALUES (8, 780, 3, 280, 3, '1_70,2_30', 3, 2);
+INSERT INTO mst_user_level VALUES (9, 980, 3, 360, 3, '1_70,2_30', 3, 3);
+INSERT INTO mst_user_level VALUES (10, 1200, 4, 450, 4, '1_40,2_40,3_20', 4, 3);
+INSERT INTO mst_user_level VALUES (11, 1450, 4, 550, 4, '1_40,2_40,3_20', 4, 3);
+INSERT INTO mst_user_level VALUES (12, 1730, 4, 660, 4, '1_40,2_40,3_20', 4, 3);
+INSERT INTO mst_user_level VALUES (13, 2040, 4, 780, 5, '1_40,2_40,3_20', 5, 4);
+INSERT INTO mst_user_level VALUES (14, 2380, 5, 910, 5, '1_40,2_40,3_20', 5, 4);
+INSERT INTO mst_user_level VALUES (15, 2750, 5, 1050, 5, '1_40,2_40,3_20', 5, 4);
+INSERT INTO mst_user_level VALUES (16, 3150, 5, 1200, 6, '1_40,2_40,3_20', 6, 4);
+INSERT INTO mst_user_level VALUES (17, 3600, 5, 1360, 6, '1_40,2_40,3_20', 6, 5);
+INSERT INTO mst_user_level VALUES (18, 4100, 6, 1530, 6, '1_40,2_40,3_20', 6, 5);
+INSERT INTO mst_user_level VALUES (19, 4650, 6, 1710, 6, '1_40,2_40,3_20', 6, 5);
+INSERT INTO mst_user_level VALUES (20, 5250, 6, 1900, 6, '1_40,2_40,3_20', 6, 5);
+
+-- ===== the player's data (empty) =====
+
+CREATE TABLE Tbl_Data_Int (Id INTEGER PRIMARY KEY, Data INTEGER);
+CREATE TABLE Tbl_Data_Str (Id INTEGER PRIMARY KEY, Data TEXT);
+CREATE TABLE Tbl_Stage (Game_Mode INTEGER, Stage_Id INTEGER, Stage_Data INTEGER);
+CREATE TABLE Tbl_Score (Score INTEGER, Name TEXT, Country TEXT, Date TEXT);
+CREATE TABLE Tbl_User_Item (category_id INTEGER, item_id INTEGER, use_flag INTEGER, name TEXT, state01 INTEGER, state02 INTEGER, state03 INTEGER, state04 INTEGER, state05 INTEGER, state06 INTEGER, state07 INTEGER, state08 INTEGER, state09 INTEGER, state10 INTEGER);
+
+-- ===== the device id =====
+
+CREATE TABLE tbl_device_id (id INTEGER PRIMARY KEY, device_id TEXT);

@@ -1,0 +1,179 @@
+// Stand-in for UnityEngine.JsonUtility (with System.Text.Json): the fields Unity's serializer keeps (public or
+// [SerializeField]), nested [Serializable] objects, arrays and lists. A reference to an asset given as a string is the
+// asset of that Resources path (how the player's scene data files name a TextAsset).
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public static class JsonUtility
+	{
+		public static string ToJson(object obj) { return ToJson(obj, false); }
+		public static string ToJson(object obj, bool prettyPrint)
+		{
+			if (obj == null) return "";
+			var ms = new MemoryStream();
+			using (var w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = prettyPrint, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
+			{
+				WriteObject(w, obj, 0);
+			}
+			return Encoding.UTF8.GetString(ms.ToArray());
+		}
+
+		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
+		public static object FromJson(string json, Type type)
+		{
+			if (string.IsNullOrEmpty(json)) return null;
+			if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
+			object obj = Serialization.NewInstance(type);
+			using (JsonDocument doc = JsonDocument.Parse(json))
+			{
+				ReadObject(doc.RootElement, obj);
+			}
+			return obj;
+		}
+
+		public static void FromJsonOverwrite(string json, object objectToOverwrite)
+		{
+			if (string.IsNullOrEmpty(json) || objectToOverwrite == null) return;
+			using (JsonDocument doc = JsonDocument.Parse(json))
+			{
+				ReadObject(doc.RootElement, objectToOverwrite);
+			}
+		}
+
+		// ---- writing ----
+		static void WriteObject(Utf8JsonWriter w, object obj, int depth)
+		{
+			w.WriteStartObject();
+			foreach (FieldInfo f in Serialization.SerializedFields(obj.GetType()))
+			{
+				w.WritePropertyName(f.Name);
+				WriteValue(w, f.GetValue(obj), f.FieldType, depth);
+			}
+			w.WriteEndObject();
+		}
+
+		static void WriteValue(Utf8JsonWriter w, object v, Type type, int depth)
+		{
+			if (typeof(Object).IsAssignableFrom(type))
+			{
+				w.WriteStartObject();
+				w.WriteNumber("instanceID", v is Object o && o ? o.GetInstanceID() : 0);
+				w.WriteEndObject();
+				return;
+			}
+			switch (v)
+			{
+				case null:
+					if (type == typeof(string)) w.WriteStringValue("");
+					else if (Serialization.ElementType(type) != null) { w.WriteStartArray(); w.WriteEndArray(); }
+					else if (depth < 7 && !type.IsAbstract && Serialization.IsSerializableType(type)) WriteObject(w, Serialization.NewInstance(type), depth + 1);
+					else w.WriteNullValue();
+					return;
+				case string s: w.WriteStringValue(s); return;
+				case bool b: w.WriteBooleanValue(b); return;
+				case Enum e: w.WriteNumberValue(Convert.ToInt64(e)); return;
+				case float f: w.WriteNumberValue(f); return;
+				case double d: w.WriteNumberValue(d); return;
+				case decimal m: w.WriteNumberValue(m); return;
+				case char c: w.WriteNumberValue(c); return;
+				case ulong u: w.WriteNumberValue(u); return;
+			}
+			if (type.IsPrimitive) { w.WriteNumberValue(Convert.ToInt64(v)); return; }
+			Type e2 = Serialization.ElementType(type);
+			if (e2 != null)
+			{
+				w.WriteStartArray();
+				foreach (object x in (IEnumerable)v) WriteValue(w, x, e2, depth + 1);
+				w.WriteEndArray();
+				return;
+			}
+			if (depth < 7) WriteObject(w, v, depth + 1);
+			else w.WriteNullValue();
+		}
+
+		// ---- reading ----
+		static void ReadObject(JsonElement e, object obj)
+		{
+			if (e.ValueKind != JsonValueKind.Object) return;
+			foreach (FieldInfo f in Serialization.SerializedFields(obj.GetType()))
+			{
+				if (!e.TryGetProperty(f.Name, out JsonElement v)) continue;
+				if (ReadValue(v, f.FieldType, f.GetValue(obj), out object value)) f.SetValue(obj, value);
+			}
+		}
+
+		static bool ReadValue(JsonElement e, Type type, object current, out object value)
+		{
+			value = null;
+			try
+			{
+				if (typeof(Object).IsAssignableFrom(type))
+				{
+					if (e.ValueKind == JsonValueKind.String) { value = Resources.Load(e.GetString(), type); return true; }
+					return false;
+				}
+				if (type == typeof(string))
+				{
+					if (e.ValueKind == JsonValueKind.Null) return false;
+					value = e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
+					return true;
+				}
+				if (type == typeof(bool))
+				{
+					value = e.ValueKind == JsonValueKind.True || (e.ValueKind == JsonValueKind.Number && e.GetDouble() != 0);
+					return e.ValueKind != JsonValueKind.Null;
+				}
+				if (type.IsEnum)
+				{
+					value = e.ValueKind == JsonValueKind.String ? Enum.Parse(type, e.GetString(), true) : Enum.ToObject(type, e.GetInt64());
+					return true;
+				}
+				if (type.IsPrimitive || type == typeof(decimal))
+				{
+					if (e.ValueKind != JsonValueKind.Number) return false;
+					value = type == typeof(float) || type == typeof(double) || type == typeof(decimal)
+						? Convert.ChangeType(e.GetDouble(), type) : Convert.ChangeType(e.TryGetInt64(out long n) ? n : (long)e.GetDouble(), type);
+					return true;
+				}
+				Type et = Serialization.ElementType(type);
+				if (et != null)
+				{
+					if (e.ValueKind != JsonValueKind.Array) return false;
+					var items = new System.Collections.Generic.List<object>();
+					foreach (JsonElement x in e.EnumerateArray())
+					{
+						items.Add(ReadValue(x, et, null, out object item) ? item : (et.IsValueType ? Activator.CreateInstance(et) : null));
+					}
+					if (type.IsArray)
+					{
+						Array a = Array.CreateInstance(et, items.Count);
+						for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i);
+						value = a;
+					}
+					else
+					{
+						var list = (IList)Activator.CreateInstance(type);
+						foreach (object x in items) list.Add(x);
+						value = list;
+					}
+					return true;
+				}
+				if (e.ValueKind != JsonValueKind.Object) return false;
+				object target = current ?? Serialization.NewInstance(type);
+				ReadObject(e, target);   // a boxed struct is changed in place
+				value = target;
+				return true;
+			}
+			catch (Exception ex) when (ex is FormatException || ex is InvalidOperationException || ex is OverflowException || ex is ArgumentException)
+			{
+				throw new ArgumentException("JSON parse error: " + ex.Message, ex);
+			}
+		}
+	}
+}
