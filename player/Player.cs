@@ -17,7 +17,7 @@ namespace Player
 		/// </summary>
 		public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
 		{
-			{ "Start", new[] { "StartManager", "SaveData+MainManager", "ORMAccess", "ORMAccessMst", "ORMAccessDeviceId", "SceneManager2",
+			{ "Start", new[] { "StartManager", "SaveData+MainManager+ORMAccess", "ORMAccessMst", "ORMAccessDeviceId", "SceneManager2",
 				"ObveZa.MonoBehaviour.WWW.Json.JsonManager", "Cross.JsonManager" } },
 			{ "AssetBundleLoad", new[] { "AssetBundleLoadManager" } },
 			{ "Title", new[] { "TitleManager" } },
@@ -39,7 +39,8 @@ namespace Player
 		public static Type FindType(string name)
 		{
 			return assemblies.Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
-				?? assemblies.SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
+				?? assemblies.SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t))
+				?? assemblies.SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name);
 		}
 
 		/// <summary>Builds the named scene whole: its objects, their data, then Awake and OnEnable (EngineLoop.EndScene).</summary>
@@ -128,8 +129,11 @@ namespace Player
 					output.WriteLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 					break;
 				case "tap":
-					Tap(words[1], words.Length > 2 ? words[2] : null, output);
+					Tap(words[1], words.Length > 2 ? words[2].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0], output);
 					EngineLoop.Frame();
+					break;
+				case "show":
+					output.WriteLine(words[1] + " = " + Show(words[1]));
 					break;
 				case "key":
 					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
@@ -159,18 +163,38 @@ namespace Player
 			return !EngineLoop.QuitRequested;
 		}
 
-		/// <summary>tap Component.Method [arg]: the message an NGUI button sends to the scene's instance.</summary>
-		static void Tap(string target, string arg, TextWriter output)
+		const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy;
+
+		/// <summary>tap Component.Method [args]: the message an NGUI button sends to the scene's instance.</summary>
+		static void Tap(string target, string[] words, TextWriter output)
 		{
 			int dot = target.LastIndexOf('.');
 			Component c = Find(target.Substring(0, dot));
 			if (c == null) { output.WriteLine("tap: no " + target.Substring(0, dot) + " in the scene"); return; }
 			string name = target.Substring(dot + 1);
-			var method = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-				.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == (arg == null ? 0 : 1));
+			var method = c.GetType().GetMethods(Members).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == words.Length);
 			if (method == null) { output.WriteLine("tap: no method " + target); return; }
-			object[] args = arg == null ? new object[0] : new[] { Convert(arg, method.GetParameters()[0].ParameterType) };
-			method.Invoke(c, args);
+			var parameters = method.GetParameters();
+			method.Invoke(c, words.Select((w, i) => Convert(w, parameters[i].ParameterType)).ToArray());
+		}
+
+		/// <summary>show Component.member[.member…]: a value of the scene's instance (or a static one), as the game holds it.</summary>
+		static object Show(string path)
+		{
+			string[] names = path.Split('.');
+			object value = Find(names[0]);
+			Type type = value == null ? FindType(names[0]) : value.GetType();
+			if (type == null) return "(no " + names[0] + ")";
+			foreach (var name in names.Skip(1))
+			{
+				if (type == null) return null;
+				var field = type.GetField(name, Members);
+				var property = field == null ? type.GetProperty(name, Members) : null;
+				if (field == null && property == null) return "(no member " + name + ")";
+				value = field != null ? field.GetValue(value) : property.GetValue(value);
+				type = value?.GetType();
+			}
+			return value is System.Collections.IEnumerable list && !(value is string) ? "[" + string.Join(", ", list.Cast<object>()) + "]" : value;
 		}
 
 		static object Convert(string text, Type type)

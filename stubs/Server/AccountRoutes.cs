@@ -39,7 +39,10 @@ namespace Server
 			Map("/user/updateUserStatus", r =>
 			{
 				JsonObject u = Me(r) ?? NewUser(r["device_id"]);
+				string name = Str(u, "user_name");
 				if (Int(u, "delete_flg") == 0) Keep(u, r, StatusFields);
+				// A device that took an account over has no name yet: the account's stays (and the answer gives it to the device).
+				if (Str(u, "user_name") == "") u["user_name"] = name;
 				bool first = !Flag(u, "welcomed");
 				u["welcomed"] = true;
 				return new JsonObject

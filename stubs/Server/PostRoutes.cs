@@ -105,6 +105,39 @@ namespace Server
 				return Ok();
 			});
 
+			// Stages players posted (UserStageManager, StageDataList): the rows insertPostingStage kept, newest first, with their
+			// plays and stars as updatePostingStage counted them.
+			Map("/user/losdPostingStageList", r =>
+			{
+				if (Me(r) == null) return Refused;
+				return new JsonObject
+				{
+					["stageList"] = new JsonArray(Rows("posted_stages").Reverse().Take(50).Select(o => (JsonNode)new JsonObject
+					{
+						["id"] = Int(o, "id"), ["user_id"] = Int(o, "user_id"), ["user_name"] = Str(UserById(Int(o, "user_id")), "user_name"),
+						["play_count"] = Int(o, "play_count"), ["star3"] = Int(o, "star3"), ["star2"] = Int(o, "star2"), ["star1"] = Int(o, "star1"),
+						["good"] = Int(o, "good"), ["stage_data"] = Str(o, "stage_data"),
+					}).ToArray()),
+				};
+			});
+			Map("/user/insertPostingStage", r =>
+			{
+				JsonObject me = Me(r);
+				if (me == null || string.IsNullOrEmpty(r["stage_data"])) return Refused;
+				Table("posted_stages").Add(new JsonObject { ["id"] = NextId("posted_stages"), ["user_id"] = Id(me), ["stage_data"] = r["stage_data"], ["insert_datetime"] = Now() });
+				return Ok();
+			});
+			Map("/user/updatePostingStage", r =>
+			{
+				JsonObject stage = Rows("posted_stages").FirstOrDefault(o => Int(o, "id") == r.Int("id"));
+				if (Me(r) == null || stage == null) return Refused;
+				stage["play_count"] = Int(stage, "play_count") + 1;
+				int star = r.Int("star");
+				if (star >= 1 && star <= 3) stage["star" + star] = Int(stage, "star" + star) + 1;
+				if (r["good"] == "1") stage["good"] = Int(stage, "good") + 1;
+				return Ok();
+			});
+
 			// News (NewsJson): those of the settings file that are active, each read or not by this user.
 			Map("/News/GetNews", r =>
 			{
