@@ -17,11 +17,17 @@ namespace Player
 		/// </summary>
 		public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
 		{
-			{ "Start", new[] { "StartManager", "SaveData+MainManager+ORMAccess", "ORMAccessMst", "ORMAccessDeviceId", "SceneManager2",
+			{ "Start", new[] { "StartManager", "SaveData+MainManager+ORMAccess+Cross.Android.Ad.AdManager+TapjoyUnity.Internal.TapjoyUnityInit+TapjoyPlacement+Cross.Android.AlertDialog", "ORMAccessMst", "ORMAccessDeviceId", "SceneManager2",
 				"ObveZa.MonoBehaviour.WWW.Json.JsonManager", "Cross.JsonManager" } },
-			{ "AssetBundleLoad", new[] { "AssetBundleLoadManager" } },
-			{ "Title", new[] { "TitleManager" } },
-			{ "Cage", new[] { "CageManager", "CatManager", "CageWindowManager", "CityHeader", "CityFooter", "CityTutorial" } },
+			{ "AssetBundleLoad", new[] { "ResourcesManager", "AssetBundleLoadManager" } },
+			{ "Babyroom", new[] { "ResourcesManager", "BabyroomManager", "BabyroomBaitButton", "Cross.JsonManager" } },
+			{ "Title", new[] { "ResourcesManager", "TitleManager", "AccountCooperationWindow" } },
+			{ "Cage", new[] { "TouchMove", "DailyMissionManager", "RouletteManager", "CityMissionManager", "AnimalSelectWindow", "InitialAnimalWindow", "HelpManager", "CatInfoWindow",
+				"CageManager", "CatManager", "CageWindowManager", "CityHeader", "CityFooter", "CityTutorial",
+				"FriendManager", "PostManager", "VisitHeader", "GiftWinodw", "NewsManager", "SendStampManager", "StampShopWindow", "ExhibitionSaleManager", "CommentInputWindow", "DeviceChangeCode",
+				"TVManager", "TapjoyShowOfferButton", "TweetButtonCustom", "InviteShareButton", "ScreenShotButton", "AlbumManager", "Setting", "Cross.Android.AndroidButtonDialogQuitCustom",
+				"CoinShop", "DiamondShop", "BuyDiamondWindow", "SaleManager", "Cross.JsonManager", "ResourcesManager" } },
+			{ "Showroom", new[] { "ShowroomManager", "CreateShowroomFurniture", "Cross.JsonManager", "ResourcesManager" } },
 		};
 
 		/// <summary>
@@ -32,6 +38,8 @@ namespace Player
 			{ "Database/MasterDB", new[] { "SimpleSQL.SimpleSQLManager" } },
 			{ "Database/UserDB", new[] { "SimpleSQL.SimpleSQLManager" } },
 			{ "Database/DeviceDB", new[] { "SimpleSQL.SimpleSQLManager" } },
+			{ "Stamp/Stamp_1", new[] { "UISprite" } },
+			{ "Stamp/Stamp_2", new[] { "UISprite" } },
 		};
 
 		static readonly Assembly[] assemblies = { typeof(SaveData).Assembly, typeof(SimpleSQL.SimpleSQLManager).Assembly };
@@ -134,6 +142,12 @@ namespace Player
 					break;
 				case "show":
 					output.WriteLine(words[1] + " = " + Show(words[1]));
+					break;
+				case "type":
+					// type Component.member… [text]: what a person types into the input field (UIInput) that the path reaches.
+					if (Show(words[1]) is UIInput input) input.value = words.Length > 2 ? words[2] : "";
+					else output.WriteLine("type: no input " + words[1]);
+					EngineLoop.Frame();
 					break;
 				case "key":
 					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));

@@ -32,6 +32,8 @@ namespace Player
 		static IDisposable StartServer()
 		{
 			string url = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+			// "none": no server at all, so the game's server addresses reach nothing, as with no network.
+			if (url == "none") { Environment.SetEnvironmentVariable("GAME_SERVER_URL", null); return null; }
 			if (!string.IsNullOrEmpty(url))
 			{
 				try

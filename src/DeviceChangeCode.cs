@@ -107,6 +107,8 @@ public class DeviceChangeCode : MonoBehaviour {
 		MainManager.instance.SaveUserStatusFailure (jo);
 
 		Debug.Log ("セーブ失敗");
+
+		load = false;
 	}
 
 	private void DeviceLoadChangeCodeSuccess(JsonOperation jo) {

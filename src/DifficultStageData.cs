@@ -11,7 +11,7 @@ public class DifficultStageData : MonoBehaviour
 
 	public static readonly string[] data = new string[]{
 		// ステージ1 スコア
-		"5", "15", "800", "1200", "1600", "0",
+		"5", "15", "900", "1600", "2400", "0",
 		"0", "0", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +
@@ -26,7 +26,7 @@ public class DifficultStageData : MonoBehaviour
 		"000000000" +
 		"ggggggggg",
 		// ステージ2 お皿
-		"5", "20", "0", "800", "1500", "0",
+		"5", "20", "0", "1600", "2600", "0",
 		"0", "0", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +
@@ -41,7 +41,7 @@ public class DifficultStageData : MonoBehaviour
 		"000000000" +
 		"ggggggggg",
 		// ステージ3 石とネズミ
-		"5", "25", "0", "900", "1600", "0",
+		"5", "25", "0", "2000", "3200", "0",
 		"1", "2", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +
@@ -56,7 +56,7 @@ public class DifficultStageData : MonoBehaviour
 		"000000000" +
 		"ggggggggg",
 		// ステージ4 時間
-		"5", "0", "1500", "2200", "3000", "60",
+		"5", "0", "2200", "4000", "5800", "60",
 		"0", "0", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +
@@ -71,7 +71,7 @@ public class DifficultStageData : MonoBehaviour
 		"000000000" +
 		"ggggggggg",
 		// ステージ5 敵
-		"5", "30", "0", "1200", "2000", "0",
+		"5", "30", "0", "2400", "3900", "0",
 		"0", "0", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +

@@ -314,7 +314,7 @@ public class StageModeManager : GameManager
 	}
 
 	/// <summary>
-	/// クリア条件があるか
+	/// スコア以外のクリア条件があるか(無ければ手数か時間を使い切るまで遊ぶ)
 	/// </summary>
 	private void InitGoal()
 	{
@@ -326,7 +326,7 @@ public class StageModeManager : GameManager
 		goalFlag = blockManager.plateTotal > 0 || blockManager.loopPlateTotal > 0
 			|| blockManager.clearBlockATotal > 0 || blockManager.clearBlockBTotal > 0 || blockManager.clearBlockCTotal > 0
 			|| blockManager.enemyTotal > 0 || blockManager.flowerNeed > 0 || blockManager.ribbonTotal > 0
-			|| blockManager.cloverNeed > 0 || colorRestTotal > 0 || scoreStar1 > 0;
+			|| blockManager.cloverNeed > 0 || colorRestTotal > 0;
 		if (StageData.EndlessEventFlag)
 		{
 			goalFlag = false;
@@ -389,11 +389,11 @@ public class StageModeManager : GameManager
 		}
 		else if (touchTotal > 0 && restTouch <= 0)
 		{
-			Finish(!goalFlag && CheckClear());
+			Finish(CheckClear());
 		}
 		else if (timeTotal > 0 && timeGauge.restTime <= 0)
 		{
-			Finish(!goalFlag && CheckClear());
+			Finish(CheckClear());
 		}
 	}
 
@@ -686,6 +686,10 @@ public class StageModeManager : GameManager
 			return false;
 		}
 		if (timeTotal > 0 && timeGauge.restTime <= 0)
+		{
+			return false;
+		}
+		if (goalFlag && CheckClear())
 		{
 			return false;
 		}

@@ -186,12 +186,13 @@ namespace Cross.Android
 
 		/// <summary>
 		/// 外部ストレージのディレクトリ.
+		/// 取得できないときは端末と同じ配置(persistentDataPath = 外部ストレージ/Android/data/パッケージ名/files)とみなし、4階層上.
 		/// </summary>
 		public static string ExternalStorageDirectory
 		{
 			get
 			{
-				return CallStatic<string>("getExternalStorageDirectory", Application.persistentDataPath);
+				return CallStatic<string>("getExternalStorageDirectory", System.IO.Path.GetFullPath(System.IO.Path.Combine(Application.persistentDataPath, "../../../..")).TrimEnd('/'));
 			}
 		}
 

@@ -129,7 +129,7 @@ namespace JALNEDOR.Purchase
             }
 
             _productJson = null;
-            new JsonController<ProductJson>(Url.Purchase("GetProductList"), OnGetProductListSuccess, OnGetProductListFailed);
+            new JsonController<ProductJson>(Url.Purchase("GetProductList"), OnGetProductListSuccess, OnGetProductListFailed, "generateId", _generateId);
         }
 
         private static void OnGetProductListSuccess(ProductJson json)

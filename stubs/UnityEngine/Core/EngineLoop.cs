@@ -157,30 +157,48 @@ namespace UnityEngine
 				object v = f.GetValue(c);
 				if (typeof(GameObject) == ft || typeof(Component).IsAssignableFrom(ft))
 				{
-					if (v != null || depth >= 3 || Serialization.IsStub(f.DeclaringType.Assembly) || ft.IsAbstract
-						|| ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour)) continue;
-					Object found = null;
-					if (typeof(MonoBehaviour).IsAssignableFrom(ft) && !Serialization.IsStub(ft.Assembly)) found = SingleInstance(ft);
-					if (found is null)
-					{
-						var child = new GameObject(f.Name);
-						child.m_Transform.SetParent(c.transform, false);
-						if (ft == typeof(GameObject)) found = child;
-						else if (ft == typeof(Transform)) found = child.m_Transform;
-						else
-						{
-							Component nc = child.AddComponent(ft);
-							found = nc;
-							FillPlaceholders(nc, depth + 1);
-						}
-					}
-					f.SetValue(c, found);
+					if (v != null || Serialization.IsUnassigned(c, f.Name) || !Placeholder(f, ft, depth)) continue;
+					f.SetValue(c, NewPlaceholder(c, ft, f.Name, depth, true));
 				}
 				else if (v == null)
 				{
 					f.SetValue(c, Serialization.EmptyValue(ft, 0));
 				}
+				else if (v is System.Collections.IList slots && Placeholder(f, Serialization.ElementType(ft), depth))
+				{
+					// a list the scene data gave with empty slots (null): a blank child in each, as the scene's own
+					for (int i = 0; i < slots.Count; i++)
+					{
+						if (slots[i] == null) slots[i] = NewPlaceholder(c, Serialization.ElementType(ft), f.Name + i, depth, false);
+					}
+				}
 			}
+		}
+
+		static bool Placeholder(FieldInfo f, Type ft, int depth)
+		{
+			return ft != null && (typeof(GameObject) == ft || typeof(Component).IsAssignableFrom(ft)) && depth < 3 && !Serialization.IsStub(f.DeclaringType.Assembly)
+				&& !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour);
+		}
+
+		static Object NewPlaceholder(Component c, Type ft, string name, int depth, bool single)
+		{
+			Object found = null;
+			if (single && typeof(MonoBehaviour).IsAssignableFrom(ft) && !Serialization.IsStub(ft.Assembly)) found = SingleInstance(ft);
+			if (found is null)
+			{
+				var child = new GameObject(name);
+				child.m_Transform.SetParent(c.transform, false);
+				if (ft == typeof(GameObject)) found = child;
+				else if (ft == typeof(Transform)) found = child.m_Transform;
+				else
+				{
+					Component nc = child.AddComponent(ft);
+					found = nc;
+					FillPlaceholders(nc, depth + 1);
+				}
+			}
+			return found;
 		}
 
 		static Object SingleInstance(Type type)

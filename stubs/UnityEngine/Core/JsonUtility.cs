@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.JsonUtility (with System.Text.Json): the fields Unity's serializer keeps (public or
 // [SerializeField]), nested [Serializable] objects, arrays and lists. A reference to an asset given as a string is the
-// asset of that Resources path (how the player's scene data files name a TextAsset).
+// asset of that Resources path (how the player's scene data files name a TextAsset); one given as null is left unassigned.
 using System;
 using System.Collections;
 using System.IO;
@@ -104,6 +104,13 @@ namespace UnityEngine
 			foreach (FieldInfo f in Serialization.SerializedFields(obj.GetType()))
 			{
 				if (!e.TryGetProperty(f.Name, out JsonElement v)) continue;
+				if (v.ValueKind == JsonValueKind.Null && typeof(Object).IsAssignableFrom(f.FieldType))
+				{
+					// a reference named null is left unassigned (a scene data file: no placeholder either)
+					f.SetValue(obj, null);
+					Serialization.MarkUnassigned(obj, f.Name);
+					continue;
+				}
 				if (ReadValue(v, f.FieldType, f.GetValue(obj), out object value)) f.SetValue(obj, value);
 			}
 		}

@@ -130,6 +130,11 @@ namespace UnityEngine
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			var so = (ScriptableObject)Serialization.NewInstance(type);
+			// its serialized fields as Unity's serializer leaves them ("", empty lists, new [Serializable] objects)
+			foreach (FieldInfo f in Serialization.SerializedFields(type))
+			{
+				if (f.GetValue(so) == null) f.SetValue(so, Serialization.EmptyValue(f.FieldType, 0));
+			}
 			foreach (string message in new[] { "Awake", "OnEnable" })
 			{
 				MethodInfo m = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);

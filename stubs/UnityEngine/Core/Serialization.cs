@@ -96,6 +96,16 @@ namespace UnityEngine
 			return o;
 		}
 
+		/// Reference fields that a scene's data names null: the scene leaves them unassigned, so no placeholder fills them.
+		static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, HashSet<string>> s_Unassigned = new System.Runtime.CompilerServices.ConditionalWeakTable<object, HashSet<string>>();
+
+		internal static void MarkUnassigned(object obj, string field) { lock (s_Unassigned) s_Unassigned.GetOrCreateValue(obj).Add(field); }
+
+		internal static bool IsUnassigned(object obj, string field)
+		{
+			lock (s_Unassigned) return s_Unassigned.TryGetValue(obj, out HashSet<string> fields) && fields.Contains(field);
+		}
+
 		internal static object NewInstance(Type t)
 		{
 			if (t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
