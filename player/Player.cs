@@ -20,13 +20,21 @@ namespace Player
 			{ "Start", new[] { "StartManager", "SaveData+MainManager+ORMAccess+Cross.Android.Ad.AdManager+TapjoyUnity.Internal.TapjoyUnityInit+TapjoyPlacement+Cross.Android.AlertDialog", "ORMAccessMst", "ORMAccessDeviceId", "SceneManager2",
 				"ObveZa.MonoBehaviour.WWW.Json.JsonManager", "Cross.JsonManager" } },
 			{ "AssetBundleLoad", new[] { "ResourcesManager", "AssetBundleLoadManager" } },
-			{ "Babyroom", new[] { "ResourcesManager", "BabyroomManager", "BabyroomBaitButton", "Cross.JsonManager" } },
-			{ "Title", new[] { "ResourcesManager", "TitleManager", "AccountCooperationWindow" } },
-			{ "Cage", new[] { "TouchMove", "DailyMissionManager", "RouletteManager", "CityMissionManager", "AnimalSelectWindow", "InitialAnimalWindow", "HelpManager", "CatInfoWindow",
-				"CageManager", "CatManager", "CageWindowManager", "CityHeader", "CityFooter", "CityTutorial",
+			{ "Babyroom", new[] { "ResourcesManager", "BabyroomManager", "BabyroomListWindow", "CatManager", "BabyroomBaitButton", "Cross.JsonManager" } },
+			{ "StageSelect000", new[] { "ResourcesManager", "StageSelectManager", "UnlockManager", "Heart", "StageSelectObjects", "CityHeader", "RankingManager", "EventRankingManager", "BattleEventRankingManager", "GuildEventRankingManager", "AndroidBackButtonCustom", "Cross.JsonManager" } },
+			{ "StageMap1", new[] { "StageMapManager", "StageIconManager" } },
+			{ "StageMapDifficult1", new[] { "StageMapManager", "StageIconManager" } },
+			{ "StageMapOld", new[] { "StageMapManager", "StageIconManager" } },
+			{ "Stage", new[] { "ResourcesManager", "StageModeManager", "BlockManager", "BlockEffectManager", "TimeGauge", "Score", "ResultWindow", "StarManager", "MissionWindow", "TalkEvent" } },
+			{ "CreateStage", new[] { "CreateStageModeManager", "CreateBlockManager", "Palette" } },
+			{ "ModeSelect", new[] { "ModeSelectManager", "RankingManager", "Cross.JsonManager" } },
+			{ "Title", new[] { "ResourcesManager", "TitleManager", "AccountCooperationWindow", "Cross.Android.Analytics.AnalyticsButton" } },
+			{ "Cage", new[] { "ResourcesManager", "TouchMove", "DailyMissionManager", "RouletteManager", "CityMissionManager", "CollectionListWindow", "CollectionWindow", "AnimalSelectWindow", "InitialAnimalWindow", "HelpManager", "CatInfoWindow",
+				"CageManager", "ExtensionManager", "NameInputWindow", "CatSelectWindow", "CatIcon", "BoxWindow", "AchieveManager", "EmergencyOrderManager", "ShopWindow", "DecorationManager", "CreateFurniture", "VisitManager", "CageWindowManager", "CityHeader", "CityFooter", "CityTutorial",
 				"FriendManager", "PostManager", "VisitHeader", "GiftWinodw", "NewsManager", "SendStampManager", "StampShopWindow", "ExhibitionSaleManager", "CommentInputWindow", "DeviceChangeCode",
-				"TVManager", "TapjoyShowOfferButton", "TweetButtonCustom", "InviteShareButton", "ScreenShotButton", "AlbumManager", "Setting", "Cross.Android.AndroidButtonDialogQuitCustom",
-				"CoinShop", "DiamondShop", "BuyDiamondWindow", "SaleManager", "Cross.JsonManager", "ResourcesManager" } },
+				"TVManager+Cross.Android.Ad.AdController", "TapjoyShowOfferButton", "TweetButtonCustom", "InviteShareButton", "ScreenShotButton", "AlbumManager", "Setting", "Cross.Android.AndroidButtonDialogQuitCustom",
+				"CoinShop", "DiamondShop", "BuyDiamondWindow", "SaleManager", "RankingManager", "GuildEventRankingManager", "Cross.JsonManager",
+				"SelectBuilding", "RecipeWindow", "RecipeMenuWindow", "RestaurantManager", "OrderManager", "CareSelectWindow", "SelectVegetables", "FortuneTellingManager", "ObstacleRemovalWindow", "ShorterWorkingWindow", "BuyCheckWindow", "HarvestEffect" } },
 			{ "Showroom", new[] { "ShowroomManager", "CreateShowroomFurniture", "Cross.JsonManager", "ResourcesManager" } },
 		};
 
@@ -40,9 +48,52 @@ namespace Player
 			{ "Database/DeviceDB", new[] { "SimpleSQL.SimpleSQLManager" } },
 			{ "Stamp/Stamp_1", new[] { "UISprite" } },
 			{ "Stamp/Stamp_2", new[] { "UISprite" } },
+			{ "Showroom/Cat", new[] { "CatManager" } },
+			{ "Showroom/Building", new[] { "ShowroomFurnitureManager" } },
+			{ "Animation/Building_1", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_2", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_3", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_4", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_5", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_6", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_7", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_8", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_9", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_21", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_22", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_23", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_24", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_31", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_32", new[] { "FurnitureAnimation" } },
+			{ "Animation/Building_33", new[] { "FurnitureAnimation" } },
+			{ "Cage/Floor1", new[] { "FloorManager" } },
+			{ "Cage/Floor2", new[] { "FloorManager" } },
+			{ "Cage/Floor3", new[] { "FloorManager" } },
+			{ "Cage/Floor4", new[] { "FloorManager" } },
+			{ "Cage/Floor5", new[] { "FloorManager" } },
+			{ "Cage/Floor6", new[] { "FloorManager" } },
+			{ "Cage/Floor8", new[] { "FloorManager" } },
+			{ "Cage/Floor9", new[] { "FloorManager" } },
+			{ "Cage/Floor13", new[] { "FloorManager" } },
+			{ "Stage1", new[] { "StageIconPack" } },
+			{ "Stage2", new[] { "StageIconPack" } },
+			{ "Stage3", new[] { "StageIconPack" } },
+			{ "Stage4", new[] { "StageIconPack" } },
+			{ "Stage5", new[] { "StageIconPack" } },
+			{ "Stage6", new[] { "StageIconPack" } },
+			{ "Stage7", new[] { "StageIconPack" } },
+			{ "Stage8", new[] { "StageIconPack" } },
+			{ "Stage9", new[] { "StageIconPack" } },
+			{ "Stage10", new[] { "StageIconPack" } },
+			{ "Stage11", new[] { "StageIconPack" } },
+			{ "Stage12", new[] { "StageIconPack" } },
+			{ "Stage13", new[] { "StageIconPack" } },
+			{ "Stage14", new[] { "StageIconPack" } },
+			{ "Stage15", new[] { "StageIconPack" } },
+			{ "Stage16", new[] { "StageIconPack" } },
 		};
 
-		static readonly Assembly[] assemblies = { typeof(SaveData).Assembly, typeof(SimpleSQL.SimpleSQLManager).Assembly };
+		static readonly Assembly[] assemblies = { typeof(SaveData).Assembly, typeof(SimpleSQL.SimpleSQLManager).Assembly, typeof(GameObject).Assembly };
 
 		public static Type FindType(string name)
 		{
@@ -64,6 +115,8 @@ namespace Player
 			var built = Build(roots);
 			ApplyData("Scenes/" + name, built);
 			EngineLoop.EndScene();
+			// a window's end filter shows only while it opens or closes: the scene holds it hidden
+			foreach (var window in built.Values.SelectMany(c => c.GetComponentsInChildren<MessageWindow>(true))) if (window.endMyFillter != null) window.endMyFillter.SetActive(false);
 			return true;
 		}
 
@@ -114,7 +167,7 @@ namespace Player
 		public static Component Find(string typeName)
 		{
 			Type type = FindType(typeName);
-			if (type == null) return null;
+			if (type == null || !typeof(Component).IsAssignableFrom(type)) return null;
 			var all = EngineLoop.SceneObjects().SelectMany(go => go.GetComponents(type)).ToList();
 			return all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
 		}
@@ -158,6 +211,12 @@ namespace Player
 						foreach (var label in go.GetComponents<UILabel>())
 							if (go.activeInHierarchy && !string.IsNullOrEmpty(label.text)) output.WriteLine("label " + PathOf(go.transform) + ": " + label.text);
 					break;
+				case "board":
+					// the puzzle board as a person sees it: a letter a colour (A…), a digit another block type
+					if (Find("BlockManager") is BlockManager board && board.blocks != null)
+						for (int y = 0; y < board.blocks.GetLength(0); y++)
+							output.WriteLine("board " + string.Concat(Enumerable.Range(0, board.blocks.GetLength(1)).Select(x => board.blocks[y, x] == null ? '.' : board.blocks[y, x].type == 0 ? (char)('A' + board.blocks[y, x].blockColor) : (char)('0' + board.blocks[y, x].type % 10))));
+					break;
 				case "scene":
 					output.WriteLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 					break;
@@ -183,32 +242,57 @@ namespace Player
 		static void Tap(string target, string[] words, TextWriter output)
 		{
 			int dot = target.LastIndexOf('.');
-			Component c = Find(target.Substring(0, dot));
-			if (c == null) { output.WriteLine("tap: no " + target.Substring(0, dot) + " in the scene"); return; }
+			object c = Resolve(target.Substring(0, dot), out _);
+			if (c == null || c is string) { output.WriteLine("tap: no " + target.Substring(0, dot) + " in the scene"); return; }
 			string name = target.Substring(dot + 1);
-			var method = c.GetType().GetMethods(Members).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == words.Length);
+			var method = c.GetType().GetMethods(Members).FirstOrDefault(m => m.Name == name && m.GetParameters().Length >= words.Length
+				&& m.GetParameters().Skip(words.Length).All(p => p.IsOptional));
 			if (method == null) { output.WriteLine("tap: no method " + target); return; }
 			var parameters = method.GetParameters();
-			method.Invoke(c, words.Select((w, i) => Convert(w, parameters[i].ParameterType)).ToArray());
+			try
+			{
+				method.Invoke(c, parameters.Select((p, i) => i < words.Length ? Convert(words[i], p.ParameterType) : p.DefaultValue).ToArray());
+			}
+			catch (TargetInvocationException e)
+			{
+				// As in Unity, an exception in the game's handler is logged and play goes on.
+				Debug.LogException(e.InnerException);
+			}
 		}
 
-		/// <summary>show Component.member[.member…]: a value of the scene's instance (or a static one), as the game holds it.</summary>
+		/// <summary>show Component.member[.member|.index…]: a value of the scene's instance (or a static one), as the game holds it.</summary>
 		static object Show(string path)
+		{
+			Type type;
+			object value = Resolve(path, out type);
+			return value is System.Collections.IEnumerable list && !(value is string) ? "[" + string.Join(", ", list.Cast<object>()) + "]" : value;
+		}
+
+		/// <summary>Follows a path from the scene's instance of a component (or a type's statics) through members and list indexes.</summary>
+		static object Resolve(string path, out Type type)
 		{
 			string[] names = path.Split('.');
 			object value = Find(names[0]);
-			Type type = value == null ? FindType(names[0]) : value.GetType();
+			type = value == null ? FindType(names[0]) : value.GetType();
 			if (type == null) return "(no " + names[0] + ")";
 			foreach (var name in names.Skip(1))
 			{
 				if (type == null) return null;
-				var field = type.GetField(name, Members);
-				var property = field == null ? type.GetProperty(name, Members) : null;
-				if (field == null && property == null) return "(no member " + name + ")";
-				value = field != null ? field.GetValue(value) : property.GetValue(value);
+				int index;
+				if (value is System.Collections.IList list && int.TryParse(name, out index))
+				{
+					value = index < list.Count ? list[index] : null;
+				}
+				else
+				{
+					var field = type.GetField(name, Members);
+					var property = field == null ? type.GetProperty(name, Members) : null;
+					if (field == null && property == null) return "(no member " + name + ")";
+					value = field != null ? field.GetValue(value) : property.GetValue(value);
+				}
 				type = value?.GetType();
 			}
-			return value is System.Collections.IEnumerable list && !(value is string) ? "[" + string.Join(", ", list.Cast<object>()) + "]" : value;
+			return value;
 		}
 
 		static object Convert(string text, Type type)

@@ -107,7 +107,7 @@ public partial class Block : MonoBehaviour
 	public bool swapSuccess;
 	[HideInInspector]
 	public float swapTimer;
-	[HideInInspector]
+	[HideInInspector, System.NonSerialized]
 	public Block swapBlock;
 
 	float posMoveY;

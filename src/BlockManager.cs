@@ -174,9 +174,9 @@ public class BlockManager : MonoBehaviour
 	public UILabel restTouch;
 
 	// 前回入れ替えたブロックとつかんだブロック
-	[HideInInspector]
+	[System.NonSerialized]
 	public Block swapBlockPrev;
-	[HideInInspector]
+	[System.NonSerialized]
 	public Block catchBlockPrev;
 
 	// エフェクト
@@ -357,17 +357,24 @@ public class BlockManager : MonoBehaviour
 		string data = GetStageData(StageData.DataOffset.Blocks);
 
 		//原版はクローバーを持たない
-		if (blockBase.clover != null)
+		Clover clover = blockBase.clover;
+		if (clover != null)
 		{
+			clover.transform.parent = transform;
+			clover.gameObject.SetActive(false);
 			if (cloverBase == null)
 			{
-				cloverBase = blockBase.clover;
+				cloverBase = clover;
 			}
-			blockBase.clover.transform.parent = transform;
 			blockBase.clover = null;
 		}
 		if (cloverBase != null)
 		{
+			//実行時に決まる参照は空にしておく
+			RemoveChild(cloverBase, cloverBase.blockRef);
+			RemoveChild(cloverBase, cloverBase.spriteRef);
+			cloverBase.blockRef = null;
+			cloverBase.spriteRef = null;
 			cloverBase.gameObject.SetActive(false);
 		}
 		blockBase.blockManager = this;
@@ -428,6 +435,20 @@ public class BlockManager : MonoBehaviour
 		}
 		CreateBlocks();
 		blockBase.gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// 原版の子になっているものを外して消す
+	/// </summary>
+	private void RemoveChild(Component parent, Component child)
+	{
+		if (child == null || !child.transform.IsChildOf(parent.transform))
+		{
+			return;
+		}
+		child.gameObject.SetActive(false);
+		child.transform.parent = transform;
+		Destroy(child.gameObject);
 	}
 
 	/// <summary>
@@ -695,7 +716,8 @@ public class BlockManager : MonoBehaviour
 	private bool CheckColorBlock(Block block)
 	{
 		Block.Attribute attribute = blockAttributeList[block.type];
-		return block.type == (int)Type.Normal && attribute.sameCheckFlag && block.colorFlower == 0;
+		bool typeFlag = block.type == (int)Type.Normal || block.type == (int)Type.Lock || block.type == (int)Type.TimeBomb;
+		return typeFlag && attribute.sameCheckFlag && block.colorFlower == 0;
 	}
 
 	/// <summary>

@@ -409,6 +409,13 @@ public class BuyDiamondButton : MonoBehaviour
 
 		AddItem(item.category, item.addNum, false, true, 1);
 
+		// 店で買って街に置いている家具は、箱ではなく置いたものとして保存する
+		StationaryMove placing = StationaryMove.NowStationaryMove;
+		if (placing != null && placing.shopItem != null && placing.furnitureManager != null && placing.furnitureManager.itemNo == item.addNum)
+		{
+			placing.furnitureManager.UpdateOrInsertDataItem(ORMAccess.UseFlagType.Cage1);
+		}
+
 		// 薬はこのボタンのハムスターに使う
 		if (item.category == BuyDiamondWindow.Category.DiseaseMedicine)
 		{
@@ -470,7 +477,7 @@ public class BuyDiamondButton : MonoBehaviour
 
 			// 床の拡張（addNum : 床ID）
 			case BuyDiamondWindow.Category.ExtensionFloor:
-				AddExtensionFloor(addNum);
+				SaveData.instance.AddExtensionFloor(addNum);
 				break;
 
 			// IDで増やすもの
@@ -515,29 +522,5 @@ public class BuyDiamondButton : MonoBehaviour
 		}
 
 		SaveData.instance.Save();
-	}
-
-	/// <summary>
-	/// 拡張した床を追加する（"_"区切りの床ID）
-	/// </summary>
-	private static void AddExtensionFloor(int floorId)
-	{
-		if (floorId <= 0)
-		{
-			return;
-		}
-
-		var data = SaveData.instance.data;
-		string floor = data.extensionFloor ?? string.Empty;
-		string[] floors = floor.Split('_');
-		for (int i = 0; i < floors.Length; i++)
-		{
-			if (floors[i] == floorId.ToString())
-			{
-				return;
-			}
-		}
-
-		data.extensionFloor = string.IsNullOrEmpty(floor) ? floorId.ToString() : floor + "_" + floorId;
 	}
 }

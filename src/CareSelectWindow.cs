@@ -190,8 +190,46 @@ public class CareSelectWindow : MonoBehaviour
     //世話をさせにいくボタンを押すと呼ばれる
     public void StartCare()
     {
-        // Only closes the two windows. The stored pet stays in selectCat until the next selection.
+        // Closes the two windows. The stored pet stays in selectCat until the next selection.
         animalSelectWindow.openFlag = false;
         confirmationWindow.openFlag = false;
+
+        //選んだキャラを家具の所に行かせて世話をさせる
+        if (selectCat == null || furnitureManager == null || furnitureManager.stationaryMove == null || furnitureManager.stationaryMove.cageManager == null)
+        {
+            return;
+        }
+        CatManager catManager = furnitureManager.stationaryMove.cageManager.GetCatManager(selectCat.item_id, selectCat.state03);
+        if (catManager == null || catManager.careFlag)
+        {
+            return;
+        }
+        catManager.StartCare(furnitureManager);
+        careCatList.Add(catManager);
+        OrderManager.OrderAddProgress(OrderManager.OrderType.Care, furnitureManager.mstBuilding.category, 1, false, selectCat.item_id);
+    }
+
+    //世話をしているキャラ
+    List<CatManager> careCatList = new List<CatManager>();
+
+    //家具をタップすると、そこで世話をしているキャラが世話を終えて戻る
+    public bool FinishCare(FurnitureManager furniture)
+    {
+        for (int i = careCatList.Count - 1; i >= 0; i--)
+        {
+            CatManager catManager = careCatList[i];
+            if (catManager == null || !catManager.careFlag)
+            {
+                careCatList.RemoveAt(i);
+                continue;
+            }
+            if (furniture.animationParent != null && catManager.transform.parent == furniture.animationParent.transform)
+            {
+                careCatList.RemoveAt(i);
+                catManager.FinishCare(furniture);
+                return true;
+            }
+        }
+        return false;
     }
 }

@@ -11,7 +11,7 @@ public class DifficultStageData : MonoBehaviour
 
 	public static readonly string[] data = new string[]{
 		// ステージ1 スコア
-		"5", "15", "900", "1600", "2400", "0",
+		"5", "15", "2200", "4500", "7500", "0",
 		"0", "0", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +
@@ -26,7 +26,7 @@ public class DifficultStageData : MonoBehaviour
 		"000000000" +
 		"ggggggggg",
 		// ステージ2 お皿
-		"5", "20", "0", "1600", "2600", "0",
+		"5", "20", "0", "5000", "9000", "0",
 		"0", "0", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +
@@ -41,7 +41,7 @@ public class DifficultStageData : MonoBehaviour
 		"000000000" +
 		"ggggggggg",
 		// ステージ3 石とネズミ
-		"5", "25", "0", "2000", "3200", "0",
+		"5", "25", "0", "6200", "11200", "0",
 		"1", "2", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +
@@ -56,7 +56,7 @@ public class DifficultStageData : MonoBehaviour
 		"000000000" +
 		"ggggggggg",
 		// ステージ4 時間
-		"5", "0", "2200", "4000", "5800", "60",
+		"5", "0", "5400", "10800", "18000", "60",
 		"0", "0", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +
@@ -71,7 +71,7 @@ public class DifficultStageData : MonoBehaviour
 		"000000000" +
 		"ggggggggg",
 		// ステージ5 敵
-		"5", "30", "0", "2400", "3900", "0",
+		"5", "30", "0", "7500", "13500", "0",
 		"0", "0", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +

@@ -15,7 +15,7 @@ public class Event1StageData : MonoBehaviour
 
 	public static readonly string[] data = new string[]{
 		// イベント1 ステージ1 スコア
-		"4", "15", "900", "1600", "2400", "0",
+		"4", "15", "2200", "4500", "7500", "0",
 		"0", "0", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +
@@ -30,7 +30,7 @@ public class Event1StageData : MonoBehaviour
 		"000000000" +
 		"ggggggggg",
 		// イベント1 ステージ2 お皿
-		"4", "20", "0", "1600", "2600", "0",
+		"4", "20", "0", "5000", "9000", "0",
 		"0", "0", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +
@@ -45,7 +45,7 @@ public class Event1StageData : MonoBehaviour
 		"000000000" +
 		"ggggggggg",
 		// イベント1 ステージ3 ネズミ
-		"4", "25", "0", "2000", "3200", "0",
+		"4", "25", "0", "6200", "11200", "0",
 		"1", "1", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +
@@ -63,7 +63,7 @@ public class Event1StageData : MonoBehaviour
 
 	public static readonly string[] data2 = new string[]{
 		// イベント2 ステージ1 色の消去
-		"4", "20", "0", "1600", "2600", "0",
+		"4", "20", "0", "5000", "9000", "0",
 		"0", "0", "0", "0",
 		"10", "0", "10", "0", "0", "0",
 		"ggggggggg" +
@@ -78,7 +78,7 @@ public class Event1StageData : MonoBehaviour
 		"000000000" +
 		"ggggggggg",
 		// イベント2 ステージ2 リボン
-		"4", "20", "0", "1600", "2600", "0",
+		"4", "20", "0", "5000", "9000", "0",
 		"0", "0", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +
@@ -93,7 +93,7 @@ public class Event1StageData : MonoBehaviour
 		"000000000" +
 		"ggggggggg",
 		// イベント2 ステージ3 時間
-		"4", "0", "2200", "4000", "5800", "60",
+		"4", "0", "5400", "10800", "18000", "60",
 		"0", "0", "0", "0",
 		"0", "0", "0", "0", "0", "0",
 		"ggggggggg" +

@@ -543,6 +543,10 @@ public class FurnitureManager : MonoBehaviour {
         if (CheckTutorial ()) {
             return;
         }
+        //世話をしているキャラがいれば、世話を終えて戻る
+        if (CareSelectWindow.Instance != null && CareSelectWindow.Instance.FinishCare (this)) {
+            return;
+        }
         if (itemType == ORMAccess.CategoryType.Decoration) {
             if (useItem.use_flag == (int)ORMAccess.UseFlagType.Seed && buildingItem != null && buildingItem.restTime <= 0f) {
                 FinishSeed ();

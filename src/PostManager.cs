@@ -861,14 +861,14 @@ public class PostManager : MonoBehaviour
 
 			letterItemBase.gameObject.SetActive(false);
 			coinNum.text = "x" + coin.ToString();
+			SaveData.instance.data.coinNum += coin;
 			bool flagDiamond = (diamond > 0);
 			diamondObject.SetActive(flagDiamond);
 			if(flagDiamond)
 			{
 				diamondNum.text = "x" + diamond.ToString();
-				// Diamonds are added to save data here, while this method only writes the coin
-				// total to its label; the list is emptied after saving so the letters are not paid
-				// twice.
+				// Diamonds are added to save data here, as the coins are above; the list is emptied
+				// after saving so the letters are not paid twice.
 				SaveData.instance.data.diamondPoint += diamond;
 			}
 

@@ -13,6 +13,7 @@ public class StageIconPack : MonoBehaviour
 	private const float IconWidth = 140f;
 
 	// 読み込んだアイコンパック(スクロールで後から作る時の元)
+	[System.NonSerialized]
 	public StageIconPack stageIconPack;
 	// 下に戻る時に作られたか
 	public bool backFlag;
@@ -21,6 +22,7 @@ public class StageIconPack : MonoBehaviour
 	// 最初のアイコンの前までのステージ数
 	public int startStageNo;
 	// ステージマップ
+	[System.NonSerialized]
 	public StageMapManager stageMapManager;
 	// アイコンの原版(一覧が空の時に並べる)
 	public StageIcon stageIconBase;

@@ -187,7 +187,7 @@ public class StageModeManager : GameManager
 				{
 					waitTimer = 0;
 					gameMode = GameMode.Result;
-					if (clearFlag && talkEvent != null)
+					if (clearFlag && talkEvent != null && !CreateFlag && !TryFlag && !StageData.NotUpdateFlag)
 					{
 						//クリアの会話のあとに結果
 						talkEvent.finishCallMethods.Add(OpenResult);
@@ -211,6 +211,11 @@ public class StageModeManager : GameManager
 	private void InitStageData()
 	{
 		touchTotal = BlockManager.GetStageDataInt(StageData.DataOffset.TouchTotal);
+		if (StageData.EndlessEventFlag)
+		{
+			//イベントは時間だけ
+			touchTotal = 0;
+		}
 		timeTotal = BlockManager.GetStageDataInt(StageData.DataOffset.TimeTotal);
 		scoreStar1 = BlockManager.GetStageDataInt(StageData.DataOffset.ScoreTotal);
 		scoreStar2 = BlockManager.GetStageDataInt(StageData.DataOffset.Star1);
@@ -218,7 +223,7 @@ public class StageModeManager : GameManager
 		colorRestTotals.Clear();
 		for (int i = (int)StageData.DataOffset.ReleaseColor1; i <= (int)StageData.DataOffset.ReleaseColor6; i++)
 		{
-			colorRestTotals.Add(BlockManager.GetStageDataInt((StageData.DataOffset)i));
+			colorRestTotals.Add(StageData.EndlessEventFlag ? 0 : BlockManager.GetStageDataInt((StageData.DataOffset)i));
 		}
 		restTouch = touchTotal;
 
@@ -343,7 +348,8 @@ public class StageModeManager : GameManager
 	private void OpenTalk()
 	{
 		gameMode = GameMode.Talk;
-		if (talkEvent == null)
+		//会話は通常のステージだけ
+		if (talkEvent == null || CreateFlag || TryFlag || StageData.NotUpdateFlag)
 		{
 			OpenMission();
 			return;

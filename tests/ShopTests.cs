@@ -10,7 +10,8 @@ namespace Tests
 		[Fact]
 		public void CoinShopTurnsDiamondsIntoCoins()
 		{
-			string output = Run.Player(ToTown + "frames 30\n"
+			// The diamond shop seen first puts its item template away; the coin shop's first item (25 diamonds for 5000 coins) is then tapped.
+			string output = Run.Player(ToTown + "frames 30\ntap DiamondShop.OpenOrConnect\ntap DiamondShop.Close\n"
 				+ "tap DiamondShopItem.OpenConfirmationWindow\ntap CoinShop.BuyCoin\nframes 5\n"
 				+ "show SaveData.instance.data.coinNum\nshow SaveData.instance.data.diamondPoint\nlabels\n");
 			Assert.Contains("SaveData.instance.data.coinNum = 10000", output);
@@ -25,12 +26,13 @@ namespace Tests
 			string output = Run.Player(ToTown + "tap DiamondShop.OpenOrConnect\nframes 30\n"
 				+ "tap DiamondShopItem.OpenConfirmationWindow\nshow DiamondShop.currentDiamondShopItem.diamondInfo.productId\n"
 				+ "tap DiamondShop.Buy\nframes 20\n"
-				+ "show DiamondShop.errorWindow.openFlag\nshow SaveData.instance.data.diamondPoint\n");
+				+ "show DiamondShop.errorWindow.openFlag\nshow DiamondShop.buySuccessWindow.openFlag\nshow SaveData.instance.data.diamondPoint\n");
 			Assert.Contains("JsonController : Success\nUrl : https://game-api.example//Purchase/GetProductList", output.Replace("\r", ""));
 			Assert.Contains("DiamondShop.currentDiamondShopItem.diamondInfo.productId = diamond1", output);
 			Assert.Contains("Purchasing: diamond1 is not paid for", output);
 			Assert.Contains("PurchaseManager.OnPurchaseFailed", output);
 			Assert.Contains("DiamondShop.errorWindow.openFlag = True", output);
+			Assert.Contains("DiamondShop.buySuccessWindow.openFlag = False", output);
 			Assert.Contains("SaveData.instance.data.diamondPoint = 25252525", output);
 		}
 	}

@@ -1,0 +1,164 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>Issue 16: MainManager's own jobs — sound, the information dialog, notifications, chance points, logs, quit.</summary>
+	public class MainManagerTests
+	{
+		const string ToTitle = "until Title\nframes 30\n";
+		const string ToTown = ToTitle + "tap TitleManager.TouchToStart\nuntil Cage\nframes 30\n";
+
+		[Fact]
+		public void SoundPlaysIsSilencedByMuteAndKeepsItsVolume()
+		{
+			string data = Run.NewFolder();
+			string first = Run.Player(ToTitle + "show MainManager.bgm\nshow MainManager.bgm.isPlaying\n"
+				+ "tap TitleManager.TouchToStart\nuntil Cage\nframes 30\n"
+				+ "tap MainManager.SetBGMVolume 0.5\ntap MainManager.SetSEVolume 0.25\nshow MainManager.bgm.volume\n"
+				+ "tap Setting.ToggleMute\nshow MainManager.bgm.isPlaying\ntap CityFooter.StageStart\nframes 10\nquit\n", data);
+			Assert.Contains("MainManager.bgm = bgmList0", first);
+			Assert.Contains("MainManager.bgm.isPlaying = True", first);
+			Assert.Contains("MainManager.bgm.volume = 0.5", first);
+			Assert.Contains("MainManager.bgm.isPlaying = False", first);
+
+			string next = Run.Player(ToTitle + "show MainManager.bgm.isPlaying\nshow MainManager.bgm.volume\nshow MainManager.SEVolume\n", data);
+			Assert.Contains("MainManager.bgm.isPlaying = False", next);
+			Assert.Contains("MainManager.bgm.volume = 0.5", next);
+			Assert.Contains("MainManager.SEVolume = 0.25", next);
+		}
+
+		[Fact]
+		public void InformationDialogOpensAndItsPositiveGrantsOnce()
+		{
+			string data = Run.NewFolder();
+			string settings = Path.Combine(data, "settings.json");
+			JsonObject all;
+			using (Stream s = typeof(Server.GameServer).Assembly.GetManifestResourceStream("server-settings.json"))
+				all = JsonNode.Parse(s).AsObject();
+			all["incentives"] = JsonNode.Parse("[{\"id\":1,\"activeFlg\":1,\"dispType\":0,\"intervalType\":-1,\"intervalVolume\":0,\"isOneTimeOnly\":0,"
+				+ "\"incentiveType\":21,\"incentiveVolume\":100,\"title\":\"Present\",\"message\":\"100 diamonds\",\"textOk\":\"Get\",\"textNg\":\"Later\"}]");
+			File.WriteAllText(settings, all.ToJsonString());
+
+			string first = PlayerWithSettings(ToTitle + "labels\nshow MainManager.informationDialog.openFlag\n"
+				+ "tap MainManager.InformationDialogPositive\nshow SaveData.instance.data.diamondPoint\npause\nquit\n", data, settings);
+			Assert.Contains("informationDialogTitle: Present", first);
+			Assert.Contains("informationDialogPositiveLabel: Get", first);
+			Assert.Contains("MainManager.informationDialog.openFlag = True", first);
+			Assert.Contains("SaveData.instance.data.diamondPoint = 25252625", first);
+
+			string next = PlayerWithSettings(ToTitle + "show MainManager.informationDialog.openFlag\nshow SaveData.instance.data.diamondPoint\n", data, settings);
+			Assert.Contains("MainManager.informationDialog.openFlag = False", next);
+			Assert.Contains("SaveData.instance.data.diamondPoint = 25252625", next);
+		}
+
+		[Fact]
+		public void NotificationsAreScheduledOnPauseAndCancelledOnResume()
+		{
+			string paused = Run.NewFolder();
+			Run.Player(ToTitle + "pause\nquit\n", paused);
+			Assert.Equal("1,2", ScheduledNotifications(paused));
+
+			string resumed = Run.NewFolder();
+			Run.Player(ToTitle + "pause\nresume\nquit\n", resumed);
+			Assert.Equal("", ScheduledNotifications(resumed));
+		}
+
+		[Fact]
+		public void ChallengeStageTimerRunsAndFullLivesWaitForNone()
+		{
+			string output = Run.Player(ToTown + "show SaveData.instance.data.challengeStageTimer\nframes 300\n"
+				+ "show SaveData.instance.data.challengeStageTimer\nshow SaveData.instance.data.addChanceTimer\nlabels\n");
+			float[] timer = Regex.Matches(output, @"challengeStageTimer = ([\d.]+)").Select(m => float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
+			// a new player's timer is set to the 30 minutes span, then counts down in game time (300 frames = 10 s)
+			Assert.InRange(timer[0], 1780f, 1800f);
+			Assert.InRange(timer[0] - timer[1], 9.9f, 10.1f);
+			Assert.Contains("SaveData.instance.data.addChanceTimer = 1800", output);
+			Assert.Contains("label CityFooter/lifeNumLabel: 5", output);
+			Assert.Contains("label CityFooter/lifeTimeLabel: FULL", output);
+		}
+
+		[Fact]
+		public void SpentLivesComeBackOnTheirTimer()
+		{
+			string data = Run.NewFolder();
+			Run.Player(ToTitle + "quit\n", data);
+			// the save of a player who has spent two lives (in a stage), 40 s before the next one comes back
+			SQLitePCL.Batteries_V2.Init();
+			using (var db = new SQLite.SQLiteConnection(Path.Combine(data, "user.bytes")))
+			{
+				db.Execute("UPDATE Tbl_Data_Int SET Data = 3 WHERE Id = ?", (int)SaveData.tbl_data_int_index.chancePoint);
+				db.Execute("UPDATE Tbl_Data_Str SET Data = '40' WHERE Id = ?", (int)SaveData.tbl_data_str_index.addChanceTimer);
+			}
+
+			string output = Run.Player(ToTown + "labels\nframes 1200\nlabels\npause\nquit\n", data);
+			Assert.Contains("label CityFooter/lifeNumLabel: 3", output);
+			Assert.Contains("label CityFooter/lifeNumLabel: 4", output);
+			// on pause the device is told when the lives are full again (notification 0), beside the two reminders
+			Assert.Equal("0,1,2", ScheduledNotifications(data));
+		}
+
+		[Fact]
+		public void LoginAndCrashLogsReachTheServer()
+		{
+			string data = Run.NewFolder();
+			string store = Path.Combine(data, "server.json");
+			Run.Player(ToTitle + "pause\nquit\n", data);
+			JsonObject server = JsonNode.Parse(File.ReadAllText(store)).AsObject();
+			Assert.Single(server["log_history_insertUserLogin"].AsArray());
+			Assert.Null(server["log_User_SendCrashLog"]);
+
+			// started again within ten minutes of the last start: reported as a crash
+			Run.Player(ToTitle + "quit\n", data);
+			server = JsonNode.Parse(File.ReadAllText(store)).AsObject();
+			JsonNode crash = server["log_User_SendCrashLog"].AsArray().Single();
+			Assert.Equal((string)server["log_history_insertUserLogin"][0]["device_id"], (string)crash["deviceId"]);
+		}
+
+		[Fact]
+		public void QuitFromTheTitleSavesAndEndsTheProgram()
+		{
+			string data = Run.NewFolder();
+			string first = Run.Player(ToTitle + "frames 300\ntap TitleManager.Positive\nshow SaveData.instance.data.loginTotal\n", data);
+			Assert.DoesNotContain("SaveData.instance.data.loginTotal", first);
+
+			string next = Run.Player(ToTitle + "show SaveData.instance.data.playTime\n", data);
+			double playTime = double.Parse(Regex.Match(next, @"playTime = ([\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
+			Assert.InRange(playTime, 10, 20);
+		}
+
+		static string ScheduledNotifications(string dataPath)
+		{
+			JsonNode prefs = JsonNode.Parse(File.ReadAllText(Path.Combine(dataPath, "playerprefs.json")));
+			return (string)prefs["strings"]["Cross.Android.Notification.ScheduleIds"];
+		}
+
+		/// <summary>Run.Player with the server stand-in's settings file named (GAME_SERVER_SETTINGS), for this run only.</summary>
+		static string PlayerWithSettings(string script, string dataPath, string settings)
+		{
+			var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
+			{
+				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+			};
+			info.Environment["GAME_DATA_PATH"] = dataPath;
+			info.Environment["GAME_SERVER_STORE"] = Path.Combine(dataPath, "server.json");
+			info.Environment["GAME_SERVER_SETTINGS"] = settings;
+			info.Environment.Remove("GAME_SERVER_URL");
+			using (var p = Process.Start(info))
+			{
+				var err = p.StandardError.ReadToEndAsync();
+				p.StandardInput.Write(script);
+				p.StandardInput.Close();
+				string output = p.StandardOutput.ReadToEnd();
+				p.WaitForExit();
+				return output + err.Result;
+			}
+		}
+	}
+}
