@@ -288,6 +288,7 @@ namespace Player
 					var field = type.GetField(name, Members);
 					var property = field == null ? type.GetProperty(name, Members) : null;
 					if (field == null && property == null) return "(no member " + name + ")";
+					if (value == null && !(field != null ? field.IsStatic : property.GetMethod.IsStatic)) return "(no " + names[0] + " in the scene)";
 					value = field != null ? field.GetValue(value) : property.GetValue(value);
 				}
 				type = value?.GetType();

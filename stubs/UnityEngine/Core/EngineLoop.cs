@@ -206,7 +206,8 @@ namespace UnityEngine
 			Object found = null;
 			foreach (GameObject go in AllGameObjects())
 			{
-				if (go.m_IsAsset) continue;
+				// only a scene's root objects (its managers): a blank placeholder made for one field is no one else's
+				if (go.m_IsAsset || go.m_Transform.m_Parent != null) continue;
 				foreach (Component c in go.m_Components)
 				{
 					if (!type.IsInstanceOfType(c)) continue;
