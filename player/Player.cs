@@ -17,11 +17,12 @@ namespace Player
 		/// </summary>
 		public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
 		{
+			{ "Permission", new[] { "JALNEDOR.PermissionControllerExtentions" } },
 			{ "Start", new[] { "StartManager", "SaveData+MainManager+ORMAccess+Cross.Android.Ad.AdManager+TapjoyUnity.Internal.TapjoyUnityInit+TapjoyPlacement+Cross.Android.AlertDialog", "ORMAccessMst", "ORMAccessDeviceId", "SceneManager2",
-				"ObveZa.MonoBehaviour.WWW.Json.JsonManager", "Cross.JsonManager" } },
+				"ObveZa.MonoBehaviour.WWW.Json.JsonManager", "Cross.JsonManager", "ObveZa.Android.AndroidManager+ObveZa.Android.Dialog.DialogManager+ObveZa.Android.AndroidMenuButton" } },
 			{ "AssetBundleLoad", new[] { "ResourcesManager", "AssetBundleLoadManager" } },
 			{ "Babyroom", new[] { "ResourcesManager", "BabyroomManager", "BabyroomListWindow", "CatManager", "BabyroomBaitButton", "Cross.JsonManager" } },
-			{ "StageSelect000", new[] { "ResourcesManager", "StageSelectManager", "UnlockManager", "Heart", "StageSelectObjects", "CityHeader", "RankingManager", "EventRankingManager", "BattleEventRankingManager", "GuildEventRankingManager", "AndroidBackButtonCustom", "Cross.JsonManager" } },
+			{ "StageSelect000", new[] { "ResourcesManager", "StageSelectManager", "UnlockManager", "Heart", "StageSelectObjects", "CityHeader", "RankingManager", "EventRankingManager", "BattleEventRankingManager", "GuildEventRankingManager", "AndroidBackButtonCustom", "UserStageManager", "Cross.JsonManager" } },
 			{ "StageMap1", new[] { "StageMapManager", "StageIconManager" } },
 			{ "StageMapDifficult1", new[] { "StageMapManager", "StageIconManager" } },
 			{ "StageMapOld", new[] { "StageMapManager", "StageIconManager" } },
@@ -34,7 +35,7 @@ namespace Player
 				"FriendManager", "PostManager", "VisitHeader", "GiftWinodw", "NewsManager", "SendStampManager", "StampShopWindow", "ExhibitionSaleManager", "CommentInputWindow", "DeviceChangeCode",
 				"TVManager+Cross.Android.Ad.AdController", "TapjoyShowOfferButton", "TweetButtonCustom", "InviteShareButton", "ScreenShotButton", "AlbumManager", "Setting", "Cross.Android.AndroidButtonDialogQuitCustom",
 				"CoinShop", "DiamondShop", "BuyDiamondWindow", "SaleManager", "RankingManager", "GuildEventRankingManager", "Cross.JsonManager",
-				"SelectBuilding", "RecipeWindow", "RecipeMenuWindow", "RestaurantManager", "OrderManager", "CareSelectWindow", "SelectVegetables", "FortuneTellingManager", "ObstacleRemovalWindow", "ShorterWorkingWindow", "BuyCheckWindow", "HarvestEffect" } },
+				"SelectBuilding", "RecipeWindow", "RecipeMenuWindow", "RestaurantManager", "OrderManager", "CareSelectWindow", "SelectVegetables", "FortuneTellingManager", "ObstacleRemovalWindow", "ShorterWorkingWindow", "BuyCheckWindow", "HarvestEffect", "CollectionManager" } },
 			{ "Showroom", new[] { "ShowroomManager", "CreateShowroomFurniture", "Cross.JsonManager", "ResourcesManager" } },
 		};
 
@@ -66,6 +67,10 @@ namespace Player
 			{ "Animation/Building_31", new[] { "FurnitureAnimation" } },
 			{ "Animation/Building_32", new[] { "FurnitureAnimation" } },
 			{ "Animation/Building_33", new[] { "FurnitureAnimation" } },
+			{ "Cage/Kitchen", new[] { "FurnitureManager+StationaryMove+EditPolygonColliderCity+PolygonCollider2D" } },
+			{ "Cage/Table", new[] { "FurnitureManager+StationaryMove+EditPolygonColliderCity+PolygonCollider2D" } },
+			{ "Cage/Obstacle", new[] { "FurnitureManager+StationaryMove+EditPolygonColliderCity+PolygonCollider2D" } },
+			{ "Cage/Decoration", new[] { "FurnitureManager+StationaryMove+EditPolygonColliderCity+PolygonCollider2D" } },
 			{ "Cage/Floor1", new[] { "FloorManager" } },
 			{ "Cage/Floor2", new[] { "FloorManager" } },
 			{ "Cage/Floor3", new[] { "FloorManager" } },
@@ -115,8 +120,13 @@ namespace Player
 			var built = Build(roots);
 			ApplyData("Scenes/" + name, built);
 			EngineLoop.EndScene();
-			// a window's end filter shows only while it opens or closes: the scene holds it hidden
-			foreach (var window in built.Values.SelectMany(c => c.GetComponentsInChildren<MessageWindow>(true))) if (window.endMyFillter != null) window.endMyFillter.SetActive(false);
+			// a window's end filter shows only while it opens or closes: the scene holds it hidden,
+			// and a window that its scripts have not opened is laid in the scene closed
+			foreach (var window in built.Values.SelectMany(c => c.GetComponentsInChildren<MessageWindow>(true)))
+			{
+				if (window.endMyFillter != null) window.endMyFillter.SetActive(false);
+				if (window.window != null && window.window != window.gameObject && !window.openFlag) window.window.SetActive(false);
+			}
 			return true;
 		}
 
@@ -197,8 +207,10 @@ namespace Player
 					output.WriteLine(words[1] + " = " + Show(words[1]));
 					break;
 				case "type":
-					// type Component.member… [text]: what a person types into the input field (UIInput) that the path reaches.
+					// type Component.member… [text]: what a person types into the input field (UIInput) that the path reaches,
+					// or the value (0…1) to which a person drags the bar or slider (UIProgressBar).
 					if (Show(words[1]) is UIInput input) input.value = words.Length > 2 ? words[2] : "";
+					else if (Show(words[1]) is UIProgressBar bar && words.Length > 2) bar.value = float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture);
 					else output.WriteLine("type: no input " + words[1]);
 					EngineLoop.Frame();
 					break;

@@ -1,4 +1,4 @@
-// The player's entry: starts the server stand-in when none runs, builds the Start scene and runs the script's lines
+// The player's entry: starts the server stand-in when none runs, builds the first scene (the permission request before Start) and runs the script's lines
 // (a file named on the command line, else standard input), printing what the game logs.
 using System;
 using System.IO;
@@ -16,7 +16,8 @@ namespace Player
 			{
 				EngineLoop.SceneLoader = Player.BuildScene;
 				EngineLoop.PrefabLoader = Player.BuildPrefab;
-				Player.BuildScene("Start");
+				EngineLoop.BuildScenes = Player.Scenes.Keys;
+				Player.BuildScene("Permission");
 				string line;
 				while ((line = script.ReadLine()) != null)
 				{

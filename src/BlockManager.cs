@@ -433,6 +433,10 @@ public class BlockManager : MonoBehaviour
 				SetBlockData(block, c);
 			}
 		}
+		//置いてあるネズミも下ろす数に入れる(作成ステージは数を0で書き出す)
+		clearBlockATotal = Mathf.Max(clearBlockATotal, clearBlockAExist);
+		clearBlockBTotal = Mathf.Max(clearBlockBTotal, clearBlockBExist);
+		clearBlockCTotal = Mathf.Max(clearBlockCTotal, clearBlockCExist);
 		CreateBlocks();
 		blockBase.gameObject.SetActive(false);
 	}

@@ -159,7 +159,7 @@ public class BuyDiamondButton : MonoBehaviour
 		list[(int)ItemType.Coin]					= new Item(BuyDiamondWindow.Category.Coin, 25, d, 5000, "coin", "85");
 		list[(int)ItemType.StageStar]				= new Item(BuyDiamondWindow.Category.StageStar, 10, d, 1, "result_star_1", "802");
 		list[(int)ItemType.Shorter]					= new Item(BuyDiamondWindow.Category.Shorter, 0, d, 0, "diamond", "", "", true);
-		list[(int)ItemType.CatCapacity]				= new Item(BuyDiamondWindow.Category.CatCapacity, 30, d, 1, "pict_5");
+		list[(int)ItemType.CatCapacity]				= new Item(BuyDiamondWindow.Category.CatCapacity, 30, d, 1, "pict_5", "97", "98");
 		list[(int)ItemType.GuildCreate]				= new Item(BuyDiamondWindow.Category.GuildCreate, 0, d, 0, "diamond", "", "", true);
 		list[(int)ItemType.CouplingShortening]		= new Item(BuyDiamondWindow.Category.CouplingShortening, 0, d, 1, "diamond");
 
@@ -473,6 +473,8 @@ public class BuyDiamondButton : MonoBehaviour
 			case BuyDiamondWindow.Category.CouplingShortening:
 				// 次からは有料
 				data.couplingFree += volume;
+				// 残り時間をなくす（次のフレームで合体が終わる）
+				SaveData.instance.couplingCatList.ForEach(c => c.restTime = 0f);
 				break;
 
 			// 床の拡張（addNum : 床ID）

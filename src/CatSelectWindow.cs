@@ -434,6 +434,11 @@ public class CatSelectWindow : MonoBehaviour {
 	public void SetCheckMark()
 	{
 		CatIcon catIcon = null;
+		//庭から出した猫のチェックを外す
+		for(int i = 0, max = catIconList.Count; i < max; i ++)
+		{
+			catIconList[i].checkSprite.gameObject.SetActive(false);
+		}
 		for(int i = 0; i < cageManager.catList.Count; i ++)
 		{
 			if(cageManager.catList[i].gameObject.activeSelf)
@@ -546,6 +551,18 @@ public class CatSelectWindow : MonoBehaviour {
 	{
 		catSelectWindow.closeFinishMethodList.Add(new CallMethod(this.gameObject, "OpenNormalReserve"));
 		catSelectWindow.Close();
+	}
+
+	/// <summary>猫ウィンドウが閉じ終わったら合体選択を開く</summary>
+	private void OpenCouplingReserve()
+	{
+		OpenCoupling();
+	}
+
+	/// <summary>猫ウィンドウが閉じ終わったら猫ウィンドウを開き直す</summary>
+	private void OpenNormalReserve()
+	{
+		Open();
 	}
 
 	/// <summary>合体選択を開く</summary>
@@ -724,6 +741,25 @@ public class CatSelectWindow : MonoBehaviour {
 		}
 
 		couplingCheckWindow.Open(couplingCatList[0].catManager.catNo, couplingCatList[0].catManager.identityNo, couplingCatList[0].catManager.scale, couplingCatList[1].catManager.catNo, couplingCatList[1].catManager.identityNo, couplingCatList[1].catManager.scale, true);
+	}
+
+	/// <summary>選んだ時間で2匹の合体を始める</summary>
+	private void StartCoupling()
+	{
+		if(couplingCatList[0] == null || couplingCatList[1] == null || couplingCatList[0].item == null || couplingCatList[1].item == null)
+		{
+			return;
+		}
+		couplingCheckWindow.SaveMagni();
+		for(int i = 0, length = couplingCatList.Length; i < length; i ++ )
+		{
+			Tbl_User_Item item = couplingCatList[i].item;
+			SaveData.CouplingCat couplingCat = new SaveData.CouplingCat(item.item_id, item.state03, SaveData.CouplingTime);
+			SaveData.instance.UpdateItemUseFlag(ORMAccess.CategoryType.Cat, item.item_id, item.state03, ORMAccess.UseFlagType.Coupling);
+			SaveData.instance.couplingCatList.Add(couplingCat);
+			SaveData.instance.SaveCouplingRestTime(couplingCat);
+		}
+		ReloadScene();
 	}
 
 	/// <summary>NewHamsterチェック</summary>

@@ -286,8 +286,16 @@ public partial class SaveData : MonoBehaviour
 		if (oRMAccess != null && oRMAccess.dbManager != null)
 		{
 			List<Tbl_User_Item> rows = oRMAccess.GetDataItemList(ORMAccess.CategoryType.Cat);
+			int strokeNum = 0;
+			int eatNum = 0;
 			for (int i = 0, count = rows.Count; i < count; i++)
 			{
+				// 撫でた総数・食べた総数は猫ごとの数(state01, state02)の合計. 手放した猫の分も数える
+				if (rows[i] != null)
+				{
+					strokeNum += rows[i].state01;
+					eatNum += rows[i].state02;
+				}
 				// 手放した猫は持っていない
 				if (rows[i] == null || rows[i].use_flag == (int)ORMAccess.UseFlagType.Sell)
 				{
@@ -295,6 +303,8 @@ public partial class SaveData : MonoBehaviour
 				}
 				catList.Add(rows[i]);
 			}
+			CatManager.StrokeNum = strokeNum;
+			CatManager.EatNum = eatNum;
 		}
 		tbl_user_catList = catList;
 
@@ -1737,7 +1747,7 @@ public partial class SaveData : MonoBehaviour
 		}
 	}
 
-	private void SaveCouplingRestTime(CouplingCat couplingCat)
+	public void SaveCouplingRestTime(CouplingCat couplingCat)
 	{
 		Tbl_User_Item cat = FindUserCat(couplingCat.catNo, couplingCat.identityNo);
 		if (cat != null)

@@ -29,6 +29,8 @@ public class StageIconPack : MonoBehaviour
 
 	private int loopNum;
 	private bool initFlag;
+	// アイコンを原版から並べたか
+	private bool createFlag;
 
 	void Awake()
 	{
@@ -67,6 +69,7 @@ public class StageIconPack : MonoBehaviour
 			stageIconList.Add(stageIcon);
 		}
 		stageIconBase.gameObject.SetActive(false);
+		createFlag = true;
 	}
 
 	/// <summary>
@@ -115,6 +118,13 @@ public class StageIconPack : MonoBehaviour
 				continue;
 			}
 			stageIcon.stageIndex = loopNum * loopStageNum + startStageNo + i + 1;
+			if (normalFlag && createFlag)
+			{
+				//並べたアイコンはマップ何枚目かの高さに置く
+				Vector3 pos = stageIcon.transform.localPosition;
+				pos.y = (i + 0.5f) * MapHeight / stageIconList.Count - MapHeight * 0.5f + startStageNo / StageMapManager.NormalStageNum * MapHeight;
+				stageIcon.transform.localPosition = pos;
+			}
 			stageIcon.name = stageIcon.stageIndex.ToString();
 			if (stageMap != null && stageMap.imageMax > 0 && stageMap.frameMax > 0)
 			{

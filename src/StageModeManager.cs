@@ -144,6 +144,11 @@ public class StageModeManager : GameManager
 			missionWindow.blockManager = blockManager;
 		}
 
+		//町から直接来たとき(まだステージを選んでいない)はマップが最初に選ぶのと同じ次のステージ
+		if (WorldManager.GetStageNumber() < 1)
+		{
+			WorldManager.SetStageNumber(WorldManager.GetStageStarsCount() + 1);
+		}
 		InitStageData();
 		UseLife();
 		Init();

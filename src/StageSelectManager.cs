@@ -186,6 +186,11 @@ public class StageSelectManager : MonoBehaviour
             {
                 Application.LoadLevelAdditive("StageMapDifficult1");
             }
+            else
+            {
+                //曜日とイベントのワールドはイベントのマップ
+                Application.LoadLevelAdditive("StageMapOld");
+            }
         }
         else
         {

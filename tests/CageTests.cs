@@ -13,6 +13,87 @@ namespace Tests
 		/// <summary>The tutorial ended, the town entered again.</summary>
 		const string AfterTutorial = NewTown + "tap CityTutorial.End\ntap SceneManager2.Load Cage\nframes 60\n";
 
+		/// <summary>The first hamster's touch as TouchEventCamera sends it to the hamster's collider.</summary>
+		const string Stroke = "tap CageManager.catList.0.TouchEventDown\ntap CageManager.catList.0.TouchEventUp\n";
+
+		/// <summary>The game started again on the same data.</summary>
+		const string Restart = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n";
+
+		[Fact]
+		public void StrokingTheHamsterCountsTheStrokeAndTheExpAndBothAreSaved()
+		{
+			string data = Run.NewFolder();
+			string output = Run.Player(AfterTutorial + Stroke + "frames 5\nlabels\n", data);
+			Assert.Contains("猫ちゃんの撫で総数1", output);
+			Assert.Contains("label CageManager/strokeNumLabel: 1", output);
+			Assert.Contains("label CityHeader/expLabel: 1/50", output);
+			output = Run.Player(Restart + "show CatManager.StrokeNum\nshow SaveData.instance.tbl_user_catList.0.state01\nlabels\n", data);
+			Assert.Contains("CatManager.StrokeNum = 1", output);
+			Assert.Contains("SaveData.instance.tbl_user_catList.0.state01 = 1", output);
+			Assert.Contains("label CityHeader/expLabel: 1/50", output);
+		}
+
+		[Fact]
+		public void ExpPastTheLevelOpensTheLevelUpWindow()
+		{
+			string output = Run.Player(AfterTutorial + "show CityLevelUpManager.messageWindow.openFlag\ntap CageWindowManager.cityLevelUpManager.AddExp 60 0.6\nframes 30\n"
+				+ "show CityLevelUpManager.messageWindow.openFlag\nshow CityLevelUpManager.text.text\nlabels\n");
+			Assert.True(output.IndexOf("openFlag = False") >= 0 && output.IndexOf("openFlag = False") < output.IndexOf("CityLevelUpManager.messageWindow.openFlag = True"));
+			Assert.Contains("CityLevelUpManager.text.text = Lv.1 → Lv.2", output);
+			Assert.Contains("label CityHeader/levelLabel: 2", output);
+		}
+
+		[Fact]
+		public void HamsterGoesOutOfTheYardAndBackAndStaysWhereItWasPut()
+		{
+			string data = Run.NewFolder();
+			string output = Run.Player(AfterTutorial + "tap CageManager.OpenCatSelectWindow\nframes 5\ntap CatSelectWindow.catIconList.0.SelectCat\n"
+				+ "show CageManager.catNum\ntap CatSelectWindow.catSelectWindow.Close\nframes 40\ntap CageManager.OpenCatSelectWindow\nframes 5\n"
+				+ "show CatSelectWindow.catIconList.0.checkSprite.gameObject.activeSelf\ntap CatSelectWindow.catIconList.1.SelectCat\nshow CageManager.catOverWindow.openFlag\n", data);
+			Assert.Contains("CageManager.catNum = 0", output);
+			Assert.Contains("CatSelectWindow.catIconList.0.checkSprite.gameObject.activeSelf = False", output);
+			Assert.Contains("CageManager.catOverWindow.openFlag = True", output);
+			output = Run.Player(Restart + "show CageManager.catNum\ntap CageManager.OpenCatSelectWindow\nframes 5\ntap CatSelectWindow.catIconList.0.SelectCat\n"
+				+ "show CageManager.catNum\nshow CageManager.catList.0.gameObject.activeSelf\n", data);
+			Assert.Contains("CageManager.catNum = 0\n", output.Replace("\r", ""));
+			Assert.Contains("CageManager.catNum = 1\nCageManager.catList.0.gameObject.activeSelf = True", output.Replace("\r", ""));
+		}
+
+		[Fact]
+		public void SortAndNurseryButtonsShowOnlyAfterTheTutorial()
+		{
+			string output = Run.Player(NewTown + "tap CageManager.OpenCatSelectWindow\nframes 5\nshow CatSelectWindow.sortButton.activeSelf\n"
+				+ "tap CityTutorial.End\ntap SceneManager2.Load Cage\nframes 60\ntap CageManager.OpenCatSelectWindow\nframes 5\n"
+				+ "show CatSelectWindow.sortButton.activeSelf\nshow CatSelectWindow.babyButton.activeSelf\n");
+			Assert.True(output.IndexOf("sortButton.activeSelf = False") >= 0 && output.IndexOf("sortButton.activeSelf = False") < output.IndexOf("sortButton.activeSelf = True"));
+			Assert.Contains("CatSelectWindow.babyButton.activeSelf = True", output);
+		}
+
+		[Fact]
+		public void TutorialRunsStepByStepFromTheKitchenToTheShop()
+		{
+			string kitchen = "tap CreateFurniture.kitchenList.0.stationaryMove.TouchEventDown\ntap CreateFurniture.kitchenList.0.stationaryMove.TouchEventUp\nframes 10\n";
+			string table = "tap CreateFurniture.tableList.0.stationaryMove.TouchEventDown\ntap CreateFurniture.tableList.0.stationaryMove.TouchEventUp\nframes 10\n";
+			string step = "show SaveData.instance.data.tutorial\nshow CityTutorial.messageLabel.text\n";
+			string output = Run.Player(NewTown + "tap CityTutorial.NextData\nframes 5\n" + kitchen + "show CityTutorial.paperTutorial.activeSelf\ntap CityTutorial.EndPaper\nframes 5\n"
+				+ "tap CageWindowManager.recipeWindow.recipeItemList.0.SetCreateFood\nframes 10\ntap CageWindowManager.recipeWindow.careSelectButtonList.0.Click\nframes 10\n"
+				+ "tap CageWindowManager.recipeWindow.StartCreateFood\nframes 10\n" + step
+				+ "tap CreateFurniture.kitchenList.0.Shortening\nframes 10\ntap ShorterWorkingWindow.ClickOk\nframes 10\n" + step + kitchen + step
+				+ table + "tap CityTutorial.EndPaper\nframes 5\n" + step + "tap RestaurantManager.ClickFeed\nframes 10\n"
+				+ "tap CreateFurniture.tableList.0.Shortening\nframes 10\ntap ShorterWorkingWindow.ClickOk\nframes 10\n" + step
+				+ table + "frames 60\ntap RestaurantManager.CloseResult\nframes 10\n" + step).Replace("\r", "");
+			Assert.Contains("CityTutorial.paperTutorial.activeSelf = True", output);
+			string[] steps = { "7\nCityTutorial.messageLabel.text = 料理ができるまでには時間がかかるよ。", "8\nCityTutorial.messageLabel.text = できた料理をタップして受け取ろう！",
+				"9\nCityTutorial.messageLabel.text = 次はテーブルをタップしてみよう！", "11\nCityTutorial.messageLabel.text = ハムスターを選んでスタートを押そう！",
+				"13\nCityTutorial.messageLabel.text = 売り上げを受け取ろう！", "16\nCityTutorial.messageLabel.text = テーブルのタブを選んでね" };
+			int at = 0;
+			foreach (string s in steps)
+			{
+				at = output.IndexOf("SaveData.instance.data.tutorial = " + s, at);
+				Assert.True(at >= 0, s);
+			}
+		}
+
 		[Fact]
 		public void EnterTownShowsTheHamsterTheHeaderAndTheFooter()
 		{

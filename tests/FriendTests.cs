@@ -103,6 +103,34 @@ namespace Tests
 			Assert.Contains("PostManager.VisitOperation = False", output);   // the refusal frees the next visit
 		}
 
+		/// <summary>A touch on the visited hamster (the camera's message to it), then the finger lifted.</summary>
+		const string Stroke = "tap CageManager.catList.0.TouchEventDown\nframes 30\ntap CageManager.catList.0.TouchEventUp\nframes 5\n";
+
+		[Fact]
+		public void StrokeOfAVisitedHamsterCountsOnceAndReachesTheServer()
+		{
+			string store = NewStore();
+			Player a = NewPlayer(store, "Hamtown"), b = NewPlayer(store, "Chipland");
+			string output = Run.Player(ToTown + Visit(a) + Stroke + Stroke + "show FriendManager.StrokeCount\nshow CatManager.StrokeNum\n"
+				+ "tap VisitHeader.ReturnMyHome\n" + Load, b.Data, store);
+			Assert.Contains("FriendManager.StrokeCount = 1", output);   // their one hamster's stroke; the second touch adds none
+			Assert.Contains("CatManager.StrokeNum = 0", output);   // not the visitor's own strokes
+			Assert.Contains("\"strokes\":1,", File.ReadAllText(store));   // sent on the way home
+		}
+
+		[Fact]
+		public void StrokesUsedUpTodayLeaveTheNextVisitsHamsterUncounted()
+		{
+			string store = NewStore();
+			Player a = NewPlayer(store, "Hamtown"), b = NewPlayer(store, "Chipland");
+			Run.Player(ToTown + Visit(a) + Stroke + "tap VisitHeader.ReturnMyHome\n" + Load, b.Data, store);
+			string output = Run.Player(ToTown + Visit(a) + "show PostManager.StrokeMax\n" + Stroke + "show FriendManager.StrokeCount\n"
+				+ "tap VisitHeader.ReturnMyHome\n" + Load, b.Data, store);
+			Assert.Contains("PostManager.StrokeMax = 0", output);
+			Assert.Contains("FriendManager.StrokeCount = 0", output);
+			Assert.Single(Regex.Matches(File.ReadAllText(store), "\"strokes\":1,"));   // the second visit sends none
+		}
+
 		[Fact]
 		public void FriendShopSellsForFriendPointsOnceADay()
 		{
@@ -218,6 +246,48 @@ namespace Tests
 			Assert.Contains("ShowroomManager.ShowroomMode = False", output);
 		}
 
+		/// <summary>The visitor waits for the friend window's first opening (its paper), then asks for part of the dishes held.</summary>
+		const string Visitor = "tap FriendManager.OpenFriendWindow\nframes 10\nshow EmergencyOrderManager.emergencyButton.activeSelf\n";
+
+		[Fact]
+		public void EmergencyVisitorAsksForDishesTakesThemAndLeaves()
+		{
+			string store = NewStore();
+			Player a = NewPlayer(store, "Hamtown"), b = NewPlayer(store, "Chipland");
+			string output = Run.Player(ToTown + "show SaveData.instance.data.coinNum\nshow SaveData.instance.data.chancePoint\n" + Visitor
+				+ "show EmergencyOrderManager.emergencyUserNameLabel.text\nshow SaveData.instance.data.emergencyOrderMstItemId1\n"
+				+ "tap EmergencyOrderManager.OpenEmergencyOrder\nframes 3\nshow EmergencyOrderManager.haveNumList.0.text\nshow EmergencyOrderManager.needNumList.0.text\n"
+				+ "show EmergencyOrderManager.coinNumLabelList.0.text\ntap EmergencyOrderManager.Check\nframes 5\nshow EmergencyOrderManager.successWindow.openFlag\n"
+				+ "show SaveData.instance.foodList.0\nshow SaveData.instance.data.coinNum\n"
+				+ "show SaveData.instance.data.chancePoint\nshow SaveData.instance.data.emergencyOrderInTimer\nshow EmergencyOrderManager.emergencyButton.activeSelf\n", b.Data, store);
+			Assert.Contains("EmergencyOrderManager.emergencyButton.activeSelf = True", output);
+			Assert.Contains("EmergencyOrderManager.emergencyUserNameLabel.text = " + a.Name, output);   // the other player comes
+			Assert.Contains("SaveData.instance.data.emergencyOrderMstItemId1 = 3", output);   // the dish held most: Salad
+			Assert.Contains("EmergencyOrderManager.haveNumList.0.text = 3", output);
+			Assert.Contains("EmergencyOrderManager.needNumList.0.text = x1", output);   // a quarter at most of the three held
+			// The game pays round(id / 6) coins a dish: the data's Salad, id 3, is worth round(0.5) = 0.
+			Assert.Contains("EmergencyOrderManager.coinNumLabelList.0.text = x0", output);
+			Assert.Contains("EmergencyOrderManager.successWindow.openFlag = True", output);
+			Assert.Contains("SaveData.instance.foodList.0 = 2", output);   // the Salad handed over
+			Assert.Contains("\"visitorId\":\"" + a.Id + "\"", File.ReadAllText(store));
+			int coins = int.Parse(Regex.Match(output, @"data\.coinNum = (\d+)").Groups[1].Value);
+			int chance = int.Parse(Regex.Match(output, @"data\.chancePoint = (\d+)").Groups[1].Value);
+			Assert.Equal(2, Regex.Matches(output, "data\\.coinNum = " + coins + "\\b").Count);
+			Assert.Contains("SaveData.instance.data.chancePoint = " + (chance + 1), output);
+			Assert.Matches(@"emergencyOrderInTimer = 10[78]\d", output);   // the next one comes in eighteen minutes
+			Assert.EndsWith("EmergencyOrderManager.emergencyButton.activeSelf = False", output.Replace("\r", "").Trim());
+		}
+
+		[Fact]
+		public void NoEmergencyVisitorWhenNoOtherPlayerIsKnown()
+		{
+			string store = NewStore();
+			Player a = NewPlayer(store, "Hamtown");
+			string output = Run.Player(ToTown + Visitor + "show SaveData.instance.data.emergencyOrderAnimalId\n", a.Data, store);
+			Assert.Contains("EmergencyOrderManager.emergencyButton.activeSelf = False", output);
+			Assert.Contains("SaveData.instance.data.emergencyOrderAnimalId = 0", output);
+		}
+
 		[Fact]
 		public void ProfileCommentReachesTheServerAndAVisitorReadsIt()
 		{
@@ -227,6 +297,25 @@ namespace Tests
 			Assert.Contains("\"comment\":\"Hello!\"", File.ReadAllText(store));
 			string output = Run.Player(ToTown + Visit(a) + "show CommentInputWindow.commentText.text\n", b.Data, store);
 			Assert.Contains("CommentInputWindow.commentText.text = Hello!", output);
+		}
+
+		[Fact]
+		public void MarketSetIsBoughtForCoinsPlacedAndKeptInTheTown()
+		{
+			string data = Run.NewFolder();
+			// The merchant comes at level 6; the set (server settings) is two decorations for 300 coins.
+			string buy = Run.Player(FirstStart("Hamtown") + "tap CityLevelUpManager.AddExp 3000 0\nframes 5\nshow ExhibitionSaleManager._merchantObject.activeSelf\n"
+				+ "show SaveData.instance.data.coinNum\ntap ExhibitionSaleManager.Click\n" + Load + "tap ExhibitionSaleManager._exhibisionSaleProducts.0.Click\nframes 5\n"
+				+ "show ExhibitionSaleManager._nameLabel.text\ntap ExhibitionSaleManager.ClickBuy\n" + Load + "tap SelectBuilding.BuildingMoveFinish\nframes 5\n"
+				+ "show SaveData.instance.data.coinNum\nshow ExhibitionSaleManager.IsMove\n", data);
+			int before = int.Parse(Regex.Match(buy, @"data\.coinNum = (\d+)").Groups[1].Value);
+			Assert.Contains("ExhibitionSaleManager._merchantObject.activeSelf = True", buy);
+			Assert.Contains("ExhibitionSaleManager._nameLabel.text = かざりセット", buy);
+			Assert.Contains("data.coinNum = " + (before - 300) + "\n", buy.Replace("\r", ""));
+			Assert.Contains("ExhibitionSaleManager.IsMove = False", buy);   // placed
+
+			string later = Run.Player(ToTown + "show CreateFurniture.decorationList\n", data);
+			Assert.Contains("CreateFurniture.decorationList = [decoration31_0 (FurnitureManager), decoration32_0 (FurnitureManager)]", later);
 		}
 	}
 }

@@ -59,6 +59,49 @@ namespace Tests
 		}
 
 		[Fact]
+		public void InformationDialogInTheTownOpensAndItsPositiveGrantsOnce()
+		{
+			string data = Run.NewFolder();
+			string settings = Path.Combine(data, "settings.json");
+			JsonObject all;
+			using (Stream s = typeof(Server.GameServer).Assembly.GetManifestResourceStream("server-settings.json"))
+				all = JsonNode.Parse(s).AsObject();
+			// display type 5: the town (InformationType.Cat)
+			all["incentives"] = JsonNode.Parse("[{\"id\":2,\"activeFlg\":1,\"dispType\":5,\"intervalType\":-1,\"intervalVolume\":0,\"isOneTimeOnly\":0,"
+				+ "\"incentiveType\":21,\"incentiveVolume\":50,\"title\":\"Town gift\",\"message\":\"50 diamonds\",\"textOk\":\"Take\",\"textNg\":\"Later\"}]");
+			File.WriteAllText(settings, all.ToJsonString());
+
+			string first = PlayerWithSettings(ToTitle + "show MainManager.informationDialog.openFlag\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n"
+				+ "show MainManager.informationDialog.openFlag\nshow MainManager.informationDialogTitle.text\nshow SaveData.instance.data.diamondPoint\n"
+				+ "tap MainManager.InformationDialogPositive\nshow SaveData.instance.data.diamondPoint\npause\nquit\n", data, settings);
+			// not at the title (its display type has none), open in the town
+			Assert.Equal(new[] { "False", "True" }, Regex.Matches(first, @"informationDialog.openFlag = (\w+)").Select(m => m.Groups[1].Value));
+			Assert.Contains("MainManager.informationDialogTitle.text = Town gift", first);
+			var diamonds = Regex.Matches(first, @"diamondPoint = (\d+)").Select(m => long.Parse(m.Groups[1].Value)).ToList();
+			Assert.Equal(diamonds[0] + 50, diamonds[1]);
+
+			string next = PlayerWithSettings(ToTown + "show MainManager.informationDialog.openFlag\nshow SaveData.instance.data.diamondPoint\n", data, settings);
+			Assert.Contains("MainManager.informationDialog.openFlag = False", next);
+			Assert.Contains("SaveData.instance.data.diamondPoint = " + diamonds[1], next);
+		}
+
+		[Fact]
+		public void MenuKeyAsksAndYesSavesAndEndsTheProgram()
+		{
+			string data = Run.NewFolder();
+			// a second press within a second of the first is not taken
+			string first = Run.Player(ToTitle + "frames 300\nkey Menu\nframes 2\nshow AndroidDevice.dialog\ntap AndroidDevice.dialog.Negative\nkey Menu\nframes 2\nshow AndroidDevice.dialog\n"
+				+ "frames 30\nkey Menu\nframes 2\ntap AndroidDevice.dialog.Positive\nscene\n", data);
+			Assert.Contains("AndroidDevice.dialog = 終了しますか？ /  [はい][いいえ]", first);
+			Assert.Contains("AndroidDevice.dialog = \n", first.Replace("\r", ""));
+			Assert.Single(Regex.Matches(first, "scene Title"));
+
+			string next = Run.Player(ToTitle + "show SaveData.instance.data.playTime\n", data);
+			double playTime = double.Parse(Regex.Match(next, @"playTime = ([\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
+			Assert.InRange(playTime, 10, 20);
+		}
+
+		[Fact]
 		public void NotificationsAreScheduledOnPauseAndCancelledOnResume()
 		{
 			string paused = Run.NewFolder();

@@ -110,6 +110,8 @@ namespace Tests
 			Assert.Contains("AlbumManager.nextButton.activeSelf = True", output);
 			Assert.Contains("AlbumManager.prevButton.activeSelf = True", output);
 			Assert.Equal(new[] { "1/2", "2/2", "1/2" }, Regex.Matches(output, @"pageLabel.text = (\S+)").Select(m => m.Groups[1].Value));
+			// both pictures are handed to the media scanner
+			Assert.Equal(2, Regex.Matches(output, "search path : ").Count);
 		}
 
 		[Fact]
@@ -119,16 +121,19 @@ namespace Tests
 			string first = Run.Player(ToTown + "tap Setting.Open\nshow Setting.window.openFlag\n"
 				+ "tap Setting.ToggleMute\ntap Setting.ToggleMuteSE\ntap Setting.ToggleBabyNotification\ntap Setting.TogglePushNotification\n"
 				+ "tap Setting.ToggleNameDisp\ntap Setting.SetNormalLanguage English\ntap Setting.SetButtonLanguage English\nframes 2\n"
+				+ "type Setting.bgmVolume 0.3\ntype Setting.seVolume 0.6\nshow MainManager.bgm.volume\nshow MainManager.soundList.0.volume\n"
 				+ "show MainManager.bgm.isPlaying\nshow Setting.LanguageEnCheckSprite.gameObject.activeSelf\nshow TweetButtonCustom.buttonLabel.text\npause\nquit\n", data);
 			Assert.Contains("Setting.window.openFlag = True", first);
 			Assert.Contains("MainManager.bgm.isPlaying = False", first);
 			Assert.Contains("Setting.LanguageEnCheckSprite.gameObject.activeSelf = True", first);
 			Assert.Contains("TweetButtonCustom.buttonLabel.text = Tweet", first);
+			Assert.Contains("MainManager.bgm.volume = 0.3\n", first.Replace("\r", ""));
+			Assert.Contains("MainManager.soundList.0.volume = 0.6\n", first.Replace("\r", ""));
 
 			string next = Run.Player(ToTown + "show SaveData.instance.data.muteFlag\nshow SaveData.instance.data.muteSEFlag\n"
 				+ "show SaveData.instance.data.babyNotificationFlag\nshow SaveData.instance.data.pushNotificationFlag\nshow Setting.SettingNameDispFlag\n"
 				+ "show MainManager.bgm.isPlaying\nshow Setting.LanguageEnCheckSprite.gameObject.activeSelf\nshow Setting.ButtonLanguageEnCheckSprite.gameObject.activeSelf\n"
-				+ "show Setting.deviceChangeCodeTitleLabel.text\n", data);
+				+ "show Setting.deviceChangeCodeTitleLabel.text\nshow Setting.bgmVolume.value\nshow Setting.seVolume.value\nshow MainManager.bgm.volume\n", data);
 			Assert.Contains("SaveData.instance.data.muteFlag = True", next);
 			Assert.Contains("SaveData.instance.data.muteSEFlag = True", next);
 			Assert.Contains("SaveData.instance.data.babyNotificationFlag = False", next);
@@ -138,14 +143,36 @@ namespace Tests
 			Assert.Contains("Setting.LanguageEnCheckSprite.gameObject.activeSelf = True", next);
 			Assert.Contains("Setting.ButtonLanguageEnCheckSprite.gameObject.activeSelf = True", next);
 			Assert.DoesNotContain("引き継ぎコード", next);
+			Assert.Contains("Setting.bgmVolume.value = 0.3\n", next.Replace("\r", ""));
+			Assert.Contains("Setting.seVolume.value = 0.6\n", next.Replace("\r", ""));
+			Assert.Contains("MainManager.bgm.volume = 0.3\n", next.Replace("\r", ""));
 		}
 
 		[Fact]
 		public void BackKeyAsksAndYesQuitsTheGame()
 		{
-			string output = Run.Player(ToTown + "key Escape\nframes 5\nscene\ntap AndroidButtonDialogQuitCustom.Positive\nscene\n");
-			// The second "scene" is not answered: the program ended.
+			string output = Run.Player(ToTown + "key Escape\nframes 5\nshow AndroidDevice.dialog\ntap AndroidDevice.dialog.Negative\nshow AndroidDevice.dialog\nscene\n"
+				+ "frames 40\nkey Escape\nframes 5\ntap AndroidDevice.dialog.Positive\nscene\n");
+			Assert.Contains("AndroidDevice.dialog = 終了確認 / アプリを終了しますか？ [はい][いいえ]", output);
+			Assert.Contains("AndroidDevice.dialog = \n", output.Replace("\r", ""));
+			// "No" leaves the game in the town; after "Yes" the last "scene" is not answered: the program ended.
 			Assert.Equal(2, Regex.Matches(output, "scene Cage").Count);
+		}
+
+		[Fact]
+		public void PermissionsAtStartAreGrantedOrAskedForAgainWhenDenied()
+		{
+			string granted = Run.Player("frames 3\nshow AndroidDevice.dialog\nuntil Title\n");
+			Assert.Contains("RuntimePermissions.OnAlreadyPermissionsRoot()", granted);
+			Assert.Contains("AndroidDevice.dialog = \n", granted.Replace("\r", ""));
+
+			// Denied: the explanation dialog, then the system's answer, then the same request again; the game waits before Start.
+			string denied = WithEnvironment("frames 3\nshow AndroidDevice.dialog.title\ntap AndroidDevice.dialog.Positive\nframes 2\nshow AndroidDevice.dialog.title\nframes 30\nscene\n",
+				Run.NewFolder(), "GAME_DENIED_PERMISSIONS", "WRITE_EXTERNAL_STORAGE");
+			Assert.Equal(2, Regex.Matches(denied, "AndroidDevice.dialog.title = 当アプリのご利用について").Count);
+			Assert.Contains("OnRequestPermissionsResultRoot(string permissionResult) : android.permission.WRITE_EXTERNAL_STORAGE,-1", denied);
+			Assert.DoesNotContain("OnAlreadyPermissionsRoot", denied);
+			Assert.Contains("scene Permission", denied);
 		}
 
 		[Fact]

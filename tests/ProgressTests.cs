@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -59,6 +62,78 @@ namespace Tests
 			Assert.Matches(@"SaveData.instance.data.missionIds = \[[1-9]\d*, [1-9]\d*, [1-9]\d*\]", output);
 			Assert.Contains("SaveData.instance.data.missionCounts = [0, 0, 0]", output);
 			Assert.Contains("DailyMissionManager.rewardButton.activeSelf = False", output);
+		}
+
+		/// <summary>A player back in the town the next time (the save of the last pause).</summary>
+		const string Back = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 60\n";
+
+		[Fact]
+		public void DailyMissionsCountPlayPayEachRewardOnceAndAreSaved()
+		{
+			// Today's three are drawn at random; EXP (GetExp), a fortune at level 20 (UseCoin 1000, FortuneTelling) finish theirs.
+			string data = Run.NewFolder();
+			string play = Run.Player(Town + "tap DailyMissionManager.Open\nshow SaveData.instance.data.missionIds\n"
+				+ "tap CityLevelUpManager.AddExp 5250 0\nframes 5\ntap CityLevelUpManager.Close\ntap FortuneTellingManager.Open\nframes 3\n"
+				+ "tap FortuneTellingManager.StartAnimation\nframes 3\ntap FortuneTellingManager.SkipAnimation\nframes 5\n"
+				+ "show SaveData.instance.data.missionCounts\npause\nframes 5\n", data);
+			int[] ids = Regex.Match(play, @"missionIds = \[(.*)\]").Groups[1].Value.Split(", ").Select(int.Parse).ToArray();
+			int[] done = ids.Select(id => id == 9 ? 100 : id == 8 ? 1000 : id == 13 ? 1 : 0).ToArray();
+			int clear = done.Count(n => n > 0);
+			string counts = "SaveData.instance.data.missionCounts = [" + string.Join(", ", done) + "]";
+			Assert.Contains(counts, play);
+
+			string reward = Run.Player(Back + "tap DailyMissionManager.Open\nshow SaveData.instance.data.missionCounts\nshow DailyMissionManager.rewardButton.activeSelf\n"
+				+ "show SaveData.instance.data.coinNum\ntap DailyMissionManager.GetReward\nframes 3\nshow SaveData.instance.data.coinNum\n"
+				+ "tap DailyMissionManager.GetReward\nframes 3\nshow SaveData.instance.data.coinNum\nshow SaveData.instance.data.missionAchieveReceive\n", data);
+			Assert.Contains(counts, reward);   // saved
+			Assert.Contains("DailyMissionManager.rewardButton.activeSelf = " + (clear > 0 ? "True" : "False"), reward);
+			int[] coins = Regex.Matches(reward, @"data\.coinNum = (\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+			Assert.Equal(new[] { coins[0], coins[0] + (clear > 0 ? 300 : 0), coins[0] + (clear > 0 ? 300 : 0) }, coins);   // paid once
+			Assert.Contains("SaveData.instance.data.missionAchieveReceive = " + ((1 << clear) - 1), reward);
+		}
+
+		/// <summary>The kitchen's salad cooked by the first hamster and harvested at once for a diamond: a point of its love each.</summary>
+		const string Cook = "tap RecipeWindow.Create\nframes 5\ntap RecipeWindow.recipeItemList.0.SetCreateFood\nframes 3\n"
+			+ "tap RecipeWindow.careSelectButtonList.0.Click\nframes 3\ntap RecipeWindow.CheckMaterial\nframes 5\n"
+			+ "tap RecipeWindow.selectKitchen.Shortening\ntap ShorterWorkingWindow.ClickOk\nframes 3\ntap RecipeWindow.selectKitchen.FurnitureTap\nframes 5\n";
+
+		[Fact]
+		public void LoveRankOfTheCollectionBookPaysItsRewardOnceAndFillsAStar()
+		{
+			const string Detail = "tap CollectionListWindow.loveCollectionListItemList.0.Click\nframes 3\nshow SaveData.instance.data.diamondPoint\n";
+			string output = Run.Player(Town + string.Concat(Enumerable.Repeat(Cook, 15)) + "tap CollectionListWindow.Open\ntap CollectionListWindow.OpenLoveList\n"
+				+ "show CollectionListWindow.loveRankLabel.text\nshow CollectionListWindow.loveCollectionListItemList.0.isReward\nshow SaveData.instance.data.diamondPoint\n"
+				+ Detail + "show CollectionListWindow.rewardWindow.openFlag\nshow CollectionListWindow.nextLoveLabel.text\n"
+				+ "show CollectionListWindow.loveRankStars.0.spriteName\nshow CollectionListWindow.loveRankStars.1.spriteName\n"
+				+ "show CollectionListWindow.loveCollectionListItemList.0.isReward\n" + Detail
+				+ "tap CollectionListWindow.OpenCookingList\nshow CollectionListWindow.cookingRankLabel.text\nshow CollectionListWindow.cookingCategoryLabels.0.text\n");
+			Assert.Contains("CollectionListWindow.loveRankLabel.text = 1/24", output);   // love 15: the first star
+			Assert.Contains("CollectionListWindow.loveCollectionListItemList.0.isReward = True", output);
+			Assert.Contains("CollectionListWindow.rewardWindow.openFlag = True", output);
+			Assert.Contains("CollectionListWindow.nextLoveLabel.text = 35", output);
+			Assert.Contains("CollectionListWindow.loveRankStars.0.spriteName = star_1\nCollectionListWindow.loveRankStars.1.spriteName = star_2", output.Replace("\r", ""));
+			Assert.Contains("CollectionListWindow.loveCollectionListItemList.0.isReward = False", output);
+			int[] diamonds = Regex.Matches(output, @"data\.diamondPoint = (\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+			Assert.Equal(new[] { diamonds[0], diamonds[0] + 1, diamonds[0] + 1 }, diamonds);   // the rank's gem, once
+			// The cooking collection: six dishes of each cooking type at cooking levels 13-18, none cooked yet.
+			Assert.Contains("CollectionListWindow.cookingRankLabel.text = 0/108", output);
+			Assert.Contains("CollectionListWindow.cookingCategoryLabels.0.text = 0/6", output);
+		}
+
+		[Fact]
+		public void FinishedCityMissionPaysOnceAndAnUnfinishedOneOffersNoButton()
+		{
+			const string Roulette = "tap CityMissionManager.cityMissionItemList.7.Click\n";
+			string output = Run.Player(Town + "tap CityMissionManager.Open\ntap RouletteManager.Open\ntap RouletteManager.Spin\nframes 120\n"
+				+ "tap CityMissionManager.Open\nshow SaveData.instance.data.chancePoint\n" + Roulette + "show CityMissionManager.buttonCollider.enabled\n"
+				+ "tap CityMissionManager.GetReward\nframes 5\nshow SaveData.instance.data.chancePoint\n" + Roulette + "tap CityMissionManager.GetReward\nframes 5\n"
+				+ "show SaveData.instance.data.chancePoint\ntap CityMissionManager.cityMissionItemList.3.Click\nshow CityMissionManager.countLabel.text\n"
+				+ "show CityMissionManager.buttonCollider.enabled\n");
+			Assert.Contains("CityMissionManager.buttonCollider.enabled = True", output);
+			int[] lives = Regex.Matches(output, @"data\.chancePoint = (\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+			Assert.Equal(new[] { lives[0], lives[0] + 1, lives[0] + 1 }, lives);   // the roulette's life, once
+			Assert.Contains("CityMissionManager.countLabel.text = 0/7", output);
+			Assert.Contains("CityMissionManager.buttonCollider.enabled = False", output);
 		}
 
 		[Fact]

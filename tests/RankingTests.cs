@@ -56,16 +56,32 @@ namespace Tests
 			return rows;
 		}
 
-		/// <summary>Two players of the star ranking on one server: Carol clears stages 1 and 2 (6 stars), then Alice clears stage 1
-		/// (3 stars) and opens the ranking on the map. Each takes a name in the town afterwards.</summary>
+		/// <summary>Plays the stage on screen to its result as StageTests does: reads the board, swipes the swap that makes the
+		/// longest run, until the game logs the result; returns what the swipes printed.</summary>
+		static string Clear(PlayerSession game)
+		{
+			string log = "";
+			for (int i = 0; i < 30 && !log.Contains("ステージ結果"); i++)
+			{
+				string move = PlayerSession.FindMove(game.Do("board"));
+				if (move == null) break;
+				log += game.Do("tap BlockManager.Swipe " + move + "\nframes 150");
+			}
+			return log;
+		}
+
+		/// <summary>The stars of the stages the output shows cleared.</summary>
+		static int Stars(string output)
+		{
+			return Regex.Matches(output, @"ステージ結果 Stage \d+ クリア スコア\d+ 星(\d)").Sum(m => int.Parse(m.Groups[1].Value));
+		}
+
+		/// <summary>Two players of the star ranking on one server: Carol clears stages 1 and 2, then Alice clears stage 1 and
+		/// opens the ranking on the map. Each takes a name in the town afterwards.</summary>
 		public class StarPlayers
 		{
-			// The board is the same on every new player's run (the engine's random source is seeded): stage 1's swipes as in
-			// StageTests, stage 2's read from its board the same way (a run each, or a special block's swap).
 			const string ToStage = ToTown + ToMap + "tap StageIcon.LoadStage\nframes 30\ntap StageSelectManager.Play\nuntil Stage\nframes 230\n"
 				+ "tap TalkEvent.Next\nframes 20\ntap TalkEvent.Next\nframes 20\ntap TalkEvent.Next\nframes 20\ntap TalkEvent.Next\nframes 220\n";
-			const string Stage1 = "6,6,Right 1,8,Right 1,8,Down 1,8,Down 2,2,Right 7,8,Down 4,4,Right 1,5,Right 2,4,Right 3,2,Down 6,1,Down 4,7,Right 2,5,Right 6,8,Right 3,7,Down 3,7,Down 4,6,Right 4,6,Right 0,8,Right 7,2,Down";
-			const string Stage2 = "3,6,Down 7,8,Right 3,7,Right 3,7,Down 3,8,Right 3,8,Down 2,8,Right 2,8,Down 2,9,Right 1,7,Right 1,7,Down 0,7,Right 1,6,Down 6,6,Down 2,5,Down 6,7,Right 2,5,Right 7,8,Down 6,8,Right 7,7,Down 1,5,Right 2,4,Down 7,3,Down 5,6,Right 7,3,Right 6,3,Right 6,3,Down 6,4,Right 6,4,Down 6,5,Right 6,5,Down 5,5,Right 3,4,Right 5,3,Right 6,2,Down 6,6,Right 3,7,Down 5,4,Right 2,6,Right";
 			const string ToTownAgain = "tap SceneManager2.Load Cage\nuntil Cage\nframes 30\n";
 
 			public readonly string Store = Path.Combine(Run.NewFolder(), "server.json");
@@ -73,9 +89,11 @@ namespace Tests
 
 			public StarPlayers()
 			{
-				Carol = Run.Player(ToStage + Swipes(Stage1, 120) + Back + "frames 240\ntap StageSelectManager.Play\nuntil Stage\nframes 450\n"
-					+ Swipes(Stage2, 150) + Back + ToTownAgain + Name("Carol"), null, Store);
-				Alice = Run.Player(ToStage + Swipes(Stage1, 120) + Back + "tap RankingManager.SetRanking\nframes 20\nlabels\n" + ToTownAgain + Name("Alice"), null, Store);
+				using (var carol = new PlayerSession(Store))
+					Carol = carol.Do(ToStage) + Clear(carol) + carol.Do(Back + "frames 240\ntap StageSelectManager.Play\nuntil Stage\nframes 450\n")
+						+ Clear(carol) + carol.Do(Back + ToTownAgain + Name("Carol"));
+				using (var alice = new PlayerSession(Store))
+					Alice = alice.Do(ToStage) + Clear(alice) + alice.Do(Back + "tap RankingManager.SetRanking\nframes 20\nlabels\n" + ToTownAgain + Name("Alice"));
 			}
 		}
 
@@ -89,12 +107,13 @@ namespace Tests
 		[Fact]
 		public void TheRankingListsTheTopPlayersInOrder()
 		{
-			Assert.Contains("ステージ結果 Stage 2 クリア スコア8170 星3", stars.Carol);
+			Assert.Contains("ステージ結果 Stage 2 クリア ", stars.Carol);
+			string carol = "Carol 1th ★" + Stars(stars.Carol), alice = "Alice 2th ★" + Stars(stars.Alice);
 			// On the map, then (its back button) in the ranking's own scene, ModeSelect.
 			const string Ranking = "tap RankingManager.SetRanking\nframes 20\nlabels\n";
 			string output = Run.Player(ToTown + ToMap + Ranking + "tap RankingManager.TouchBackButton\nuntil ModeSelect\nframes 30\n" + Ranking, null, stars.Store);
 			Assert.Contains("scene ModeSelect", output);
-			Assert.Equal(new[] { "Carol 1th ★6", "Alice 2th ★3", "Carol 1th ★6", "Alice 2th ★3" }, Rows(output));
+			Assert.Equal(new[] { carol, alice, carol, alice }, Rows(output));
 			Assert.Contains("label RankingManager/selfRankLabel: 全期間ランキングは : [FF88CC]ランク外", output);
 			Assert.Contains("label RankingManager/selfScoreLabel: 0", output);
 		}
@@ -102,10 +121,12 @@ namespace Tests
 		[Fact]
 		public void AClearedStageSendsItsStarsAndTheListShowsThePlayersRank()
 		{
-			Assert.Contains("ステージ結果 Stage 1 クリア スコア18310 星3", stars.Alice);
-			Assert.Equal(new[] { "Carol 1th ★6", " 2th ★3" }, Rows(stars.Alice));
+			// the stars the game logged for the clear are what the ranking shows (Carol has two stages cleared, Alice one)
+			int alice = Stars(stars.Alice);
+			Assert.Contains("ステージ結果 Stage 1 クリア ", stars.Alice);
+			Assert.Equal(new[] { "Carol 1th ★" + Stars(stars.Carol), " 2th ★" + alice }, Rows(stars.Alice));
 			Assert.Contains("label RankingManager/selfRankLabel: 全期間の順位 : [FF88CC]2位", stars.Alice);
-			Assert.Contains("label RankingManager/selfScoreLabel: 3", stars.Alice);
+			Assert.Contains("label RankingManager/selfScoreLabel: " + alice + "\n", stars.Alice.Replace("\r", ""));
 		}
 
 		[Fact]

@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace Tests
@@ -6,6 +7,85 @@ namespace Tests
 	public class ShopTests
 	{
 		const string ToTown = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\n";
+
+		/// <summary>A new player who named the town, took the first hamster and ended the tutorial, back in the town.</summary>
+		const string Town = ToTown + "frames 30\ntype NameInputWindow.inputName Hamtown\ntap NameInputWindow.SaveUserName\nframes 30\n"
+			+ "tap InitialAnimalWindow.Select 0\nframes 30\ntap CityTutorial.End\ntap SceneManager2.Load Cage\nframes 60\n";
+
+		/// <summary>Level 2 (a level-up gives 5 diamonds), the town entered again.</summary>
+		const string Level2 = "tap CityLevelUpManager.AddExp 60 0\nframes 5\ntap SceneManager2.Load Cage\nframes 60\n";
+
+		[Fact]
+		public void DiamondsBuyARoomForOneMoreHamsterAndTheServerLogsIt()
+		{
+			// The hamster list's buy button (a room in the yard, 30 diamonds): BuyDiamondWindow asks, BuyStart pays and adds it.
+			string data = Run.NewFolder();
+			string output = Run.Player(Town + "tap CatSelectWindow.diamondButton.OpenBuyWindow\nlabels\ntap BuyDiamondWindow.BuyStart\nframes 5\n"
+				+ "show SaveData.instance.data.diamondPoint\nshow SaveData.instance.data.catCapacityBuy\nshow BuyDiamondWindow.window.openFlag\n", data);
+			Assert.Contains("label BuyDiamondWindow/title: お庭を広げる", output);
+			Assert.Contains("label BuyDiamondWindow/diamondText: x30", output);
+			Assert.Contains("SaveData.instance.data.diamondPoint = 25252495", output);
+			Assert.Contains("SaveData.instance.data.catCapacityBuy = 1", output);
+			Assert.Contains("BuyDiamondWindow.window.openFlag = False", output);
+			Assert.Contains("\"item_category\":\"18\",\"item_id\":\"1\",\"coin_type\":\"0\",\"coin_usage\":\"30\",\"coin_before\":\"25252525\",\"coin_after\":\"25252495\"",
+				File.ReadAllText(Path.Combine(data, "server.json")));
+		}
+
+		/// <summary>The kitchen's first recipe (salad, 20 coins, 2 minutes) cooked by the first hamster.</summary>
+		const string Cook = "tap CreateFurniture.kitchenList.0.FurnitureTap\nframes 5\ntap RecipeWindow.recipeItemList.0.SetCreateFood\nframes 3\n"
+			+ "tap RecipeWindow.careSelectButtonList.0.Click\nframes 3\ntap RecipeWindow.CheckMaterial\nframes 5\n";
+
+		[Fact]
+		public void DiamondsShortenTheKitchensWait()
+		{
+			// No wait but a furniture's has a shortening (ShorterWorkingWindow takes a FurnitureManager): a diamond a 10 minutes.
+			string output = Run.Player(Town + Cook + "show RecipeWindow.selectKitchen.buildingItem.createNo\ntap RecipeWindow.selectKitchen.Shortening\nframes 3\n"
+				+ "show ShorterWorkingWindow.payNum.text\ntap ShorterWorkingWindow.ClickOk\nframes 3\nshow SaveData.instance.data.diamondPoint\n"
+				+ "show RecipeWindow.selectKitchen.buildingItem.restTime\nshow ShorterWorkingWindow.messageWindow.openFlag\n"
+				+ "tap RecipeWindow.selectKitchen.FurnitureTap\nframes 5\nshow RecipeWindow.selectKitchen.buildingItem.createNo\n");
+			Assert.Contains("RecipeWindow.selectKitchen.buildingItem.createNo = 3", output);
+			Assert.Contains("ShorterWorkingWindow.payNum.text = 1", output);
+			Assert.Contains("SaveData.instance.data.diamondPoint = 25252524", output);
+			Assert.Contains("RecipeWindow.selectKitchen.buildingItem.restTime = 0", output);
+			Assert.Contains("ShorterWorkingWindow.messageWindow.openFlag = False", output);
+			// The dish is harvested at once.
+			Assert.Contains("RecipeWindow.selectKitchen.buildingItem.createNo = 0", output);
+		}
+
+		[Fact]
+		public void AWaitAlreadyOverCostsNoDiamondsAndTheWindowCloses()
+		{
+			string output = Run.Player(Town + Cook + "tap RecipeWindow.selectKitchen.Shortening\ntap ShorterWorkingWindow.ClickOk\nframes 3\n"
+				+ "tap RecipeWindow.selectKitchen.Shortening\nframes 3\nshow ShorterWorkingWindow.messageWindow.openFlag\n"
+				+ "tap ShorterWorkingWindow.ClickOk\nframes 3\nshow SaveData.instance.data.diamondPoint\n");
+			Assert.Contains("ShorterWorkingWindow.messageWindow.openFlag = False", output);
+			Assert.Contains("SaveData.instance.data.diamondPoint = 25252524", output);
+		}
+
+		[Fact]
+		public void TimedSaleFromTheServerSellsItsItemsForDiamonds()
+		{
+			// The server's sale (3 bombs, 60 → 30 diamonds, for a day) from level 2 on.
+			string output = Run.Player(Town + Level2 + "show SaleManager.saleButton.activeSelf\ntap SaleManager.OpenSale\nlabels\n"
+				+ "tap SaleManager.Buy\nframes 5\nshow SaveData.instance.data.diamondPoint\nshow SaveData.instance.data.bombPoint\nshow SaleManager.successWindow.openFlag\n");
+			Assert.Contains("SaleManager.saleButton.activeSelf = True", output);
+			Assert.Contains("label SaleManager/offLabel: 50%OFF", output);
+			Assert.Contains("label SaleManager/restTimeLabel: 残り 23:59:5", output);
+			Assert.Contains("SaveData.instance.data.diamondPoint = 25252500", output);
+			Assert.Contains("SaveData.instance.data.bombPoint = 3", output);
+			Assert.Contains("SaleManager.successWindow.openFlag = True", output);
+		}
+
+		[Fact]
+		public void SaleWaitsForItsLevelAndIsSoldOnlyOnce()
+		{
+			string output = Run.Player(Town + "show SaleManager.saleButton.activeSelf\n" + Level2 + "tap SaleManager.Buy\nframes 5\n"
+				+ "tap SceneManager2.Load Cage\nframes 60\nshow SaleManager.saleButton.activeSelf\nshow SaveData.instance.data.bombPoint\n");
+			// Shown neither at level 1 nor once bought (its 3 bombs were bought at level 2).
+			Assert.Contains("SaleManager.saleButton.activeSelf = False", output);
+			Assert.DoesNotContain("SaleManager.saleButton.activeSelf = True", output);
+			Assert.Contains("SaveData.instance.data.bombPoint = 3", output);
+		}
 
 		[Fact]
 		public void CoinShopTurnsDiamondsIntoCoins()

@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace Tests
@@ -6,6 +7,123 @@ namespace Tests
 	public class TownWorkTests
 	{
 		const string ToTown = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n";
+
+		/// <summary>A new player who named the town, took the first hamster and ended the tutorial, back in the town.</summary>
+		const string Town = ToTown + "type NameInputWindow.inputName Hamtown\ntap NameInputWindow.SaveUserName\nframes 30\n"
+			+ "tap InitialAnimalWindow.Select 0\nframes 30\ntap CityTutorial.End\ntap SceneManager2.Load Cage\nframes 60\n";
+
+		/// <summary>Taps the closed floor (floorManagers index) and says yes in the extension window.</summary>
+		static string Expand(int floor)
+		{
+			return "tap ExtensionManager.floorManagers." + floor + ".TapFloorExtension\ntap ExtensionManager.buyDiamondButton.OpenBuyWindow\nframes 3\n";
+		}
+
+		/// <summary>The hamster's order (to use the kitchen), its "go" leading to the care window at the kitchen.</summary>
+		const string OrderToCare = "tap OrderManager.Open\nframes 5\ntap OrderManager.orderItemList.0.ClickOrder\nframes 5\n"
+			+ "tap OrderManager.animalOrderItemList.0.ClickGo\nframes 3\ntap OrderManager.ClickCreateGo\nframes 5\n";
+
+		/// <summary>The first hamster of the care window chosen and sent.</summary>
+		const string SendToCare = "tap CareSelectWindow.careSelectButtonList.0.Click\ntap CareSelectWindow.StartCare\nframes 5\n";
+
+		[Fact]
+		public void HamsterOrderFulfilledPaysItsReward()
+		{
+			// The first order asks to use the kitchen once; it pays 10 coins and 5 EXP once done.
+			string output = Run.Player(Town + OrderToCare + "show OrderManager.receiveButtonCollider.enabled\n" + SendToCare
+				+ "tap OrderManager.Open\nframes 5\ntap OrderManager.orderItemList.0.ClickOrder\nframes 30\nshow OrderManager.receiveButtonCollider.enabled\nlabels\n"
+				+ "tap OrderManager.GetReward\nframes 5\nshow SaveData.instance.data.coinNum\nshow SaveData.instance.data.trainingExp\n");
+			Assert.Contains("OrderManager.receiveButtonCollider.enabled = False", output);
+			Assert.Contains("label OrderManager/animalOrderItemList0/des: キッチンを使いたいな", output);
+			Assert.Contains("label OrderManager/animalOrderItemList0/num: 1[FFFFFF]/1", output);
+			Assert.Contains("label OrderManager/rewarditemNum10: x10", output);
+			Assert.Contains("OrderManager.receiveButtonCollider.enabled = True", output);
+			Assert.Contains("SaveData.instance.data.coinNum = 5010", output);
+			Assert.Contains("SaveData.instance.data.trainingExp = 5", output);
+		}
+
+		[Fact]
+		public void HamsterSentToCareWorksAtTheKitchenUntilItIsTapped()
+		{
+			string output = Run.Player(Town + "tap CageWindowManager.OpenCareSelectWindow 1\nshow CareSelectWindow.animalSelectWindow.openFlag\n" + SendToCare
+				+ "show CageManager.catList.0.careFlag\nshow CageManager.catList.0.motionType\nshow CageManager.catList.0.transform.parent.parent.name\n"
+				+ "tap CageWindowManager.OpenCareSelectWindow 1\n" + SendToCare + "show CareSelectWindow.careCatList\n"
+				+ "tap CageManager.catList.0.careFurniture.FurnitureTap\nframes 5\nshow CageManager.catList.0.careFlag\nshow CageManager.catList.0.motionType\n");
+			Assert.Contains("CareSelectWindow.animalSelectWindow.openFlag = True", output);
+			Assert.Contains("CageManager.catList.0.careFlag = True\nCageManager.catList.0.motionType = Care1\nCageManager.catList.0.transform.parent.parent.name = kitchen1_0", output.Replace("\r", ""));
+			// A hamster at care is not sent twice; the kitchen's tap sends it back.
+			Assert.Contains("CareSelectWindow.careCatList = [Cat1 (CatManager)]", output);
+			Assert.Contains("CageManager.catList.0.careFlag = False\nCageManager.catList.0.motionType = FinishCare", output.Replace("\r", ""));
+		}
+
+		[Fact]
+		public void CropWindowOffersThePlantersCropAndPlantsNothing()
+		{
+			// The planter (the table) offers the expand item of its category; StartPlant only closes: no code plants or harvests a crop.
+			string output = Run.Player(Town + "tap SelectVegetables.Open\nframes 10\nshow SelectVegetables.selectPlanter\n"
+				+ "tap SelectVegetables.selectVegetablesButtonList.0.OnClick\nshow SelectVegetables.confirmWindow.openFlag\nshow SelectVegetables.createPlantNameLabel.text\n"
+				+ "tap SelectVegetables.StartPlant\nframes 5\nshow SelectVegetables.confirmWindow.openFlag\nshow SelectVegetables.selectPlanter.buildingItem.createNo\n");
+			Assert.Contains("SelectVegetables.selectPlanter = table7_0 (FurnitureManager)", output);
+			Assert.Contains("SelectVegetables.confirmWindow.openFlag = True", output);
+			Assert.Contains("SelectVegetables.createPlantNameLabel.text = Sawを作る", output);
+			Assert.Contains("SelectVegetables.confirmWindow.openFlag = False\nSelectVegetables.selectPlanter.buildingItem.createNo = 0", output.Replace("\r", ""));
+		}
+
+		[Fact]
+		public void FortuneTellingPaysCoinsAndGivesAFortuneForThreeHours()
+		{
+			// Level 1: 50 coins; a beginner waits only the fortune's 3 hours for the next.
+			string output = Run.Player(Town + "tap FortuneTellingManager.Open\nlabels\ntap FortuneTellingManager.StartAnimation\nframes 5\n"
+				+ "tap FortuneTellingManager.SkipAnimation\nframes 5\nshow SaveData.instance.data.coinNum\nshow SaveData.instance.data.fortuneTellingType\n"
+				+ "show FortuneTellingManager._resultWindow.openFlag\ntap FortuneTellingManager.CloseFirstWindow\ntap FortuneTellingManager.Open\nframes 2\nlabels\n");
+			Assert.Contains("label FortuneTellingManager/_needCoinLael: 50", output);
+			Assert.Contains("SaveData.instance.data.coinNum = 4950", output);
+			Assert.Matches("fortuneTellingType = [1-4]\\b", output);
+			Assert.Contains("FortuneTellingManager._resultWindow.openFlag = True", output);
+			Assert.Contains("label FortuneTellingManager/_effectTimeLabel: 02:59:5", output);
+			Assert.Contains("label FortuneTellingManager/_waitTimeLabel: 02:59:5", output);
+		}
+
+		[Fact]
+		public void PastLevelFiveTheFortuneWaitsTwelveHoursBeforeTheNext()
+		{
+			string output = Run.Player(Town + "tap CityLevelUpManager.AddExp 450 0\nframes 5\ntap FortuneTellingManager.Open\ntap FortuneTellingManager.StartAnimation\n"
+				+ "tap FortuneTellingManager.SkipAnimation\nframes 5\ntap FortuneTellingManager.CloseFirstWindow\ntap FortuneTellingManager.Open\nframes 2\n"
+				+ "show FortuneTellingManager._readyWindow.openFlag\nshow FortuneTellingManager._timerWindow.openFlag\nshow SaveData.instance.data.coinNum\nlabels\n");
+			Assert.Contains("FortuneTellingManager._readyWindow.openFlag = False", output);
+			Assert.Contains("FortuneTellingManager._timerWindow.openFlag = True", output);
+			Assert.Contains("SaveData.instance.data.coinNum = 4700", output);
+			Assert.Contains("label FortuneTellingManager/_waitTimeLabel: 11:59:5", output);
+		}
+
+		[Fact]
+		public void ExpandingAFloorPaysItsCoinsAndOpensIt()
+		{
+			// Level 3 may open a second floor: floor 1, beside the first floor (2), for 500 coins.
+			string data = Run.NewFolder();
+			string output = Run.Player(Town + "tap CityLevelUpManager.AddExp 200 0\nframes 5\ntap ExtensionManager.floorManagers.1.TapFloorExtension\n"
+				+ "show ExtensionManager.extensionWindow.openFlag\ntap ExtensionManager.buyDiamondButton.OpenBuyWindow\nframes 3\n"
+				+ "show SaveData.instance.data.coinNum\nshow SaveData.instance.data.extensionFloor\nshow ExtensionManager.floorManagers.1.isRelease\n"
+				+ "show ExtensionManager.extensionWindow.openFlag\n", data);
+			Assert.Contains("ExtensionManager.extensionWindow.openFlag = True", output);
+			Assert.Contains("SaveData.instance.data.coinNum = 4500", output);
+			Assert.Contains("SaveData.instance.data.extensionFloor = 2_1", output);
+			Assert.Contains("ExtensionManager.floorManagers.1.isRelease = True", output);
+			Assert.Contains("ExtensionManager.extensionWindow.openFlag = False", output);
+			Assert.Contains("\"item_category\":\"93\",\"item_id\":\"1\",\"coin_type\":\"1\",\"coin_usage\":\"500\"", File.ReadAllText(Path.Combine(data, "server.json")));
+		}
+
+		[Fact]
+		public void FloorsWaitForTheLevelAndTheirRisingPrice()
+		{
+			// Level 1 opens no floor; at level 14 the fourth floor costs 5000 coins, and 1500 are left after 500 + 1000 + 2000.
+			string output = Run.Player(Town + "tap ExtensionManager.floorManagers.1.TapFloorExtension\nshow ExtensionManager.floorManagers.1.warningLabel.text\n"
+				+ "tap CityLevelUpManager.AddExp 2400 0\nframes 5\n" + Expand(1) + Expand(2) + Expand(3) + Expand(4)
+				+ "show SaveData.instance.data.coinNum\nshow SaveData.instance.data.extensionFloor\nshow BuyDiamondWindow.checkWindow.messageWindow.openFlag\n");
+			Assert.Contains("ExtensionManager.floorManagers.1.warningLabel.text = レベル3で広げられます", output);
+			Assert.Contains("SaveData.instance.data.coinNum = 1500", output);
+			Assert.Contains("SaveData.instance.data.extensionFloor = 2_1_3_4\n", output.Replace("\r", ""));
+			Assert.Contains("BuyDiamondWindow.checkWindow.messageWindow.openFlag = True", output);
+		}
 
 		[Fact]
 		public void MenuEditorSetsTheDishTheRestaurantServes()

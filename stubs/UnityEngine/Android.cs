@@ -1,6 +1,6 @@
 // Stand-in for Unity's Android bridge: AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy, AndroidJNI helpers.
 // There is no Java side: every call is accepted, and a call or field read answers the plain default of the asked type
-// (0, false, "", a null object). Nothing is logged.
+// (0, false, "", a blank Java object). Nothing is logged. The game's plug-ins that answer back are served by AndroidDevice.
 using System;
 
 namespace UnityEngine
@@ -23,12 +23,13 @@ namespace UnityEngine
 		internal static T Default<T>()
 		{
 			if (typeof(T) == typeof(string)) return (T)(object)"";
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject();
 			return default(T);
 		}
 
-		public void Call(string methodName, params object[] args) { }
+		public void Call(string methodName, params object[] args) { AndroidDevice.Called(m_ClassName, methodName, args); }
 		public T Call<T>(string methodName, params object[] args) { return Default<T>(); }
-		public void CallStatic(string methodName, params object[] args) { }
+		public void CallStatic(string methodName, params object[] args) { AndroidDevice.Called(m_ClassName, methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { return Default<T>(); }
 		public T Get<T>(string fieldName) { return Default<T>(); }
 		public void Set<T>(string fieldName, T val) { }

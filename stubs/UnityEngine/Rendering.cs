@@ -1,7 +1,7 @@
 // Stand-in for Unity's rendering components: Renderer, SpriteRenderer, MeshRenderer, SkinnedMeshRenderer, MeshFilter,
 // SortingLayer and Camera. Nothing is drawn; they hold what the code sets. A renderer starts with a blank material (as a
-// scene renderer has one). A Camera maps points one to one: a screen point is the same world point, and a viewport
-// point is scaled by the camera's pixel rectangle.
+// scene renderer has one). A Camera maps points one to one: a screen pixel is a world unit, the camera's position at the
+// centre of its pixel rectangle, and a viewport point is scaled by the camera's pixel rectangle.
 using System;
 using System.Collections.Generic;
 
@@ -258,9 +258,20 @@ namespace UnityEngine
 		public void ResetWorldToCameraMatrix() { worldToCameraMatrix = Matrix4x4.identity; }
 		public void ResetProjectionMatrix() { projectionMatrix = Matrix4x4.identity; }
 
-		// Point mapping: world == screen; viewport is screen scaled by the pixel rectangle.
-		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
+		// Point mapping: one pixel a world unit, the camera's position at the centre of its pixel rectangle; viewport is screen
+		// scaled by the pixel rectangle.
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Rect p = pixelRect;
+			Vector3 c = transform.position;
+			return new Vector3(position.x - c.x + p.x + p.width * 0.5f, position.y - c.y + p.y + p.height * 0.5f, position.z);
+		}
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			Rect p = pixelRect;
+			Vector3 c = transform.position;
+			return new Vector3(position.x - p.x - p.width * 0.5f + c.x, position.y - p.y - p.height * 0.5f + c.y, position.z);
+		}
 		public Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			Rect p = pixelRect;

@@ -1,7 +1,8 @@
-// Stand-in for NGUI's EventDelegate: a callback (or a target's method by name) kept in a list and run when the widget fires.
+// Stand-in for NGUI's EventDelegate: a callback (or a target's method by name, which a scene keeps) kept in a list and run when the widget fires.
 using System.Collections.Generic;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();

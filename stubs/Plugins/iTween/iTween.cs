@@ -129,6 +129,8 @@ public class iTween : MonoBehaviour
 	void Update()
 	{
 		if (stopped) return;
+		// a copy made by Instantiate of an object in mid-tween: its arguments are not serialized, so it moves nothing
+		if (args == null) { Dispose(); return; }
 		float dt = Time.deltaTime;
 		if (!started)
 		{

@@ -32,7 +32,7 @@ namespace UnityEngine
 				root = CopyTree(src, null, map);
 				foreach (KeyValuePair<Object, Object> pair in map)
 				{
-					if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map);
+					if (pair.Key is Component c && !(c is Transform)) { CopyFields(c, pair.Value, map); Serialization.CopyUnassigned(c, pair.Value); }
 				}
 				root.name = src.name + "(Clone)";
 				Transform t = root.m_Transform, s = src.m_Transform;

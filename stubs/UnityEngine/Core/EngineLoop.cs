@@ -12,6 +12,8 @@ namespace UnityEngine
 		public static float FixedStep = 1f / 30f;
 		public static Func<string, bool> SceneLoader;
 		public static Func<string, GameObject> PrefabLoader;
+		/// <summary>Set by the player: the build's scenes in build-index order (Application.LoadLevel(int)).</summary>
+		public static IEnumerable<string> BuildScenes { set { foreach (string name in value) SceneManagement.SceneManager.AddBuildScene(name); } }
 		public static string ResourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static int FrameCount;
 		public static bool QuitRequested;
@@ -157,7 +159,8 @@ namespace UnityEngine
 				object v = f.GetValue(c);
 				if (typeof(GameObject) == ft || typeof(Component).IsAssignableFrom(ft))
 				{
-					if (v != null || Serialization.IsUnassigned(c, f.Name) || !Placeholder(f, ft, depth)) continue;
+					// a reference to a destroyed object (a prefab's copy naming the last scene's manager) is one the scene left unset
+					if ((v is Object o ? (bool)o : v != null) || Serialization.IsUnassigned(c, f.Name) || !Placeholder(f, ft, depth)) continue;
 					f.SetValue(c, NewPlaceholder(c, ft, f.Name, depth, true));
 				}
 				else if (v == null)
@@ -184,7 +187,18 @@ namespace UnityEngine
 		static Object NewPlaceholder(Component c, Type ft, string name, int depth, bool single)
 		{
 			Object found = null;
-			if (single && typeof(MonoBehaviour).IsAssignableFrom(ft) && !Serialization.IsStub(ft.Assembly)) found = SingleInstance(ft);
+			// a component of the same object or of the nearest parent: the reference a scene or prefab file sets to its owner
+			for (Transform t = c.m_GameObject.m_Transform; single && found is null && t != null && typeof(Component).IsAssignableFrom(ft) && ft != typeof(Transform); t = t.m_Parent)
+			{
+				Component own = t.m_GameObject.GetComponent(ft);
+				if (!ReferenceEquals(own, c)) found = own;
+			}
+			if (found is null && single && typeof(MonoBehaviour).IsAssignableFrom(ft) && !Serialization.IsStub(ft.Assembly))
+			{
+				found = SingleInstance(ft);
+				// an asset that takes a scene's manager is that scene's: built again for the next scene (RunSceneLoads)
+				if (!(found is null) && c.m_GameObject.m_IsAsset) s_SceneBoundAssets.Add(c.m_GameObject.m_Transform.root.m_GameObject);
+			}
 			if (found is null)
 			{
 				var child = new GameObject(name);
@@ -200,6 +214,8 @@ namespace UnityEngine
 			}
 			return found;
 		}
+
+		static readonly List<GameObject> s_SceneBoundAssets = new List<GameObject>();
 
 		static Object SingleInstance(Type type)
 		{
@@ -362,6 +378,8 @@ namespace UnityEngine
 					{
 						if (!go.m_Destroyed && !go.m_IsAsset && go.m_Transform.m_Parent == null && !go.m_DontDestroy) DestroyNow(go);
 					}
+					foreach (GameObject asset in s_SceneBoundAssets) DestroyNow(asset);
+					s_SceneBoundAssets.Clear();
 					s_GameObjects.RemoveAll(g => g.m_Destroyed);
 					s_Behaviours.RemoveAll(b => b.m_Destroyed);
 				}

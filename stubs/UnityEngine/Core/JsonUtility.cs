@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.JsonUtility (with System.Text.Json): the fields Unity's serializer keeps (public or
 // [SerializeField]), nested [Serializable] objects, arrays and lists. A reference to an asset given as a string is the
-// asset of that Resources path (how the player's scene data files name a TextAsset); one given as null is left unassigned.
+// asset of that Resources path (how the player's scene data files name a TextAsset); one given as null is left unassigned;
+// one given as an object is the data's own child object (a prefab's copy, or a new one with those values), or as
+// {"ref": "Type"} the component of that type on the object, its parents or else in the scene.
 using System;
 using System.Collections;
 using System.IO;
@@ -40,10 +42,67 @@ namespace UnityEngine
 		public static void FromJsonOverwrite(string json, object objectToOverwrite)
 		{
 			if (string.IsNullOrEmpty(json) || objectToOverwrite == null) return;
-			using (JsonDocument doc = JsonDocument.Parse(json))
+			Component owner = s_Owner;
+			s_Owner = objectToOverwrite as Component;
+			try
 			{
-				ReadObject(doc.RootElement, objectToOverwrite);
+				using (JsonDocument doc = JsonDocument.Parse(json))
+				{
+					ReadObject(doc.RootElement, objectToOverwrite);
+					// "m_Enabled": false, the component's own check box as Unity's scene file keeps it (no Start, no Update)
+					if (objectToOverwrite is Behaviour b && doc.RootElement.ValueKind == JsonValueKind.Object
+						&& doc.RootElement.TryGetProperty("m_Enabled", out JsonElement enabled) && enabled.ValueKind == JsonValueKind.False) b.enabled = false;
+				}
 			}
+			finally { s_Owner = owner; }
+		}
+
+		/// The component whose values a data file gives: the objects it holds as its own ({...} for a reference) are its children.
+		[ThreadStatic] static Component s_Owner;
+
+		/// A reference a scene data file gives as an object: the scene's own child, a copy of a prefab ({"prefab": path}) or a
+		/// new object with the component, then the object's other values as that component's fields.
+		static Object SceneChild(JsonElement e, Type type)
+		{
+			GameObject go;
+			if (e.TryGetProperty("prefab", out JsonElement path))
+			{
+				Object prefab = Resources.Load(path.GetString(), typeof(GameObject));
+				if (prefab == null) return null;
+				go = (GameObject)Object.Instantiate(prefab, s_Owner.transform);
+			}
+			else
+			{
+				go = new GameObject(type.Name);
+				go.transform.SetParent(s_Owner.transform, false);
+				if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform)) go.AddComponent(type);
+			}
+			// "m_IsActive": false, the object's own flag as Unity's scene file keeps it (a check mark hidden until chosen)
+			if (e.TryGetProperty("m_IsActive", out JsonElement active) && active.ValueKind == JsonValueKind.False) go.SetActive(false);
+			if (type == typeof(GameObject)) return go;
+			Component c = go.GetComponent(type);
+			if (c == null) return null;
+			Component owner = s_Owner;
+			s_Owner = c;
+			try { ReadObject(e, c); }
+			finally { s_Owner = owner; }
+			return c;
+		}
+
+		/// A reference a scene data file gives as {"ref": "Type"}: the component of that type (its name or full name) on the
+		/// owner's object or its nearest parent, else the scene's one (how a bar's onChange names the window that handles it).
+		static Object SceneRef(string name, Type type)
+		{
+			Func<Component, bool> named = x => x != null && type.IsInstanceOfType(x) && (x.GetType().Name == name || x.GetType().FullName == name);
+			for (Transform t = s_Owner.transform; t != null; t = t.parent)
+			{
+				foreach (Component c in t.gameObject.GetComponents<Component>()) if (named(c)) return c;
+			}
+			foreach (GameObject go in EngineLoop.SceneObjects())
+			{
+				foreach (Component c in go.GetComponents<Component>()) if (named(c)) return c;
+			}
+			return null;
 		}
 
 		// ---- writing ----
@@ -123,6 +182,10 @@ namespace UnityEngine
 				if (typeof(Object).IsAssignableFrom(type))
 				{
 					if (e.ValueKind == JsonValueKind.String) { value = Resources.Load(e.GetString(), type); return true; }
+					if (e.ValueKind == JsonValueKind.Object && s_Owner != null && e.TryGetProperty("ref", out JsonElement name)
+						&& typeof(Component).IsAssignableFrom(type)) { value = SceneRef(name.GetString(), type); return value != null; }
+					if (e.ValueKind == JsonValueKind.Object && s_Owner != null && !e.TryGetProperty("instanceID", out _)
+						&& (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))) { value = SceneChild(e, type); return value != null; }
 					return false;
 				}
 				if (type == typeof(string))

@@ -24,9 +24,11 @@ namespace UnityEngine.SceneManagement
 		static Scene s_Active;
 		static readonly List<string> s_Names = new List<string>();   // build indices, in the order scenes are first built
 
+		internal static void AddBuildScene(string name) { if (!s_Names.Contains(name)) s_Names.Add(name); }
+
 		internal static void SetActive(string name)
 		{
-			if (!s_Names.Contains(name)) s_Names.Add(name);
+			AddBuildScene(name);
 			s_Active = new Scene { name = name, buildIndex = s_Names.IndexOf(name) };
 		}
 

@@ -101,6 +101,12 @@ namespace UnityEngine
 
 		internal static void MarkUnassigned(object obj, string field) { lock (s_Unassigned) s_Unassigned.GetOrCreateValue(obj).Add(field); }
 
+		/// A copy (Instantiate) keeps the original's unassigned references unassigned, as a prefab's copy keeps its nulls.
+		internal static void CopyUnassigned(object src, object dst)
+		{
+			lock (s_Unassigned) if (s_Unassigned.TryGetValue(src, out HashSet<string> fields)) s_Unassigned.AddOrUpdate(dst, new HashSet<string>(fields));
+		}
+
 		internal static bool IsUnassigned(object obj, string field)
 		{
 			lock (s_Unassigned) return s_Unassigned.TryGetValue(obj, out HashSet<string> fields) && fields.Contains(field);

@@ -129,7 +129,8 @@ namespace ObveZa.Android.Dialog
 
         public void Open()
         {
-            Open(DialogManager.Instance, title, text, positiveText, positiveGameObject, positiveMethod, neutralText, neutralGameObject, neutralMethod, negativeText, negativeGameObject, negativeMethod, ((int)icon).ToString(), parameter);
+            // 呼び出し先がNullなら自身
+            Open(DialogManager.Instance, title, text, positiveText, positiveGameObject != null ? positiveGameObject : gameObject, positiveMethod, neutralText, neutralGameObject != null ? neutralGameObject : gameObject, neutralMethod, negativeText, negativeGameObject != null ? negativeGameObject : gameObject, negativeMethod, ((int)icon).ToString(), parameter);
         }
 
         /// <summary>
