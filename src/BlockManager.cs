@@ -1798,8 +1798,17 @@ public class BlockManager : MonoBehaviour
 
 		swapBlockPrev = targetBlock;
 		catchBlockPrev = catchBlock;
-		catchBlock.SwapStart(targetBlock, true);
-		targetBlock.SwapStart(catchBlock, true);
+		if (CheckSwapCombo(catchBlock, targetBlock) && !CheckSwapCombo(targetBlock, catchBlock))
+		{
+			//入れ替えで働く側(レインボーなど)は相手が止まってから働くよう後に動かす
+			targetBlock.SwapStart(catchBlock, true);
+			catchBlock.SwapStart(targetBlock, true);
+		}
+		else
+		{
+			catchBlock.SwapStart(targetBlock, true);
+			targetBlock.SwapStart(catchBlock, true);
+		}
 
 		if (stageModeManager != null)
 		{

@@ -762,6 +762,51 @@ public class CatSelectWindow : MonoBehaviour {
 		ReloadScene();
 	}
 
+	/// <summary>おみあいを終えた2匹の赤ちゃん(次へボタン). 新しいハムスターが出なければ両親の組み合わせ(mst_mix)から抽選し、両親は戻す</summary>
+	private void BornBaby()
+	{
+		if(!SaveData.instance.couplingFinish || !CheckCoupling())
+		{
+			return;
+		}
+		int babyCatNo = CheckNewCat();
+		bool newCat = babyCatNo != -1;
+		SaveData.Mix mix = new SaveData.Mix();
+		for(int i = 0, length = couplingCatList.Length; i < length; i ++ )
+		{
+			int catNo = couplingCatList[i].catManager.catNo;
+			if(SaveData.instance.mixList != null && catNo > 0 && catNo <= SaveData.instance.mixList.Count)
+			{
+				mix.Add(SaveData.instance.mixList[catNo - 1]);
+			}
+			SaveData.instance.UpdateItemUseFlag(ORMAccess.CategoryType.Cat, catNo, couplingCatList[i].catManager.identityNo, ORMAccess.UseFlagType.Get);
+		}
+		int total = 0;
+		mix.born.ForEach(b => total += b.probability);
+		int lot = UnityEngine.Random.Range(0, total);
+		for(int i = 0, max = mix.born.Count; i < max && !newCat; i ++ )
+		{
+			lot -= mix.born[i].probability;
+			if(lot < 0)
+			{
+				babyCatNo = mix.born[i].born_id;
+				break;
+			}
+		}
+		//選んだ時間の出産率で生まれる
+		bool born = babyCatNo > 0 && UnityEngine.Random.Range(0, 100) < SaveData.instance.data.bornPercent;
+		float scale = Mathf.Min((smallCatNoList.Contains(babyCatNo) ? SpecialBabyCatScaleMin : BabyCatScaleMin) + BabyCatScaleDistance * UnityEngine.Random.Range(0, BabyCatScaleMaxNum), 1f - BabyCatScaleDistance);
+		int identityNo = MainManager.instance.GetIdentityNo(ORMAccess.CategoryType.Cat, babyCatNo);
+		if(born)
+		{
+			MainManager.instance.GetCatGift(ORMAccess.CategoryType.Cat, babyCatNo, Mathf.RoundToInt(scale * 100));
+		}
+		SaveData.instance.couplingFinish = false;
+		SaveData.instance.LoadUserCat();
+		SaveData.instance.Save();
+		couplingCheckWindow.StartBabyAnimation(babyCatNo, identityNo, scale, couplingCatList[0], couplingCatList[1], newCat, born);
+	}
+
 	/// <summary>NewHamsterチェック</summary>
 	private int CheckNewCat()
 	{

@@ -463,14 +463,14 @@ public partial class SaveData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 子育てで生まれた猫の数(育成中の子も含む).
+	/// 子育てとおみあいで生まれた猫の数(育成中の子も含む). おみあいの赤ちゃんは大きさ(state04)が100未満.
 	/// </summary>
 	public int GetBabyCatNum()
 	{
 		int num = 0;
 		for (int i = 0, count = tbl_user_catList.Count; i < count; i++)
 		{
-			if (tbl_user_catList[i] != null && tbl_user_catList[i].state05 > 0)
+			if (tbl_user_catList[i] != null && (tbl_user_catList[i].state05 > 0 || (tbl_user_catList[i].state04 != 0 && tbl_user_catList[i].state04 < 100)))
 			{
 				num++;
 			}

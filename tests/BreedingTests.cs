@@ -29,7 +29,7 @@ namespace Tests
 		const string OpenPairing = "tap CageManager.OpenCatSelectWindow\nframes 30\ntap CatSelectWindow.CloseNormalAndOpenCoupling\nframes 60\n";
 
 		[Fact]
-		public void PairingWaitRunsIsKeptOverARestartAndTheShorteningEndsIt()
+		public void PairingWaitIsKeptShortenedAndEndsInABirthThatFreesTheParents()
 		{
 			string data = Run.NewFolder();
 			// Level 3 opens pairing; the nursery gives the second hamster. The icons' lock and heart marks start hidden, as the
@@ -52,11 +52,19 @@ namespace Tests
 			Assert.Matches(@"restTimeLabelFooter\.text = 07:59:5\d", start);   // eight hours, the first time in the list
 			Assert.Contains("CatSelectWindow.catIconList.0.useFlag = -3", start);
 
+			string uses = "";
+			for (int i = 0; i < 3; i++)
+			{
+				uses += "show SaveData.instance.tbl_user_catList." + i + ".use_flag\n";
+			}
 			string later = Run.Player("until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n"
 				+ "show SaveData.instance.couplingCatList.Count\ntap CatSelectWindow.OpenCoupling\nframes 30\nshow CouplingCheckWindow.restTimeLabel.text\n"
 				+ "show BuyDiamondButton.itemList.46.itemPrice\nshow SaveData.instance.data.diamondPoint\ntap CouplingCheckWindow.buyShortButton.OpenBuyWindow\nframes 5\n"
 				+ "tap BuyDiamondWindow.BuyStart\nframes 3\nshow SaveData.instance.data.diamondPoint\nshow SaveData.instance.couplingCatList.Count\n"
-				+ "show CouplingCheckWindow.nextObject.activeSelf\nshow SaveData.instance.data.couplingFree\n", data);
+				+ "show CouplingCheckWindow.nextObject.activeSelf\nshow SaveData.instance.data.couplingFree\n"
+				+ "tap CatSelectWindow.BornBaby\nframes 300\nshow CouplingCheckWindow.bornLabel.text\nshow CouplingCheckWindow.finishButtonObject.activeSelf\n"
+				+ "show CouplingCheckWindow.babyIconSprite.scale\nshow SaveData.instance.tbl_user_catList.Count\n" + uses
+				+ "tap CatSelectWindow.ReloadScene\nuntil Cage\nframes 30\npause\n", data);
 			Assert.Contains("SaveData.instance.couplingCatList.Count = 2", later);   // the wait was saved
 			Assert.Matches(@"restTimeLabel\.text = 07:5\d:\d\d", later);
 			Assert.Contains("BuyDiamondButton.itemList.46.itemPrice = 0", later);   // the first shortening is free
@@ -65,6 +73,28 @@ namespace Tests
 			Assert.Contains("SaveData.instance.couplingCatList.Count = 0", later);   // the wait is over: the parents wait for their baby
 			Assert.Contains("CouplingCheckWindow.nextObject.activeSelf = True", later);
 			Assert.Contains("SaveData.instance.data.couplingFree = 1", later);   // the next one is paid
+			// Next: the baby is drawn (a new hamster, or from the parents' mst_mix) and joins the list small; the parents are free again.
+			Assert.Matches(@"bornLabel\.text = (赤ちゃん|新しいハムスター)が生まれたよ！", later);
+			Assert.Contains("CouplingCheckWindow.finishButtonObject.activeSelf = True", later);
+			Assert.Matches(@"babyIconSprite\.scale = 0\.[5-9]\b", later);
+			Assert.Contains("SaveData.instance.tbl_user_catList.Count = 3", later);
+			Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(later, @"tbl_user_catList\.\d\.use_flag = -1\b").Count);
+
+			// Kept over a restart: three hamsters, the baby counted against the nursery's capacity; pairing again, the second
+			// shortening costs a diamond an hour of the wait.
+			string again = Run.Player("until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n"
+				+ "show SaveData.instance.tbl_user_catList.Count\ntap CageManager.OpenMenuWindow\nframes 5\nshow CatSelectWindow.menuCouplingUpperLimit.text\n"
+				+ "tap CageManager.OpenCatSelectWindow\nframes 30\ntap CatSelectWindow.CloseNormalAndOpenCoupling\nframes 60\n" + icons
+				+ "tap CatSelectWindow.catIconList.0.SelectCat\ntap CatSelectWindow.catIconList.1.SelectCat\ntap CatSelectWindow.OpenCouplingDes\nframes 30\n"
+				+ "tap CouplingCheckWindow.SetMagniTime 0\ntap CatSelectWindow.StartCoupling\nframes 60\ntap CatSelectWindow.OpenCoupling\nframes 30\n"
+				+ "show BuyDiamondButton.itemList.46.itemPrice\nshow SaveData.instance.data.diamondPoint\ntap CouplingCheckWindow.buyShortButton.OpenBuyWindow\nframes 5\n"
+				+ "tap BuyDiamondWindow.BuyStart\nframes 3\nshow SaveData.instance.data.diamondPoint\nshow CouplingCheckWindow.nextObject.activeSelf\n", data);
+			Assert.Contains("SaveData.instance.tbl_user_catList.Count = 3", again);
+			Assert.Contains("CatSelectWindow.menuCouplingUpperLimit.text = 2/5", again);
+			Assert.Contains("BuyDiamondButton.itemList.46.itemPrice = 8", again);
+			int paid = int.Parse(System.Text.RegularExpressions.Regex.Match(again, @"diamondPoint = (\d+)").Groups[1].Value);
+			Assert.Contains("diamondPoint = " + (paid - 8), again);
+			Assert.Contains("CouplingCheckWindow.nextObject.activeSelf = True", again);
 		}
 
 		[Fact]

@@ -26,11 +26,11 @@ namespace Tests
 			string output = Run.Player(AfterTutorial + Stroke + "frames 5\nlabels\n", data);
 			Assert.Contains("猫ちゃんの撫で総数1", output);
 			Assert.Contains("label CageManager/strokeNumLabel: 1", output);
-			Assert.Contains("label CityHeader/expLabel: 1/50", output);
+			Assert.Contains("label CityHeader/expLabel: 1/5\n", output.Replace("\r", ""));
 			output = Run.Player(Restart + "show CatManager.StrokeNum\nshow SaveData.instance.tbl_user_catList.0.state01\nlabels\n", data);
 			Assert.Contains("CatManager.StrokeNum = 1", output);
 			Assert.Contains("SaveData.instance.tbl_user_catList.0.state01 = 1", output);
-			Assert.Contains("label CityHeader/expLabel: 1/50", output);
+			Assert.Contains("label CityHeader/expLabel: 1/5\n", output.Replace("\r", ""));
 		}
 
 		[Fact]
@@ -70,27 +70,53 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TutorialRunsStepByStepFromTheKitchenToTheShop()
+		public void TutorialRunsStepByStepFromTheKitchenThroughTheShopToThePuzzleAndEnds()
 		{
 			string kitchen = "tap CreateFurniture.kitchenList.0.stationaryMove.TouchEventDown\ntap CreateFurniture.kitchenList.0.stationaryMove.TouchEventUp\nframes 10\n";
 			string table = "tap CreateFurniture.tableList.0.stationaryMove.TouchEventDown\ntap CreateFurniture.tableList.0.stationaryMove.TouchEventUp\nframes 10\n";
 			string step = "show SaveData.instance.data.tutorial\nshow CityTutorial.messageLabel.text\n";
-			string output = Run.Player(NewTown + "tap CityTutorial.NextData\nframes 5\n" + kitchen + "show CityTutorial.paperTutorial.activeSelf\ntap CityTutorial.EndPaper\nframes 5\n"
-				+ "tap CageWindowManager.recipeWindow.recipeItemList.0.SetCreateFood\nframes 10\ntap CageWindowManager.recipeWindow.careSelectButtonList.0.Click\nframes 10\n"
-				+ "tap CageWindowManager.recipeWindow.StartCreateFood\nframes 10\n" + step
-				+ "tap CreateFurniture.kitchenList.0.Shortening\nframes 10\ntap ShorterWorkingWindow.ClickOk\nframes 10\n" + step + kitchen + step
-				+ table + "tap CityTutorial.EndPaper\nframes 5\n" + step + "tap RestaurantManager.ClickFeed\nframes 10\n"
-				+ "tap CreateFurniture.tableList.0.Shortening\nframes 10\ntap ShorterWorkingWindow.ClickOk\nframes 10\n" + step
-				+ table + "frames 60\ntap RestaurantManager.CloseResult\nframes 10\n" + step).Replace("\r", "");
-			Assert.Contains("CityTutorial.paperTutorial.activeSelf = True", output);
-			string[] steps = { "7\nCityTutorial.messageLabel.text = 料理ができるまでには時間がかかるよ。", "8\nCityTutorial.messageLabel.text = できた料理をタップして受け取ろう！",
-				"9\nCityTutorial.messageLabel.text = 次はテーブルをタップしてみよう！", "11\nCityTutorial.messageLabel.text = ハムスターを選んでスタートを押そう！",
-				"13\nCityTutorial.messageLabel.text = 売り上げを受け取ろう！", "16\nCityTutorial.messageLabel.text = テーブルのタブを選んでね" };
-			int at = 0;
-			foreach (string s in steps)
+			using (var game = new PlayerSession())
 			{
-				at = output.IndexOf("SaveData.instance.data.tutorial = " + s, at);
-				Assert.True(at >= 0, s);
+				string output = game.Do(NewTown + "tap CityTutorial.NextData\nframes 5\n" + kitchen + "show CityTutorial.paperTutorial.activeSelf\ntap CityTutorial.EndPaper\nframes 5\n"
+					+ "tap CageWindowManager.recipeWindow.recipeItemList.0.SetCreateFood\nframes 10\ntap CageWindowManager.recipeWindow.careSelectButtonList.0.Click\nframes 10\n"
+					+ "tap CageWindowManager.recipeWindow.StartCreateFood\nframes 10\n" + step
+					+ "tap CreateFurniture.kitchenList.0.Shortening\nframes 10\ntap ShorterWorkingWindow.ClickOk\nframes 10\n" + step + kitchen + step
+					+ table + "tap CityTutorial.EndPaper\nframes 5\n" + step + "tap RestaurantManager.ClickFeed\nframes 10\n"
+					+ "tap CreateFurniture.tableList.0.Shortening\nframes 10\ntap ShorterWorkingWindow.ClickOk\nframes 10\n" + step
+					// the first order's EXP reaches level 2: its window, then the result, then the shop on its table tab
+					+ table + "show SaveData.instance.data.tutorial\nframes 60\nshow CityLevelUpManager.messageWindow.openFlag\ntap CityLevelUpManager.Close\nframes 10\n" + step
+					+ "tap RestaurantManager.CloseResult\nframes 10\n" + step + "tap CageWindowManager.OpenShopWindow\nframes 10\n" + step
+					+ "tap ShopWindow.shopItemList.0.OpenConfirmationWindow\nframes 5\ntap ShopWindow.SetPriceAndBuy\nframes 10\n" + step
+					+ "tap SelectBuilding.BuildingMoveFinish\nframes 10\n" + step + "show CreateFurniture.TableNum\n"
+					+ "tap CityFooter.StageStart\nuntil Stage\nframes 230\nshow SaveData.instance.data.tutorial\n"
+					+ "tap TalkEvent.Next\nframes 20\ntap TalkEvent.Next\nframes 20\ntap TalkEvent.Next\nframes 20\ntap TalkEvent.Next\nframes 220\n");
+				Assert.Contains("CityTutorial.paperTutorial.activeSelf = True", output);
+				Assert.Contains("CityLevelUpManager.messageWindow.openFlag = True", output);
+				Assert.Contains("CreateFurniture.TableNum = 2", output);
+				string[] steps = { "7\nCityTutorial.messageLabel.text = 料理ができるまでには時間がかかるよ。", "8\nCityTutorial.messageLabel.text = できた料理をタップして受け取ろう！",
+					"9\nCityTutorial.messageLabel.text = 次はテーブルをタップしてみよう！", "11\nCityTutorial.messageLabel.text = ハムスターを選んでスタートを押そう！",
+					"13\nCityTutorial.messageLabel.text = 売り上げを受け取ろう！", "14\n", "15\nCityTutorial.messageLabel.text = テーブルをもうひとつ置けるようになったよ！",
+					"16\nCityTutorial.messageLabel.text = お店を大きくしよう！ショップを開いてね", "17\nCityTutorial.messageLabel.text = 好きなテーブルを選んで買おう！",
+					"18\nCityTutorial.messageLabel.text = 置きたい場所に動かして決定しよう！", "19\nCityTutorial.messageLabel.text = パズルに挑戦してみよう！", "20\n" };
+				int at = 0;
+				foreach (string s in steps)
+				{
+					at = output.IndexOf("SaveData.instance.data.tutorial = " + s, at);
+					Assert.True(at >= 0, s);
+				}
+
+				// the first puzzle cleared, the map, then the town: the tutorial is over
+				string log = "";
+				for (int i = 0; i < 30 && !log.Contains("ステージ結果"); i++)
+				{
+					string move = PlayerSession.FindMove(game.Do("board"));
+					if (move == null) break;
+					log += game.Do("tap BlockManager.Swipe " + move + "\nframes 150");
+				}
+				Assert.Contains("ステージ結果 Stage 1 クリア", log);
+				string town = game.Do("frames 400\ntap StageModeManager.StageBack\nuntil StageSelect000\nframes 60\ntap SceneManager2.Load Cage\nuntil Cage\nframes 60\n"
+					+ "show SaveData.instance.data.tutorial\nshow CityTutorial.Tutorial\nshow CityTutorial.window.activeSelf\n");
+				Assert.Contains("SaveData.instance.data.tutorial = 21\nCityTutorial.Tutorial = False\nCityTutorial.window.activeSelf = False", town);
 			}
 		}
 
@@ -101,7 +127,7 @@ namespace Tests
 			Assert.Contains("CageManager.catNum = 1", output);
 			Assert.Contains("SaveData.instance.tbl_user_catList = [Tbl_User_Item]", output);
 			Assert.Contains("label CityHeader/levelLabel: 1", output);
-			Assert.Contains("label CityHeader/expLabel: 0/50", output);
+			Assert.Contains("label CityHeader/expLabel: 0/5\n", output.Replace("\r", ""));
 			Assert.Contains("label CityHeader/coinNumList0: 5000", output);
 			Assert.Contains("label CityHeader/diamondNum: 25252525", output);
 			Assert.Contains("label CityFooter/lifeNumLabel: 5", output);

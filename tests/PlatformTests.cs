@@ -219,7 +219,7 @@ namespace Tests
 		}
 
 		/// <summary>The server stand-in's settings file with changes, written beside the data.</summary>
-		static string Settings(string dataPath, Action<JsonObject> change)
+		internal static string Settings(string dataPath, Action<JsonObject> change)
 		{
 			JsonObject all;
 			using (Stream s = typeof(Server.GameServer).Assembly.GetManifestResourceStream("server-settings.json"))
@@ -231,7 +231,7 @@ namespace Tests
 		}
 
 		/// <summary>Run.Player with one more environment variable for this run only (GAME_SERVER_SETTINGS, or GAME_SERVER_URL=none).</summary>
-		static string WithEnvironment(string script, string dataPath, string name, string value)
+		internal static string WithEnvironment(string script, string dataPath, string name, string value)
 		{
 			var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
 			{

@@ -107,7 +107,7 @@ namespace Tests
 				+ "show CollectionListWindow.loveRankStars.0.spriteName\nshow CollectionListWindow.loveRankStars.1.spriteName\n"
 				+ "show CollectionListWindow.loveCollectionListItemList.0.isReward\n" + Detail
 				+ "tap CollectionListWindow.OpenCookingList\nshow CollectionListWindow.cookingRankLabel.text\nshow CollectionListWindow.cookingCategoryLabels.0.text\n");
-			Assert.Contains("CollectionListWindow.loveRankLabel.text = 1/24", output);   // love 15: the first star
+			Assert.Contains("CollectionListWindow.loveRankLabel.text = 1/156", output);   // love 15: the first star
 			Assert.Contains("CollectionListWindow.loveCollectionListItemList.0.isReward = True", output);
 			Assert.Contains("CollectionListWindow.rewardWindow.openFlag = True", output);
 			Assert.Contains("CollectionListWindow.nextLoveLabel.text = 35", output);
@@ -144,11 +144,31 @@ namespace Tests
 				+ "tap CollectionListWindow.OpenFoodList\nshow CollectionListWindow.rankLabel.text\n"
 				+ "tap CollectionWindow.OpenCollectionWindow\nshow CollectionWindow.collectionWindow.openFlag\nshow CollectionWindow.collectionManager.hamsterButton.activeSelf\n");
 			Assert.Contains("CollectionListWindow.categoryWindow.openFlag = True", output);
-			Assert.Contains("CollectionListWindow.animalNumLabel.text = 1/8", output);
-			Assert.Contains("CollectionListWindow.loveRankLabel.text = 0/24", output);
+			Assert.Contains("CollectionListWindow.animalNumLabel.text = 1/52", output);
+			Assert.Contains("CollectionListWindow.loveRankLabel.text = 0/156", output);
 			Assert.Contains("CollectionListWindow.rankLabel.text = 0/54", output);
 			Assert.Contains("CollectionWindow.collectionWindow.openFlag = True", output);
 			Assert.Contains("CollectionWindow.collectionManager.hamsterButton.activeSelf = False", output);
+		}
+
+		[Fact]
+		public void FiveBadgesFromPresentsGrantTheFirstBadgeHamsterOnce()
+		{
+			// Five presents, each a badge (category Collection, 73); five badges are what the first badge hamster (25) needs.
+			string data = Run.NewFolder();
+			string settings = PlatformTests.Settings(data, s => s["presents"] = new System.Text.Json.Nodes.JsonArray(Enumerable.Range(1, 5)
+				.Select(i => (System.Text.Json.Nodes.JsonNode)new System.Text.Json.Nodes.JsonObject { ["id"] = i, ["presentType"] = 73, ["elementId"] = i, ["elementVolume"] = 1, ["userMessage"] = "Badge" }).ToArray()));
+			string script = Town + "tap GiftWinodw.ClickOpenButton\nframes 3\n" + string.Concat(Enumerable.Range(0, 5).Select(i => "tap GiftWinodw.indexList." + i + ".OnClick\nframes 5\n"))
+				+ "tap CollectionWindow.OpenCollectionWindow\nshow CollectionWindow.collectionManager.hamsterButton.activeSelf\n"
+				+ "tap CollectionWindow.collectionManager.OpenHamsterGetWindow\nshow CollectionWindow.collectionManager.itemGetWindow.openFlag\nshow SaveData.instance.tbl_user_catList.1.item_id\n"
+				+ "tap CollectionWindow.collectionManager.GetHamsterCloseButton\nframes 60\ntap CollectionWindow.OpenCollectionWindow\n"
+				+ "show CollectionWindow.collectionManager.hamsterButton.activeSelf\nshow SaveData.instance.tbl_user_catList.Count\n";
+			string output = PlatformTests.WithEnvironment(script, data, "GAME_SERVER_SETTINGS", settings).Replace("\r", "");
+			Assert.Contains("hamsterButton.activeSelf = True\n", output);
+			Assert.Contains("CollectionWindow.collectionManager.itemGetWindow.openFlag = True", output);
+			Assert.Contains("SaveData.instance.tbl_user_catList.1.item_id = 25", output);
+			// after the town reloads: the next badge hamster wants ten badges, and the first is not given twice
+			Assert.Contains("hamsterButton.activeSelf = False\nSaveData.instance.tbl_user_catList.Count = 2", output);
 		}
 
 		[Fact]

@@ -47,10 +47,10 @@ namespace Tests
 		[Fact]
 		public void TheTownShowsTheMasterDataThroughSaveData()
 		{
-			string output = Run.Player(ToTown + "labels\n");
-			// mst_user_level through SaveData.GetLevel: level 1, 50 EXP to level 2, one kitchen and one table allowed
+			string output = Run.Player(ToTown + "tap CageWindowManager.OpenShopWindow\nframes 5\nlabels\n");
+			// mst_user_level through SaveData.GetLevel: level 1, 5 EXP to level 2 (the tutorial's first order), one kitchen and one table allowed (the shop's limits)
 			Assert.Contains("label CityHeader/levelLabel: 1", output);
-			Assert.Contains("label CityHeader/expLabel: 0/50", output);
+			Assert.Contains("label CityHeader/expLabel: 0/5\n", output.Replace("\r", ""));
 			Assert.Matches(@"kitchenLimitLabel: \d+/1\n", output.Replace("\r", ""));
 			Assert.Matches(@"tableLimitLabel: \d+/1\n", output.Replace("\r", ""));
 		}

@@ -28,7 +28,7 @@ namespace Tests
 		[Fact]
 		public void HamsterOrderFulfilledPaysItsReward()
 		{
-			// The first order asks to use the kitchen once; it pays 10 coins and 5 EXP once done.
+			// The first order asks to use the kitchen once; it pays 10 coins and 1 EXP (about 9% of level 1's 5) once done.
 			string output = Run.Player(Town + OrderToCare + "show OrderManager.receiveButtonCollider.enabled\n" + SendToCare
 				+ "tap OrderManager.Open\nframes 5\ntap OrderManager.orderItemList.0.ClickOrder\nframes 30\nshow OrderManager.receiveButtonCollider.enabled\nlabels\n"
 				+ "tap OrderManager.GetReward\nframes 5\nshow SaveData.instance.data.coinNum\nshow SaveData.instance.data.trainingExp\n");
@@ -38,7 +38,7 @@ namespace Tests
 			Assert.Contains("label OrderManager/rewarditemNum10: x10", output);
 			Assert.Contains("OrderManager.receiveButtonCollider.enabled = True", output);
 			Assert.Contains("SaveData.instance.data.coinNum = 5010", output);
-			Assert.Contains("SaveData.instance.data.trainingExp = 5", output);
+			Assert.Contains("SaveData.instance.data.trainingExp = 1\n", output.Replace("\r", ""));
 		}
 
 		[Fact]

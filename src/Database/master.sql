@@ -15,6 +15,51 @@ INSERT INTO mst_cat VALUES (5, 'ゴマ', 5, 15, 16, 10, 0, 'Sesame', 1, 50, 25, 
 INSERT INTO mst_cat VALUES (6, 'モモ', 6, 20, 17, 10, 0, 'Momo', 1, 60, 30, 3, 1, 10, 0, 0, 0, 0, 0, 0, 0, 'Momo');
 INSERT INTO mst_cat VALUES (7, 'キング', 7, 0, 5, 10, 1, 'King', 1, 70, 35, 1, 2, 10, 0, 0, 0, 0, 0, 0, 0, 'King');
 INSERT INTO mst_cat VALUES (8, 'ベビーハム', 8, 0, 6, 10, 0, 'Baby Ham', 1, 80, 40, 2, 3, 10, -3, 300, 0, 0, 0, 0, 0, 'Baby Ham');
+-- the hamsters that only a present or a badge gives (stage_no -1: not shown until owned; CollectionManager names 25, 26, 27, 51, 52)
+INSERT INTO mst_cat VALUES (9, 'ハムスター9', 9, 0, 3, 10, 1, 'Hamster 9', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 9');
+INSERT INTO mst_cat VALUES (10, 'ハムスター10', 10, 0, 3, 10, 1, 'Hamster 10', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 10');
+INSERT INTO mst_cat VALUES (11, 'ハムスター11', 11, 0, 3, 10, 1, 'Hamster 11', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 11');
+INSERT INTO mst_cat VALUES (12, 'ハムスター12', 12, 0, 3, 10, 1, 'Hamster 12', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 12');
+INSERT INTO mst_cat VALUES (13, 'ハムスター13', 13, 0, 3, 10, 1, 'Hamster 13', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 13');
+INSERT INTO mst_cat VALUES (14, 'ハムスター14', 14, 0, 3, 10, 1, 'Hamster 14', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 14');
+INSERT INTO mst_cat VALUES (15, 'ハムスター15', 15, 0, 3, 10, 1, 'Hamster 15', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 15');
+INSERT INTO mst_cat VALUES (16, 'ハムスター16', 16, 0, 3, 10, 1, 'Hamster 16', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 16');
+INSERT INTO mst_cat VALUES (17, 'ハムスター17', 17, 0, 3, 10, 1, 'Hamster 17', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 17');
+INSERT INTO mst_cat VALUES (18, 'ハムスター18', 18, 0, 3, 10, 1, 'Hamster 18', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 18');
+INSERT INTO mst_cat VALUES (19, 'ハムスター19', 19, 0, 3, 10, 1, 'Hamster 19', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 19');
+INSERT INTO mst_cat VALUES (20, 'ハムスター20', 20, 0, 3, 10, 1, 'Hamster 20', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 20');
+INSERT INTO mst_cat VALUES (21, 'ハムスター21', 21, 0, 3, 10, 1, 'Hamster 21', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 21');
+INSERT INTO mst_cat VALUES (22, 'ハムスター22', 22, 0, 3, 10, 1, 'Hamster 22', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 22');
+INSERT INTO mst_cat VALUES (23, 'ハムスター23', 23, 0, 3, 10, 1, 'Hamster 23', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 23');
+INSERT INTO mst_cat VALUES (24, 'ハムスター24', 24, 0, 3, 10, 1, 'Hamster 24', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 24');
+INSERT INTO mst_cat VALUES (25, 'ハムスター25', 25, 0, 3, 10, 1, 'Hamster 25', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 25');
+INSERT INTO mst_cat VALUES (26, 'ハムスター26', 26, 0, 3, 10, 1, 'Hamster 26', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 26');
+INSERT INTO mst_cat VALUES (27, 'ハムスター27', 27, 0, 3, 10, 1, 'Hamster 27', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 27');
+INSERT INTO mst_cat VALUES (28, 'ハムスター28', 28, 0, 3, 10, 1, 'Hamster 28', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 28');
+INSERT INTO mst_cat VALUES (29, 'ハムスター29', 29, 0, 3, 10, 1, 'Hamster 29', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 29');
+INSERT INTO mst_cat VALUES (30, 'ハムスター30', 30, 0, 3, 10, 1, 'Hamster 30', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 30');
+INSERT INTO mst_cat VALUES (31, 'ハムスター31', 31, 0, 3, 10, 1, 'Hamster 31', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 31');
+INSERT INTO mst_cat VALUES (32, 'ハムスター32', 32, 0, 3, 10, 1, 'Hamster 32', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 32');
+INSERT INTO mst_cat VALUES (33, 'ハムスター33', 33, 0, 3, 10, 1, 'Hamster 33', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 33');
+INSERT INTO mst_cat VALUES (34, 'ハムスター34', 34, 0, 3, 10, 1, 'Hamster 34', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 34');
+INSERT INTO mst_cat VALUES (35, 'ハムスター35', 35, 0, 3, 10, 1, 'Hamster 35', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 35');
+INSERT INTO mst_cat VALUES (36, 'ハムスター36', 36, 0, 3, 10, 1, 'Hamster 36', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 36');
+INSERT INTO mst_cat VALUES (37, 'ハムスター37', 37, 0, 3, 10, 1, 'Hamster 37', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 37');
+INSERT INTO mst_cat VALUES (38, 'ハムスター38', 38, 0, 3, 10, 1, 'Hamster 38', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 38');
+INSERT INTO mst_cat VALUES (39, 'ハムスター39', 39, 0, 3, 10, 1, 'Hamster 39', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 39');
+INSERT INTO mst_cat VALUES (40, 'ハムスター40', 40, 0, 3, 10, 1, 'Hamster 40', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 40');
+INSERT INTO mst_cat VALUES (41, 'ハムスター41', 41, 0, 3, 10, 1, 'Hamster 41', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 41');
+INSERT INTO mst_cat VALUES (42, 'ハムスター42', 42, 0, 3, 10, 1, 'Hamster 42', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 42');
+INSERT INTO mst_cat VALUES (43, 'ハムスター43', 43, 0, 3, 10, 1, 'Hamster 43', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 43');
+INSERT INTO mst_cat VALUES (44, 'ハムスター44', 44, 0, 3, 10, 1, 'Hamster 44', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 44');
+INSERT INTO mst_cat VALUES (45, 'ハムスター45', 45, 0, 3, 10, 1, 'Hamster 45', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 45');
+INSERT INTO mst_cat VALUES (46, 'ハムスター46', 46, 0, 3, 10, 1, 'Hamster 46', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 46');
+INSERT INTO mst_cat VALUES (47, 'ハムスター47', 47, 0, 3, 10, 1, 'Hamster 47', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 47');
+INSERT INTO mst_cat VALUES (48, 'ハムスター48', 48, 0, 3, 10, 1, 'Hamster 48', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 48');
+INSERT INTO mst_cat VALUES (49, 'ハムスター49', 49, 0, 3, 10, 1, 'Hamster 49', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 49');
+INSERT INTO mst_cat VALUES (50, 'ハムスター50', 50, 0, 3, 10, 1, 'Hamster 50', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 50');
+INSERT INTO mst_cat VALUES (51, 'ハムスター51', 51, 0, 3, 10, 1, 'Hamster 51', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 51');
+INSERT INTO mst_cat VALUES (52, 'ハムスター52', 52, 0, 3, 10, 1, 'Hamster 52', 1, 10, 5, 1, 2, 10, -1, 0, 0, 0, 0, 0, 0, 'Hamster 52');
 
 -- levels by stage stars (item_type 1: diamonds, 2: coins)
 CREATE TABLE mst_level (id INTEGER PRIMARY KEY, star INTEGER, item_type INTEGER, item_num INTEGER);
@@ -262,12 +307,13 @@ INSERT INTO mst_building VALUES (32, 4, 'Lamp', 200, 0, 0, 1, 1, 3, 0, 0, 0, 0, 
 INSERT INTO mst_building VALUES (33, 4, 'Bench', 300, 0, 0, 1, 1, 5, 0, 0, 0, 0, 0, 0, 0);
 
 -- the player's levels by EXP (trainingExp): floors that may be opened, cooking levels (cook_exp), menu slots,
--- dishes per order 'count_weight,...', kitchens and tables allowed
+-- dishes per order 'count_weight,...', kitchens and tables allowed (the tutorial's first order, 6 EXP, reaches level 2
+-- and its second table)
 CREATE TABLE mst_user_level (id INTEGER PRIMARY KEY, exp INTEGER, extended_lv INTEGER, cook_exp INTEGER, menu_num INTEGER, order_num_rate TEXT, kitchen_num INTEGER, table_num INTEGER);
 INSERT INTO mst_user_level VALUES (1, 0, 1, 0, 1, '1_100', 1, 1);
-INSERT INTO mst_user_level VALUES (2, 50, 1, 10, 1, '1_100', 1, 1);
-INSERT INTO mst_user_level VALUES (3, 120, 2, 30, 1, '1_100', 1, 1);
-INSERT INTO mst_user_level VALUES (4, 210, 2, 60, 2, '1_70,2_30', 2, 1);
+INSERT INTO mst_user_level VALUES (2, 5, 1, 10, 1, '1_100', 1, 2);
+INSERT INTO mst_user_level VALUES (3, 120, 2, 30, 1, '1_100', 1, 2);
+INSERT INTO mst_user_level VALUES (4, 210, 2, 60, 2, '1_70,2_30', 2, 2);
 INSERT INTO mst_user_level VALUES (5, 320, 2, 100, 2, '1_70,2_30', 2, 2);
 INSERT INTO mst_user_level VALUES (6, 450, 3, 150, 2, '1_70,2_30', 2, 2);
 INSERT INTO mst_user_level VALUES (7, 600, 3, 210, 3, '1_70,2_30', 3, 2);

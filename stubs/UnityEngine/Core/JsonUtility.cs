@@ -2,7 +2,7 @@
 // [SerializeField]), nested [Serializable] objects, arrays and lists. A reference to an asset given as a string is the
 // asset of that Resources path (how the player's scene data files name a TextAsset); one given as null is left unassigned;
 // one given as an object is the data's own child object (a prefab's copy, or a new one with those values), or as
-// {"ref": "Type"} the component of that type on the object, its parents or else in the scene.
+// {"ref": "Type"} the component of that type on the object, its parents or else in the scene (for a GameObject, its object).
 using System;
 using System.Collections;
 using System.IO;
@@ -52,6 +52,9 @@ namespace UnityEngine
 					// "m_Enabled": false, the component's own check box as Unity's scene file keeps it (no Start, no Update)
 					if (objectToOverwrite is Behaviour b && doc.RootElement.ValueKind == JsonValueKind.Object
 						&& doc.RootElement.TryGetProperty("m_Enabled", out JsonElement enabled) && enabled.ValueKind == JsonValueKind.False) b.enabled = false;
+					// "m_IsActive": false, its object's own flag (a window laid inactive: its Awake, OnEnable and Start come when it opens)
+					if (objectToOverwrite is Component oc && doc.RootElement.ValueKind == JsonValueKind.Object
+						&& doc.RootElement.TryGetProperty("m_IsActive", out JsonElement active) && active.ValueKind == JsonValueKind.False) oc.gameObject.SetActive(false);
 				}
 			}
 			finally { s_Owner = owner; }
@@ -183,7 +186,12 @@ namespace UnityEngine
 				{
 					if (e.ValueKind == JsonValueKind.String) { value = Resources.Load(e.GetString(), type); return true; }
 					if (e.ValueKind == JsonValueKind.Object && s_Owner != null && e.TryGetProperty("ref", out JsonElement name)
-						&& typeof(Component).IsAssignableFrom(type)) { value = SceneRef(name.GetString(), type); return value != null; }
+						&& (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+					{
+						// for a GameObject field, the object that component is on
+						value = type == typeof(GameObject) ? (SceneRef(name.GetString(), typeof(Component)) as Component)?.gameObject : SceneRef(name.GetString(), type);
+						return value != null;
+					}
 					if (e.ValueKind == JsonValueKind.Object && s_Owner != null && !e.TryGetProperty("instanceID", out _)
 						&& (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))) { value = SceneChild(e, type); return value != null; }
 					return false;
