@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -108,7 +107,7 @@ namespace Tests
 			string data = Run.NewFolder(), store = Path.Combine(Run.NewFolder(), "server.json");
 			string change = "type DeviceChangeCode.uiInputInvitationCode 100007919\ntype DeviceChangeCode.uiInputChangeCode 123456789\n"
 				+ "tap DeviceChangeCode.DeviceExecuteDeviceChange\nframes 10\ntap DeviceChangeCode.DeviceExecuteDeviceChange\nframes 10\n";
-			string first = Offline(ToTown + change + "show MainManager.instance.LoadUserStatusFirst\n", data);
+			string first = Run.WithEnvironment(ToTown + change + "show MainManager.instance.LoadUserStatusFirst\n", data, "GAME_SERVER_URL", "none");
 			Assert.Contains("ロード失敗", first);
 			Assert.Contains("scene Cage", first);
 			Assert.Equal(2, Regex.Matches(first, "引き継ぎ失敗").Count);
@@ -116,30 +115,10 @@ namespace Tests
 
 			// Registered when the server answers again, then without it: the status can't be sent, and the game goes on.
 			Assert.Contains("\"isFirst\":1", Run.Player(ToTitle, data, store));
-			string later = Offline(ToTown + "tap DeviceChangeCode.DeviceLoadChangeCode\nframes 10\ntap DeviceChangeCode.DeviceLoadChangeCode\nframes 10\n"
-				+ "pause\nframes 5\nresume\nframes 30\nscene\nshow SaveData.instance.data.user_id\n", data);
+			string later = Run.WithEnvironment(ToTown + "tap DeviceChangeCode.DeviceLoadChangeCode\nframes 10\ntap DeviceChangeCode.DeviceLoadChangeCode\nframes 10\n"
+				+ "pause\nframes 5\nresume\nframes 30\nscene\nshow SaveData.instance.data.user_id\n", data, "GAME_SERVER_URL", "none");
 			Assert.Equal(2, Regex.Matches(later, "セーブ失敗").Count);
 			Assert.Contains("scene Cage\nSaveData.instance.data.user_id = 1", later.Replace("\r", ""));
-		}
-
-		/// <summary>The player with no server at all (GAME_SERVER_URL=none).</summary>
-		static string Offline(string script, string dataPath)
-		{
-			var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
-			{
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
-			};
-			info.Environment["GAME_DATA_PATH"] = dataPath;
-			info.Environment["GAME_SERVER_URL"] = "none";
-			using (var p = Process.Start(info))
-			{
-				var err = p.StandardError.ReadToEndAsync();
-				p.StandardInput.Write(script);
-				p.StandardInput.Close();
-				string output = p.StandardOutput.ReadToEnd();
-				p.WaitForExit();
-				return output + err.Result;
-			}
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -38,22 +37,17 @@ namespace Tests
 		public void InformationDialogOpensAndItsPositiveGrantsOnce()
 		{
 			string data = Run.NewFolder();
-			string settings = Path.Combine(data, "settings.json");
-			JsonObject all;
-			using (Stream s = typeof(Server.GameServer).Assembly.GetManifestResourceStream("server-settings.json"))
-				all = JsonNode.Parse(s).AsObject();
-			all["incentives"] = JsonNode.Parse("[{\"id\":1,\"activeFlg\":1,\"dispType\":0,\"intervalType\":-1,\"intervalVolume\":0,\"isOneTimeOnly\":0,"
-				+ "\"incentiveType\":21,\"incentiveVolume\":100,\"title\":\"Present\",\"message\":\"100 diamonds\",\"textOk\":\"Get\",\"textNg\":\"Later\"}]");
-			File.WriteAllText(settings, all.ToJsonString());
+			string settings = Run.Settings(data, all => all["incentives"] = JsonNode.Parse("[{\"id\":1,\"activeFlg\":1,\"dispType\":0,\"intervalType\":-1,\"intervalVolume\":0,\"isOneTimeOnly\":0,"
+				+ "\"incentiveType\":21,\"incentiveVolume\":100,\"title\":\"Present\",\"message\":\"100 diamonds\",\"textOk\":\"Get\",\"textNg\":\"Later\"}]"));
 
-			string first = PlayerWithSettings(ToTitle + "labels\nshow MainManager.informationDialog.openFlag\n"
-				+ "tap MainManager.InformationDialogPositive\nshow SaveData.instance.data.diamondPoint\npause\nquit\n", data, settings);
+			string first = Run.WithEnvironment(ToTitle + "labels\nshow MainManager.informationDialog.openFlag\n"
+				+ "tap MainManager.InformationDialogPositive\nshow SaveData.instance.data.diamondPoint\npause\nquit\n", data, "GAME_SERVER_SETTINGS", settings);
 			Assert.Contains("informationDialogTitle: Present", first);
 			Assert.Contains("informationDialogPositiveLabel: Get", first);
 			Assert.Contains("MainManager.informationDialog.openFlag = True", first);
 			Assert.Contains("SaveData.instance.data.diamondPoint = 25252625", first);
 
-			string next = PlayerWithSettings(ToTitle + "show MainManager.informationDialog.openFlag\nshow SaveData.instance.data.diamondPoint\n", data, settings);
+			string next = Run.WithEnvironment(ToTitle + "show MainManager.informationDialog.openFlag\nshow SaveData.instance.data.diamondPoint\n", data, "GAME_SERVER_SETTINGS", settings);
 			Assert.Contains("MainManager.informationDialog.openFlag = False", next);
 			Assert.Contains("SaveData.instance.data.diamondPoint = 25252625", next);
 		}
@@ -62,25 +56,20 @@ namespace Tests
 		public void InformationDialogInTheTownOpensAndItsPositiveGrantsOnce()
 		{
 			string data = Run.NewFolder();
-			string settings = Path.Combine(data, "settings.json");
-			JsonObject all;
-			using (Stream s = typeof(Server.GameServer).Assembly.GetManifestResourceStream("server-settings.json"))
-				all = JsonNode.Parse(s).AsObject();
 			// display type 5: the town (InformationType.Cat)
-			all["incentives"] = JsonNode.Parse("[{\"id\":2,\"activeFlg\":1,\"dispType\":5,\"intervalType\":-1,\"intervalVolume\":0,\"isOneTimeOnly\":0,"
-				+ "\"incentiveType\":21,\"incentiveVolume\":50,\"title\":\"Town gift\",\"message\":\"50 diamonds\",\"textOk\":\"Take\",\"textNg\":\"Later\"}]");
-			File.WriteAllText(settings, all.ToJsonString());
+			string settings = Run.Settings(data, all => all["incentives"] = JsonNode.Parse("[{\"id\":2,\"activeFlg\":1,\"dispType\":5,\"intervalType\":-1,\"intervalVolume\":0,\"isOneTimeOnly\":0,"
+				+ "\"incentiveType\":21,\"incentiveVolume\":50,\"title\":\"Town gift\",\"message\":\"50 diamonds\",\"textOk\":\"Take\",\"textNg\":\"Later\"}]"));
 
-			string first = PlayerWithSettings(ToTitle + "show MainManager.informationDialog.openFlag\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n"
+			string first = Run.WithEnvironment(ToTitle + "show MainManager.informationDialog.openFlag\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n"
 				+ "show MainManager.informationDialog.openFlag\nshow MainManager.informationDialogTitle.text\nshow SaveData.instance.data.diamondPoint\n"
-				+ "tap MainManager.InformationDialogPositive\nshow SaveData.instance.data.diamondPoint\npause\nquit\n", data, settings);
+				+ "tap MainManager.InformationDialogPositive\nshow SaveData.instance.data.diamondPoint\npause\nquit\n", data, "GAME_SERVER_SETTINGS", settings);
 			// not at the title (its display type has none), open in the town
 			Assert.Equal(new[] { "False", "True" }, Regex.Matches(first, @"informationDialog.openFlag = (\w+)").Select(m => m.Groups[1].Value));
 			Assert.Contains("MainManager.informationDialogTitle.text = Town gift", first);
 			var diamonds = Regex.Matches(first, @"diamondPoint = (\d+)").Select(m => long.Parse(m.Groups[1].Value)).ToList();
 			Assert.Equal(diamonds[0] + 50, diamonds[1]);
 
-			string next = PlayerWithSettings(ToTown + "show MainManager.informationDialog.openFlag\nshow SaveData.instance.data.diamondPoint\n", data, settings);
+			string next = Run.WithEnvironment(ToTown + "show MainManager.informationDialog.openFlag\nshow SaveData.instance.data.diamondPoint\n", data, "GAME_SERVER_SETTINGS", settings);
 			Assert.Contains("MainManager.informationDialog.openFlag = False", next);
 			Assert.Contains("SaveData.instance.data.diamondPoint = " + diamonds[1], next);
 		}
@@ -180,28 +169,6 @@ namespace Tests
 		{
 			JsonNode prefs = JsonNode.Parse(File.ReadAllText(Path.Combine(dataPath, "playerprefs.json")));
 			return (string)prefs["strings"]["Cross.Android.Notification.ScheduleIds"];
-		}
-
-		/// <summary>Run.Player with the server stand-in's settings file named (GAME_SERVER_SETTINGS), for this run only.</summary>
-		static string PlayerWithSettings(string script, string dataPath, string settings)
-		{
-			var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
-			{
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
-			};
-			info.Environment["GAME_DATA_PATH"] = dataPath;
-			info.Environment["GAME_SERVER_STORE"] = Path.Combine(dataPath, "server.json");
-			info.Environment["GAME_SERVER_SETTINGS"] = settings;
-			info.Environment.Remove("GAME_SERVER_URL");
-			using (var p = Process.Start(info))
-			{
-				var err = p.StandardError.ReadToEndAsync();
-				p.StandardInput.Write(script);
-				p.StandardInput.Close();
-				string output = p.StandardOutput.ReadToEnd();
-				p.WaitForExit();
-				return output + err.Result;
-			}
 		}
 	}
 }

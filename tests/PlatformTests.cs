@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -22,11 +21,11 @@ namespace Tests
 		{
 			string data = Run.NewFolder();
 			// The TV's entry (30): every draw goes to the second network; the TV: on at once, 5 s on, 10 s off, from level 0.
-			string settings = Settings(data, s => s["adTable"] = new JsonArray(new JsonObject
+			string settings = Run.Settings(data, s => s["adTable"] = new JsonArray(new JsonObject
 			{
 				["id"] = 30, ["active"] = 1, ["state01"] = 0, ["state02"] = 100, ["string01"] = "1,5,10,0",
 			}));
-			string first = WithEnvironment(ToTown + "show AdManager.IsConnect\nshow TVManager._adController.adSetting\nshow TVManager.IsActive\n"
+			string first = Run.WithEnvironment(ToTown + "show AdManager.IsConnect\nshow TVManager._adController.adSetting\nshow TVManager.IsActive\n"
 				+ "show TVManager._adController.adCompany\nframes 400\ntap TVManager.TouchTV\nframes 30\nshow TVManager.Switch\nscene\n", data, "GAME_SERVER_SETTINGS", settings);
 			Assert.Contains("AdManager.IsConnect = True", first);
 			Assert.Contains("TVManager._adController.adSetting = TVCMInterstitial", first);
@@ -35,7 +34,7 @@ namespace Tests
 			Assert.Contains("TVManager.Switch = False\nscene Cage", first.Replace("\r", ""));
 
 			// With no network the table kept from the last answer is used (the default table has an entry for every setting).
-			string offline = WithEnvironment("frames 60\nshow AdManager.IsConnect\nshow AdManager.AdTable.List\n", data, "GAME_SERVER_URL", "none");
+			string offline = Run.WithEnvironment("frames 60\nshow AdManager.IsConnect\nshow AdManager.AdTable.List\n", data, "GAME_SERVER_URL", "none");
 			Assert.Contains("AdManager.IsConnect = False", offline);
 			Assert.Contains("AdManager.AdTable.List = [Cross.AdTable+Status]\n", offline.Replace("\r", ""));
 		}
@@ -167,7 +166,7 @@ namespace Tests
 			Assert.Contains("AndroidDevice.dialog = \n", granted.Replace("\r", ""));
 
 			// Denied: the explanation dialog, then the system's answer, then the same request again; the game waits before Start.
-			string denied = WithEnvironment("frames 3\nshow AndroidDevice.dialog.title\ntap AndroidDevice.dialog.Positive\nframes 2\nshow AndroidDevice.dialog.title\nframes 30\nscene\n",
+			string denied = Run.WithEnvironment("frames 3\nshow AndroidDevice.dialog.title\ntap AndroidDevice.dialog.Positive\nframes 2\nshow AndroidDevice.dialog.title\nframes 30\nscene\n",
 				Run.NewFolder(), "GAME_DENIED_PERMISSIONS", "WRITE_EXTERNAL_STORAGE");
 			Assert.Equal(2, Regex.Matches(denied, "AndroidDevice.dialog.title = 当アプリのご利用について").Count);
 			Assert.Contains("OnRequestPermissionsResultRoot(string permissionResult) : android.permission.WRITE_EXTERNAL_STORAGE,-1", denied);
@@ -179,7 +178,7 @@ namespace Tests
 		public void ReviewPromptAtItsLevelRewardsTheReviewOnce()
 		{
 			string data = Run.NewFolder();
-			string settings = Settings(data, s =>
+			string settings = Run.Settings(data, s =>
 			{
 				JsonObject product = s["productInfo"].AsObject();
 				product["reviewLevel"] = true;
@@ -187,7 +186,7 @@ namespace Tests
 				product["reviewLevelURL"] = "https://store.example/review";
 				product["reviewLevelTitleJP"] = "レビューをお願いします";
 			});
-			string output = WithEnvironment(Town + "show SaveData.instance.data.diamondPoint\ntap CityLevelUpManager.AddExp 100 0\nframes 5\n"
+			string output = Run.WithEnvironment(Town + "show SaveData.instance.data.diamondPoint\ntap CityLevelUpManager.AddExp 100 0\nframes 5\n"
 				+ "tap CityLevelUpManager.Close\ntap CityLevelUpManager.CheckReview\nshow ReviewWindow.messageWindow.openFlag\nshow ReviewWindow.message.text\n"
 				+ "show SaveData.instance.data.diamondPoint\ntap ReviewWindow.OpenURL\nshow ReviewWindow.messageWindow.openFlag\n"
 				+ "show SaveData.instance.data.diamondPoint\nshow DiamondShop.ReviewLevelNo\n", data, "GAME_SERVER_SETTINGS", settings);
@@ -213,43 +212,9 @@ namespace Tests
 			Assert.DoesNotContain("AssetBundleLoader :", loaded);
 			Assert.Contains("scene Title", loaded);
 
-			string failed = WithEnvironment("until Title\n", data, "GAME_SERVER_URL", "none");
+			string failed = Run.WithEnvironment("until Title\n", data, "GAME_SERVER_URL", "none");
 			Assert.Matches("AssetBundleLoader : .*/chara_2 : Cannot resolve destination host", failed);
 			Assert.Contains("scene Title", failed);
-		}
-
-		/// <summary>The server stand-in's settings file with changes, written beside the data.</summary>
-		internal static string Settings(string dataPath, Action<JsonObject> change)
-		{
-			JsonObject all;
-			using (Stream s = typeof(Server.GameServer).Assembly.GetManifestResourceStream("server-settings.json"))
-			using (var reader = new StreamReader(s)) all = JsonNode.Parse(reader.ReadToEnd()).AsObject();
-			change(all);
-			string path = Path.Combine(dataPath, "settings.json");
-			File.WriteAllText(path, all.ToJsonString());
-			return path;
-		}
-
-		/// <summary>Run.Player with one more environment variable for this run only (GAME_SERVER_SETTINGS, or GAME_SERVER_URL=none).</summary>
-		internal static string WithEnvironment(string script, string dataPath, string name, string value)
-		{
-			var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
-			{
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
-			};
-			info.Environment["GAME_DATA_PATH"] = dataPath;
-			info.Environment["GAME_SERVER_STORE"] = Path.Combine(dataPath, "server.json");
-			info.Environment.Remove("GAME_SERVER_URL");
-			info.Environment[name] = value;
-			using (var p = Process.Start(info))
-			{
-				var err = p.StandardError.ReadToEndAsync();
-				p.StandardInput.Write(script);
-				p.StandardInput.Close();
-				string output = p.StandardOutput.ReadToEnd();
-				p.WaitForExit();
-				return output + err.Result;
-			}
 		}
 	}
 }

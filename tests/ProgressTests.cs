@@ -156,14 +156,14 @@ namespace Tests
 		{
 			// Five presents, each a badge (category Collection, 73); five badges are what the first badge hamster (25) needs.
 			string data = Run.NewFolder();
-			string settings = PlatformTests.Settings(data, s => s["presents"] = new System.Text.Json.Nodes.JsonArray(Enumerable.Range(1, 5)
+			string settings = Run.Settings(data, s => s["presents"] = new System.Text.Json.Nodes.JsonArray(Enumerable.Range(1, 5)
 				.Select(i => (System.Text.Json.Nodes.JsonNode)new System.Text.Json.Nodes.JsonObject { ["id"] = i, ["presentType"] = 73, ["elementId"] = i, ["elementVolume"] = 1, ["userMessage"] = "Badge" }).ToArray()));
 			string script = Town + "tap GiftWinodw.ClickOpenButton\nframes 3\n" + string.Concat(Enumerable.Range(0, 5).Select(i => "tap GiftWinodw.indexList." + i + ".OnClick\nframes 5\n"))
 				+ "tap CollectionWindow.OpenCollectionWindow\nshow CollectionWindow.collectionManager.hamsterButton.activeSelf\n"
 				+ "tap CollectionWindow.collectionManager.OpenHamsterGetWindow\nshow CollectionWindow.collectionManager.itemGetWindow.openFlag\nshow SaveData.instance.tbl_user_catList.1.item_id\n"
 				+ "tap CollectionWindow.collectionManager.GetHamsterCloseButton\nframes 60\ntap CollectionWindow.OpenCollectionWindow\n"
 				+ "show CollectionWindow.collectionManager.hamsterButton.activeSelf\nshow SaveData.instance.tbl_user_catList.Count\n";
-			string output = PlatformTests.WithEnvironment(script, data, "GAME_SERVER_SETTINGS", settings).Replace("\r", "");
+			string output = Run.WithEnvironment(script, data, "GAME_SERVER_SETTINGS", settings).Replace("\r", "");
 			Assert.Contains("hamsterButton.activeSelf = True\n", output);
 			Assert.Contains("CollectionWindow.collectionManager.itemGetWindow.openFlag = True", output);
 			Assert.Contains("SaveData.instance.tbl_user_catList.1.item_id = 25", output);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -201,28 +200,7 @@ namespace Tests
 		static string WithSettings(string script, Action<JsonObject> change)
 		{
 			string data = Run.NewFolder();
-			JsonObject all;
-			using (Stream s = typeof(Server.GameServer).Assembly.GetManifestResourceStream("server-settings.json"))
-			using (var reader = new StreamReader(s)) all = JsonNode.Parse(reader.ReadToEnd()).AsObject();
-			change(all["event"].AsObject());
-			File.WriteAllText(Path.Combine(data, "settings.json"), all.ToJsonString());
-			var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
-			{
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
-			};
-			info.Environment["GAME_DATA_PATH"] = data;
-			info.Environment["GAME_SERVER_STORE"] = Path.Combine(data, "server.json");
-			info.Environment["GAME_SERVER_SETTINGS"] = Path.Combine(data, "settings.json");
-			info.Environment.Remove("GAME_SERVER_URL");
-			using (var p = Process.Start(info))
-			{
-				var err = p.StandardError.ReadToEndAsync();
-				p.StandardInput.Write(script);
-				p.StandardInput.Close();
-				string output = p.StandardOutput.ReadToEnd();
-				p.WaitForExit();
-				return output + err.Result;
-			}
+			return Run.WithEnvironment(script, data, "GAME_SERVER_SETTINGS", Run.Settings(data, all => change(all["event"].AsObject())));
 		}
 	}
 }

@@ -183,15 +183,7 @@ namespace Tests
 
 		public PlayerSession(string serverStore = null)
 		{
-			string dataPath = Run.NewFolder();
-			var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
-			{
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
-			};
-			info.Environment["GAME_DATA_PATH"] = dataPath;
-			info.Environment["GAME_SERVER_STORE"] = serverStore ?? Path.Combine(dataPath, "server.json");
-			info.Environment.Remove("GAME_SERVER_URL");
-			process = Process.Start(info);
+			process = Process.Start(Run.StartInfo(Run.NewFolder(), serverStore));
 			process.ErrorDataReceived += (s, e) => { };
 			process.BeginErrorReadLine();
 		}
