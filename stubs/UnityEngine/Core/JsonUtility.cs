@@ -50,14 +50,18 @@ namespace UnityEngine
 				{
 					ReadObject(doc.RootElement, objectToOverwrite);
 					// "m_Enabled": false, the component's own check box as Unity's scene file keeps it (no Start, no Update)
-					if (objectToOverwrite is Behaviour b && doc.RootElement.ValueKind == JsonValueKind.Object
-						&& doc.RootElement.TryGetProperty("m_Enabled", out JsonElement enabled) && enabled.ValueKind == JsonValueKind.False) b.enabled = false;
+					if (objectToOverwrite is Behaviour b && IsFalse(doc.RootElement, "m_Enabled")) b.enabled = false;
 					// "m_IsActive": false, its object's own flag (a window laid inactive: its Awake, OnEnable and Start come when it opens)
-					if (objectToOverwrite is Component oc && doc.RootElement.ValueKind == JsonValueKind.Object
-						&& doc.RootElement.TryGetProperty("m_IsActive", out JsonElement active) && active.ValueKind == JsonValueKind.False) oc.gameObject.SetActive(false);
+					if (objectToOverwrite is Component oc && IsFalse(doc.RootElement, "m_IsActive")) oc.gameObject.SetActive(false);
 				}
 			}
 			finally { s_Owner = owner; }
+		}
+
+		/// A flag of Unity's own that the data sets to false ("m_Enabled", "m_IsActive").
+		static bool IsFalse(JsonElement e, string flag)
+		{
+			return e.ValueKind == JsonValueKind.Object && e.TryGetProperty(flag, out JsonElement value) && value.ValueKind == JsonValueKind.False;
 		}
 
 		/// The component whose values a data file gives: the objects it holds as its own ({...} for a reference) are its children.
@@ -81,7 +85,7 @@ namespace UnityEngine
 				if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform)) go.AddComponent(type);
 			}
 			// "m_IsActive": false, the object's own flag as Unity's scene file keeps it (a check mark hidden until chosen)
-			if (e.TryGetProperty("m_IsActive", out JsonElement active) && active.ValueKind == JsonValueKind.False) go.SetActive(false);
+			if (IsFalse(e, "m_IsActive")) go.SetActive(false);
 			if (type == typeof(GameObject)) return go;
 			Component c = go.GetComponent(type);
 			if (c == null) return null;
