@@ -125,7 +125,7 @@ namespace Player
 			foreach (var window in built.Values.SelectMany(c => c.GetComponentsInChildren<MessageWindow>(true)))
 			{
 				if (window.endMyFillter != null) window.endMyFillter.SetActive(false);
-				if (window.window != null && window.window != window.gameObject && !window.openFlag) window.window.SetActive(false);
+				if (window.window != null && !window.openFlag) window.window.SetActive(false);
 			}
 			return true;
 		}

@@ -32,11 +32,22 @@ namespace Tests
 			Assert.Contains("TVManager.IsActive = True", first);
 			Assert.Contains("TVManager._adController.adCompany = 1", first);
 			Assert.Contains("TVManager.Switch = False\nscene Cage", first.Replace("\r", ""));
+			// Issue 20 item 5: the network answers "no ad", and the TV loads again.
+			Assert.True(Regex.Matches(first, "Interstitial : GameFeat : OnLoadFailure").Count > 1);
 
 			// With no network the table kept from the last answer is used (the default table has an entry for every setting).
 			string offline = Run.WithEnvironment("frames 60\nshow AdManager.IsConnect\nshow AdManager.AdTable.List\n", data, "GAME_SERVER_URL", "none");
 			Assert.Contains("AdManager.IsConnect = False", offline);
 			Assert.Contains("AdManager.AdTable.List = [Cross.AdTable+Status]\n", offline.Replace("\r", ""));
+		}
+
+		/// <summary>Issue 20 item 5: the reward video's network answers "no ad", so a tap with none (which loads again) does not leave the video loading.</summary>
+		[Fact]
+		public void RewardVideoWithNoAdIsNotLeftLoading()
+		{
+			string output = Run.Player(ToTown + "tap MainManager.ShowVideoRiward\nshow MainManager.instance.admobVideoMediationManager.IsLoading\n");
+			Assert.Contains("AdmobVideoMediationManager : no video", output);
+			Assert.Contains("MainManager.instance.admobVideoMediationManager.IsLoading = False", output);
 		}
 
 		[Fact]
@@ -82,14 +93,13 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Issue 20 item 7: the pictures folder is in the data folder (two folders deep here), never above it.</summary>
 		[Fact]
 		public void ScreenshotIsWrittenToThePicturesFolderAndTheAlbumPagesThroughIt()
 		{
-			// A phone's layout: the data folder is <storage>/Android/data/<app>/files; two pictures are in the folder already.
-			string storage = Run.NewFolder();
-			string data = Path.Combine(storage, "Android", "data", "app", "files");
-			Directory.CreateDirectory(data);
-			string pictures = storage + Environment.GetFolderPath(Environment.SpecialFolder.MyPictures) + "/HamsterRestaurant";
+			// The data folder stands for the phone's storage; two pictures are in the folder already.
+			string data = Run.NewFolder();
+			string pictures = data + Environment.GetFolderPath(Environment.SpecialFolder.MyPictures) + "/HamsterRestaurant";
 			Directory.CreateDirectory(pictures);
 			File.WriteAllBytes(Path.Combine(pictures, "2020-01-01-00-00-00.png"), new byte[] { 137, 80, 78, 71 });
 			File.WriteAllBytes(Path.Combine(pictures, "2020-01-02-00-00-00.png"), new byte[] { 137, 80, 78, 71 });
@@ -156,6 +166,8 @@ namespace Tests
 			Assert.Contains("AndroidDevice.dialog = \n", output.Replace("\r", ""));
 			// "No" leaves the game in the town; after "Yes" the last "scene" is not answered: the program ended.
 			Assert.Equal(2, Regex.Matches(output, "scene Cage").Count);
+			// Issue 20 item 6: "No" sends nothing that the quit button has no receiver for.
+			Assert.DoesNotContain("has no receiver", output);
 		}
 
 		[Fact]

@@ -41,6 +41,16 @@ namespace Tests
 			Assert.Contains("SaveData.instance.data.trainingExp = 1\n", output.Replace("\r", ""));
 		}
 
+		/// <summary>Issue 20 item 4: the reward window closed, the hamster takes its next order: the one paid is not offered again.</summary>
+		[Fact]
+		public void PaidOrderIsNotOfferedAgain()
+		{
+			string output = Run.Player(Town + OrderToCare + SendToCare + "tap OrderManager.Open\nframes 5\ntap OrderManager.orderItemList.0.ClickOrder\nframes 30\n"
+				+ "tap OrderManager.GetReward\nframes 5\ntap OrderManager.CloseReceiveWindow\nframes 5\nshow OrderManager.currentTblOrder.0.item_id\nshow OrderManager.receiveButtonCollider.enabled\n");
+			Assert.Contains("OrderManager.currentTblOrder.0.item_id = 2", output);
+			Assert.Contains("OrderManager.receiveButtonCollider.enabled = False", output);
+		}
+
 		[Fact]
 		public void HamsterSentToCareWorksAtTheKitchenUntilItIsTapped()
 		{

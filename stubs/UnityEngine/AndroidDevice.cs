@@ -5,7 +5,8 @@
 // GameObject. A runtime-permission request (com.obveza.runtimepermissions.RuntimePermissions.requestPermissions) is
 // answered as a device would: every permission is granted except those that GAME_DENIED_PERMISSIONS names (comma-separated,
 // e.g. WRITE_EXTERNAL_STORAGE); when one is not granted, the plug-in's explanation dialog is shown first if the game asks for
-// it, and the answer comes when its button is pressed, else on the next frame.
+// it, and the answer comes when its button is pressed, else on the next frame. The ad networks' plug-ins
+// (com.obveza.ad.*, AdMobVideoMediation among them) have no ad: each load and show is answered OnLoadFailure/OnShowFailure.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +17,9 @@ namespace UnityEngine
 	{
 		/// The native dialog on screen; null when none.
 		public static NativeDialog dialog;
+
+		/// The receiver and id of each ad network's last load.
+		static readonly Dictionary<string, string[]> s_AdLoads = new Dictionary<string, string[]>();
 
 		/// A call from C# into the bridge: the plug-ins that answer are served here, every other call is accepted silently.
 		internal static void Called(string className, string methodName, object[] args)
@@ -43,6 +47,14 @@ namespace UnityEngine
 				case "com.obveza.runtimepermissions.RuntimePermissions.requestPermissions":
 					// useDialog, receiver object, title, message, button, permissions
 					RequestPermissions(args.Length > 0 && args[0] is bool b && b, Arg(args, 1), Arg(args, 2), Arg(args, 3), Arg(args, 4), args.Length > 5 ? args[5] as string[] : null);
+					break;
+				default:
+					// the ad networks (com.obveza.ad.*) have no ad: a load, and a show after it, answer failure to the receiver
+					// object that the load named (receiver, id, …), with the ad's id
+					if (!className.StartsWith("com.obveza.ad.")) break;
+					if (methodName == "load") s_AdLoads[className] = new[] { Arg(args, 0), Arg(args, 1) };
+					if ((methodName == "load" || methodName == "show") && s_AdLoads.TryGetValue(className, out string[] ad))
+						Later(Message(ad[0], methodName == "load" ? "OnLoadFailure" : "OnShowFailure", ad[1]));
 					break;
 			}
 		}

@@ -5,7 +5,7 @@ namespace Cross.Android
 {
 	/// <summary>
 	/// Backキーで終了確認ダイアログを開く.
-	/// ボタンが押されるとこのオブジェクトの Positive / Negative が呼ばれるので、継承先で処理を書く.
+	/// 「はい」でこのオブジェクトの Positive が呼ばれるので、継承先で処理を書く（「いいえ」は閉じるだけ）.
 	/// </summary>
 	public abstract class AndroidButtonDialogQuit : AndroidButton
 	{
@@ -63,7 +63,7 @@ namespace Cross.Android
 				japanese ? this.messageJapanese : this.messageEnglish,
 				new AlertDialog.Paramater.Button(japanese ? this.positiveJapanese : this.positiveEnglish, this.gameObject, DialogMethod.Positive, string.Empty),
 				null,
-				new AlertDialog.Paramater.Button(japanese ? this.negativeJapanese : this.negativeEnglish, this.gameObject, DialogMethod.Negative, string.Empty)
+				new AlertDialog.Paramater.Button(japanese ? this.negativeJapanese : this.negativeEnglish, null, string.Empty, string.Empty)
 			));
 		}
 	}

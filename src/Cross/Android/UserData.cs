@@ -186,13 +186,13 @@ namespace Cross.Android
 
 		/// <summary>
 		/// 外部ストレージのディレクトリ.
-		/// 取得できないときは端末と同じ配置(persistentDataPath = 外部ストレージ/Android/data/パッケージ名/files)とみなし、4階層上.
+		/// 取得できないときは persistentDataPath(データフォルダ)を外部ストレージとみなす.
 		/// </summary>
 		public static string ExternalStorageDirectory
 		{
 			get
 			{
-				return CallStatic<string>("getExternalStorageDirectory", System.IO.Path.GetFullPath(System.IO.Path.Combine(Application.persistentDataPath, "../../../..")).TrimEnd('/'));
+				return CallStatic<string>("getExternalStorageDirectory", Application.persistentDataPath.TrimEnd('/'));
 			}
 		}
 

@@ -71,11 +71,12 @@ namespace UnityEngine
 		public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
 		public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
 
-		/// Writes a blank PNG (there is no screen); a relative name goes into the data folder, as on a phone.
+		/// Writes a blank PNG (there is no screen); a relative name goes into the data folder, as on a phone, the data
+		/// folder standing for the phone's whole storage: a name that climbs above it ("../../../..") stays at its top.
 		public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
 		public static void CaptureScreenshot(string filename, int superSize)
 		{
-			string path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
+			string path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, Path.GetFullPath("/" + filename).TrimStart('/'));
 			try
 			{
 				Directory.CreateDirectory(Path.GetDirectoryName(path));

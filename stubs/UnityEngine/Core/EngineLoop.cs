@@ -161,7 +161,8 @@ namespace UnityEngine
 				{
 					// a reference to a destroyed object (a prefab's copy naming the last scene's manager) is one the scene left unset
 					if ((v is Object o ? (bool)o : v != null) || Serialization.IsUnassigned(c, f.Name) || !Placeholder(f, ft, depth)) continue;
-					f.SetValue(c, NewPlaceholder(c, ft, f.Name, depth, true));
+					// a MessageWindow whose scene leaves its window unset opens and closes its own object (MessageWindow.openFlag)
+					f.SetValue(c, c.GetType().Name == "MessageWindow" && f.Name == "window" ? c.m_GameObject : NewPlaceholder(c, ft, f.Name, depth, true));
 				}
 				else if (v == null)
 				{
