@@ -276,8 +276,7 @@ public class CityHeader : MonoBehaviour {
 		}
 		if (openWindow && this.levelLockWindow != null)
 		{
-			this.levelLockWindow.text = LocalizationCustom.Japanese(LocalizationCustom.LocalizeType.Normal)
-				? "レベル" + needLevel + "で解放されます" : "Unlocked at level " + needLevel + ".";
+			this.levelLockWindow.text = LocalizationCustom.Get("809") + "\n" + LocalizationCustom.Get("298") + needLevel;
 			this.levelLockWindow.openFlag = true;
 		}
 		return false;

@@ -259,7 +259,7 @@ public class DailyMissionManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 今のレベルで進められるミッションか
+	/// 今進められるミッションか
 	/// </summary>
 	private static bool CheckEnable(MissionType missionType)
 	{
@@ -267,18 +267,25 @@ public class DailyMissionManager : MonoBehaviour
 		{
 			case MissionType.BabyRoomFood:
 				return BabyroomManager.CheckLevel;
+			case MissionType.PostRequest:
+			case MissionType.SendStamp:
+				// おねがいもスタンプもフレンド機能のレベルから
+				return FriendManager.CheckFriendLevel();
 			case MissionType.Cooking1:
 			case MissionType.Cooking2:
 			case MissionType.Cooking3:
 			case MissionType.Cooking4:
 			case MissionType.Cooking5:
 			case MissionType.Cooking6:
-				// そのカテゴリのレシピが今のレベルで作れる
-				int level = SaveData.instance.GetCurrentLevelNum();
+				// そのカテゴリの厨房を持っていて、解放済みのレシピがある（NeedLevel はカテゴリ内の料理レベルで街のレベルではない）
+				if (!CheckKitchen((int)missionType))
+				{
+					return false;
+				}
 				List<Mst_Recipe> recipeList = SaveData.instance.GetRecipeFromCookingCategory((int)missionType);
 				for (int i = 0, iMax = recipeList.Count; i < iMax; ++i)
 				{
-					if (recipeList[i] != null && recipeList[i].NeedLevel <= level)
+					if (recipeList[i] != null && SaveData.instance.GetItemCityNum(ORMAccessMst.MstItemCategory.recipe, recipeList[i].id) != 0)
 					{
 						return true;
 					}
@@ -287,6 +294,23 @@ public class DailyMissionManager : MonoBehaviour
 			default:
 				return true;
 		}
+	}
+
+	/// <summary>
+	/// その料理カテゴリの厨房を持っているか（手放したものは除く）
+	/// </summary>
+	private static bool CheckKitchen(int recipeCategory)
+	{
+		List<Tbl_User_Item> kitchens = SaveData.instance.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Kitchen);
+		for (int i = 0, iMax = kitchens.Count; i < iMax; ++i)
+		{
+			Mst_Building building = SaveData.instance.GetMstBuilding(ORMAccessMst.BuildingCategory.kitchen, kitchens[i].item_id);
+			if (building != null && building.recipe_category == recipeCategory && kitchens[i].use_flag != (int)ORMAccess.UseFlagType.Sell)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	/// <summary>

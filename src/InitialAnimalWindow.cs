@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// 最初の動物選択ウィンドウ（チュートリアルの名前入力の後）
-/// 星無しで飼える動物(need_star が0)から1匹選ぶと、その動物を貰って庭に出し、お気に入りにしてチュートリアルを進める
+/// 星無しで無料の動物(need_star と purchase が0、ステージ系 stage_no が0以上)から1匹選ぶと、その動物を貰って庭に出し、お気に入りにしてチュートリアルを進める
 /// </summary>
 public class InitialAnimalWindow : MonoBehaviour
 {
@@ -124,7 +124,7 @@ public class InitialAnimalWindow : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 候補（星無しで飼える動物）
+	/// 候補（星無しで無料の動物。課金の動物や卵・特別な動物は除く）
 	/// </summary>
 	private void SetCandidate()
 	{
@@ -132,7 +132,7 @@ public class InitialAnimalWindow : MonoBehaviour
 		for (int i = 0, max = SaveData.instance.mst_catList.Count; i < max; i++)
 		{
 			Mst_Cat mstCat = SaveData.instance.mst_catList[i];
-			if (mstCat == null || mstCat.need_star > 0 || mstCat.stage_no == -1)
+			if (mstCat == null || mstCat.need_star > 0 || mstCat.purchase != 0 || mstCat.stage_no < 0)
 			{
 				continue;
 			}

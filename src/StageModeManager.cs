@@ -52,6 +52,8 @@ public class StageModeManager : GameManager
 	private const float AddTimeBlockNum = 3.0f;
 	// 残り手数の注意
 	private const int RestTouchWarning = 5;
+	// チュートリアルのパズルの説明画像
+	private const string TutorialPaperName = "1";
 	// ステージ作成のシーン
 	public const string CreateStageSceneName = "CreateStage";
 
@@ -92,6 +94,8 @@ public class StageModeManager : GameManager
 	public MissionWindow missionWindow;
 	// 結果の星
 	public StarManager starManager;
+	// 説明画像(チュートリアル)
+	public ResourcesBytesLoader paperResources;
 
 	// 目標スコア(星1)と星2、星3のスコア
 	public int scoreStar1;
@@ -386,6 +390,12 @@ public class StageModeManager : GameManager
 		timeGauge.stop = (timeTotal <= 0);
 		blockManager.enabled = true;
 		blockManager.judgeFlag = true;
+
+		//チュートリアル中ならパズルの説明
+		if (helpManager != null)
+		{
+			CityTutorial.CheckStageTutorial(LocalizationCustom.Get("Sprite69", LocalizationCustom.LocalizeType.Normal) + TutorialPaperName, helpManager.helpPaper, paperResources);
+		}
 	}
 
 	private void UpdateGame()
@@ -552,7 +562,8 @@ public class StageModeManager : GameManager
 			BuyDiamondWindow.GetItem(stageTreasureItem.category, stageTreasureItem.id, stageTreasureItem.num, 0, false);
 			stageTreasureItem = null;
 		}
-		SaveData.instance.Save();
+		//クリア(出会い)でチュートリアルは終わり(終わっていれば変わらない)、保存する
+		CityTutorial.End();
 
 		if (WorldManager.worldMode == WorldManager.Mode.Normal || WorldManager.worldMode == WorldManager.Mode.Difficult)
 		{

@@ -120,5 +120,14 @@ namespace Tests
 			Assert.Equal(2, Regex.Matches(later, "セーブ失敗").Count);
 			Assert.Contains("scene Cage\nSaveData.instance.data.user_id = 1", later.Replace("\r", ""));
 		}
+
+		/// <summary>Issue 22 item 7: a request that fails with no network says so (key 350, as its callers mean it), not that a link was removed.</summary>
+		[Fact]
+		public void WithNoServerTheVisitListSaysTheConnectionFailed()
+		{
+			string output = Run.WithEnvironment(ToTown + "tap VisitManager.OpenVisitWindow\nframes 10\nshow VisitManager.visitErrorWindow.openFlag\nshow VisitManager.visitErrorWindow.text\n",
+				Run.NewFolder(), "GAME_SERVER_URL", "none");
+			Assert.Contains("VisitManager.visitErrorWindow.openFlag = True\nVisitManager.visitErrorWindow.text = 通信に失敗しました", output.Replace("\r", ""));
+		}
 	}
 }

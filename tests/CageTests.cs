@@ -69,6 +69,7 @@ namespace Tests
 			Assert.Contains("CatSelectWindow.babyButton.activeSelf = True", output);
 		}
 
+		/// <summary>The tutorial played through; issue 22 item 3: its stage step shows the puzzle's paper and the first clear ends it (CityTutorial.End) in the stage.</summary>
 		[Fact]
 		public void TutorialRunsStepByStepFromTheKitchenThroughTheShopToThePuzzleAndEnds()
 		{
@@ -89,7 +90,9 @@ namespace Tests
 					+ "tap ShopWindow.shopItemList.0.OpenConfirmationWindow\nframes 5\ntap ShopWindow.SetPriceAndBuy\nframes 10\n" + step
 					+ "tap SelectBuilding.BuildingMoveFinish\nframes 10\n" + step + "show CreateFurniture.TableNum\n"
 					+ "tap CityFooter.StageStart\nuntil Stage\nframes 230\nshow SaveData.instance.data.tutorial\n"
-					+ "tap TalkEvent.Next\nframes 20\ntap TalkEvent.Next\nframes 20\ntap TalkEvent.Next\nframes 20\ntap TalkEvent.Next\nframes 220\n");
+					+ "tap TalkEvent.Next\nframes 20\ntap TalkEvent.Next\nframes 20\ntap TalkEvent.Next\nframes 20\ntap TalkEvent.Next\nframes 220\n"
+					+ "show StageModeManager.helpManager.helpPaper.activeSelf\ntap StageModeManager.helpManager.EndPaper\nframes 5\n");
+				Assert.Contains("StageModeManager.helpManager.helpPaper.activeSelf = True", output);
 				Assert.Contains("CityTutorial.paperTutorial.activeSelf = True", output);
 				Assert.Contains("CityLevelUpManager.messageWindow.openFlag = True", output);
 				Assert.Contains("CreateFurniture.TableNum = 2", output);
@@ -114,7 +117,8 @@ namespace Tests
 					log += game.Do("tap BlockManager.Swipe " + move + "\nframes 150");
 				}
 				Assert.Contains("ステージ結果 Stage 1 クリア", log);
-				string town = game.Do("frames 400\ntap StageModeManager.StageBack\nuntil StageSelect000\nframes 60\ntap SceneManager2.Load Cage\nuntil Cage\nframes 60\n"
+				Assert.Contains("SaveData.instance.data.tutorial = 21", game.Do("frames 400\nshow SaveData.instance.data.tutorial"));   // still in the stage
+				string town = game.Do("tap StageModeManager.StageBack\nuntil StageSelect000\nframes 60\ntap SceneManager2.Load Cage\nuntil Cage\nframes 60\n"
 					+ "show SaveData.instance.data.tutorial\nshow CityTutorial.Tutorial\nshow CityTutorial.window.activeSelf\n");
 				Assert.Contains("SaveData.instance.data.tutorial = 21\nCityTutorial.Tutorial = False\nCityTutorial.window.activeSelf = False", town);
 			}
@@ -145,7 +149,7 @@ namespace Tests
 			Assert.Contains("NameInputWindow.window.openFlag = True", output);
 			Assert.Contains("SaveData.instance.data.userName = Hamtown", output);
 			Assert.Contains("InitialAnimalWindow.window.openFlag = True", output);
-			Assert.Contains("InitialAnimalWindow.candidateList = [1, 2, 7, 8]", output);
+			Assert.Contains("InitialAnimalWindow.candidateList = [1, 2]", output);   // issue 22 item 4: the free ones only, not King (paid) nor Baby Ham
 			Assert.Contains("SaveData.instance.data.tutorial = 1\nCityTutorial.messageLabel.text = ようこそ！", output.Replace("\r", ""));
 			Assert.Contains("SaveData.instance.data.tutorial = 2\nCityTutorial.messageLabel.text = まずはキッチンをタップしてみよう！", output.Replace("\r", ""));
 		}

@@ -53,6 +53,7 @@ namespace Tests
 			Assert.DoesNotContain("countLabel: 2/1", output);
 		}
 
+		/// <summary>Today's three, of a level-1 player (the salad counter, no friends yet); issue 22 item 5: only what they can do (salads, coins, EXP, orders, the fortune).</summary>
 		[Fact]
 		public void DailyMissionsOpenWithTodaysThree()
 		{
@@ -60,6 +61,7 @@ namespace Tests
 				+ "show SaveData.instance.data.missionIds\nshow SaveData.instance.data.missionCounts\nshow DailyMissionManager.rewardButton.activeSelf\n");
 			Assert.Contains("DailyMissionManager.listWindow.openFlag = True", output);
 			Assert.Matches(@"SaveData.instance.data.missionIds = \[[1-9]\d*, [1-9]\d*, [1-9]\d*\]", output);
+			Assert.All(Regex.Matches(Regex.Match(output, @"missionIds = \[.*\]").Value, @"\d+"), id => Assert.Contains(int.Parse(id.Value), new[] { 1, 8, 9, 11, 13 }));
 			Assert.Contains("SaveData.instance.data.missionCounts = [0, 0, 0]", output);
 			Assert.Contains("DailyMissionManager.rewardButton.activeSelf = False", output);
 		}
