@@ -151,7 +151,8 @@ public class StageModeManager : GameManager
 		}
 		InitStageData();
 		UseLife();
-		Init();
+		//盤面だけ(結果ウィンドウなどの初期化は全部のAwakeのあとにGameManager.Startがする)
+		blockManager.Init();
 		UseItem();
 		InitGoal();
 		UpdateRestTouchLabel();
