@@ -13,7 +13,8 @@ namespace Player
 	public static class Player
 	{
 		/// <summary>
-		/// Each scene's root objects: one entry a root GameObject, its components joined by '+'.
+		/// Each scene's root objects: one entry a root GameObject, its components joined by '+'; "Name=Type" names a root
+		/// that is one of several of a type (a button, a palette): its data and taps go by that name.
 		/// </summary>
 		public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
 		{
@@ -22,12 +23,14 @@ namespace Player
 				"ObveZa.MonoBehaviour.WWW.Json.JsonManager", "Cross.JsonManager", "ObveZa.Android.AndroidManager+ObveZa.Android.Dialog.DialogManager+ObveZa.Android.AndroidMenuButton" } },
 			{ "AssetBundleLoad", new[] { "ResourcesManager", "AssetBundleLoadManager" } },
 			{ "Babyroom", new[] { "ResourcesManager", "BabyroomManager", "BabyroomListWindow", "CatManager", "BabyroomBaitButton", "Cross.JsonManager" } },
-			{ "StageSelect000", new[] { "ResourcesManager", "StageSelectManager", "UnlockManager", "Heart", "StageSelectObjects", "CityHeader", "RankingManager", "EventRankingManager", "BattleEventRankingManager", "GuildEventRankingManager", "AndroidBackButtonCustom", "UserStageManager", "Cross.JsonManager" } },
+			{ "StageSelect000", new[] { "ResourcesManager", "StageSelectManager", "UnlockManager", "Heart", "StageSelectObjects", "CityHeader", "RankingManager", "EventRankingManager", "BattleEventRankingManager", "GuildEventRankingManager", "AndroidBackButtonCustom", "UserStageManager", "Cross.JsonManager",
+				"NextWorldButton=TouchMessage", "PrevWorldButton=TouchMessage", "DifficultWorldButton=TouchMessage", "SundayWorldButton=TouchMessage", "MondayWorldButton=TouchMessage",
+				"TuesdayWorldButton=TouchMessage", "WednesdayWorldButton=TouchMessage", "ThursdayWorldButton=TouchMessage", "FridayWorldButton=TouchMessage", "CreateStageButton=TouchMessage" } },
 			{ "StageMap1", new[] { "StageMapManager", "StageIconManager" } },
 			{ "StageMapDifficult1", new[] { "StageMapManager", "StageIconManager" } },
 			{ "StageMapOld", new[] { "StageMapManager", "StageIconManager" } },
 			{ "Stage", new[] { "ResourcesManager", "StageModeManager", "BlockManager", "BlockEffectManager", "TimeGauge", "Score", "ResultWindow", "StarManager", "MissionWindow", "TalkEvent" } },
-			{ "CreateStage", new[] { "CreateStageModeManager", "CreateBlockManager", "Palette" } },
+			{ "CreateStage", new[] { "CreateStageModeManager", "CreateBlockManager", "TryButton=TouchMessage" }.Concat(Enumerable.Range(0, 24).Select(mode => "Palette" + mode + "=Palette")).ToArray() },
 			{ "ModeSelect", new[] { "ModeSelectManager", "RankingManager", "Cross.JsonManager" } },
 			{ "Title", new[] { "ResourcesManager", "TitleManager", "AccountCooperationWindow", "Cross.Android.Analytics.AnalyticsButton" } },
 			{ "Cage", new[] { "ResourcesManager", "TouchMove", "DailyMissionManager", "RouletteManager", "CityMissionManager", "CollectionListWindow", "CollectionWindow", "AnimalSelectWindow", "InitialAnimalWindow", "HelpManager", "CatInfoWindow",
@@ -148,12 +151,14 @@ namespace Player
 			foreach (var root in roots)
 			{
 				string[] names = root.Split('+');
-				var go = new GameObject(names[0].Substring(names[0].LastIndexOf('.') + 1));
+				string[] named = names[0].Split('=');
+				if (named.Length > 1) names[0] = named[1];
+				var go = new GameObject(named.Length > 1 ? named[0] : names[0].Substring(names[0].LastIndexOf('.') + 1));
 				foreach (var typeName in names)
 				{
 					Type type = FindType(typeName);
 					if (type == null) { Debug.LogError("The player finds no component " + typeName); continue; }
-					built[type.Name] = go.AddComponent(type);
+					built[named.Length > 1 ? named[0] : type.Name] = go.AddComponent(type);
 				}
 			}
 			return built;
@@ -173,11 +178,12 @@ namespace Player
 			}
 		}
 
-		/// <summary>The live instance of a component named in a script (active ones first).</summary>
+		/// <summary>The live instance of a component named in a script (active ones first), or the component of a named root.</summary>
 		public static Component Find(string typeName)
 		{
 			Type type = FindType(typeName);
-			if (type == null || !typeof(Component).IsAssignableFrom(type)) return null;
+			if (type == null) return EngineLoop.SceneObjects().FirstOrDefault(go => go.name == typeName && go.transform.parent == null)?.GetComponent<MonoBehaviour>();
+			if (!typeof(Component).IsAssignableFrom(type)) return null;
 			var all = EngineLoop.SceneObjects().SelectMany(go => go.GetComponents(type)).ToList();
 			return all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
 		}

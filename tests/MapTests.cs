@@ -8,8 +8,10 @@ namespace Tests
 	{
 		const string ToTown = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n";
 		const string ToMap = "tap SceneManager2.Load StageSelect000\nuntil StageSelect000\nframes 60\n";
-		// the map loads itself again (a world button's page turn, or SetWorld): the fade out, the new map, its first frames
+		// the map loads itself again (a new stage opened): the fade out, the new map, its first frames
 		const string Reload = "tap SceneManager2.Load StageSelect000\nframes 100\n";
+		// a world button: its world is set, then the map loads itself again (the fade out, the new map, its first frames)
+		static string Tap(string button) { return "tap " + button + ".OnClick\nframes 100\n"; }
 		const string Icons = "StageMapManager.stageIconManager.stageIconList.";
 
 		/// <summary>A saved game that has cleared the first n stages with these stars each: the list a cleared stage saves
@@ -49,12 +51,12 @@ namespace Tests
 		[Fact]
 		public void EachWorldPlaysItsOwnStageTable()
 		{
-			string output = Run.Player(ToTown + ToMap + "tap StageSelectManager.SetDifficultWorld\n" + Reload
+			string output = Run.Player(ToTown + ToMap + Tap("DifficultWorldButton")
 				+ Show("StageSelectObjects.cloud1.spriteName", Icons + "4.gameObject.activeSelf", Icons + "5.gameObject.activeSelf")
 				+ "tap " + Icons + "0.LoadStage\nframes 30\ntap StageSelectManager.Play\nuntil Stage\nframes 30\n"
 				+ Show("WorldManager.worldMode", "BlockManager.blockColorTotal") + "tap StageModeManager.StageBack\nuntil StageSelect000\nframes 60\n"
 				+ "tap SaveData.instance.stageStarsData.monday.Add 3\ntap SaveData.instance.stageStarsData.monday.Add 3\n"
-				+ "tap StageSelectManager.SetMondayWorld\n" + Reload
+				+ Tap("MondayWorldButton")
 				+ Show("StageSelectObjects.cloud1.spriteName", Icons + "2.lockIcon.gameObject.activeSelf", Icons + "3.gameObject.activeSelf")
 				+ "tap " + Icons + "2.LoadStage\nframes 30\ntap StageSelectManager.Play\nuntil Stage\nframes 30\n"
 				+ Show("WorldManager.worldMode", "StageModeManager.touchTotal", "StageModeManager.timeTotal"));
@@ -66,14 +68,29 @@ namespace Tests
 			Assert.Contains("WorldManager.worldMode = Monday\nStageModeManager.touchTotal = 0\nStageModeManager.timeTotal = 60\n", output);
 		}
 
+		/// <summary>Issue 23 item 3: each world button sets its world and the map loads again with that world's map (its clouds); the hard
+		/// world's button takes any other world back to the normal one.</summary>
+		[Fact]
+		public void EachWorldButtonLoadsItsWorldsMap()
+		{
+			string[] days = { "Sunday", "Monday", "Tuesday", "Wednesday", "Thursday", "Friday" };
+			string clouds = "StageSelectObjects.cloud1.spriteName";
+			string output = Run.Player(ToTown + ToMap + Tap("DifficultWorldButton") + Show("WorldManager.worldMode", clouds)
+				+ string.Concat(days.Select(day => Tap(day + "WorldButton") + Show("WorldManager.worldMode", clouds) + Tap("DifficultWorldButton") + Show("WorldManager.worldMode", clouds))));
+			Assert.Contains("WorldManager.worldMode = Difficult\n" + clouds + " = object_1_2\n", output);
+			foreach (string day in days)
+				Assert.Contains("WorldManager.worldMode = " + (day == "Sunday" ? "Saturday_Sunday" : day) + "\n" + clouds + " = object_1_3\n", output);
+			Assert.Equal(days.Length, output.Split("WorldManager.worldMode = Normal\n" + clouds + " = object_1\n").Length - 1);
+		}
+
 		[Fact]
 		public void TheEventWorldOpensAndTheWorldButtonsTurnThePages()
 		{
 			string output = Run.Player(ToTown + ToMap + "tap StageSelectManager.SetEventMap\nframes 100\n"
 				+ Show("WorldManager.worldMode", Icons + "2.gameObject.activeSelf", Icons + "3.gameObject.activeSelf")
 				+ "tap StageSelectManager.SetNormalMap\nframes 100\n" + Show("WorldManager.worldMode", Icons + "Count")
-				+ "tap StageSelectManager.SetNextWorld\n" + Reload + Show("StageData.worldNumber", "StageSelectManager.prevWorldButton.activeSelf")
-				+ "tap StageSelectManager.SetPrevWorld\n" + Reload + Show("StageData.worldNumber", "StageSelectManager.prevWorldButton.activeSelf"));
+				+ Tap("NextWorldButton") + Show("StageData.worldNumber", "StageSelectManager.prevWorldButton.activeSelf")
+				+ Tap("PrevWorldButton") + Show("StageData.worldNumber", "StageSelectManager.prevWorldButton.activeSelf"));
 			Assert.Contains("WorldManager.worldMode = Event1\n" + Icons + "2.gameObject.activeSelf = True\n" + Icons + "3.gameObject.activeSelf = False\n", output);
 			Assert.Contains("WorldManager.worldMode = Normal\n" + Icons + "Count = 50\n", output);
 			Assert.Contains("StageData.worldNumber = 1\nStageSelectManager.prevWorldButton.activeSelf = True\n", output);

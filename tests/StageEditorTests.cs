@@ -7,8 +7,8 @@ namespace Tests
 	/// <summary>Issue 10: the stage editor (scene CreateStage) and players' posted stages, from a new player's start.</summary>
 	public class StageEditorTests
 	{
-		// The map's button to the editor (SceneManager2.Load CreateStage); the editor's blocks are the children of its board.
-		const string ToEditor = StageTests.ToMap + "tap SceneManager2.Load CreateStage\nuntil CreateStage\nframes 30\n";
+		// The map's button to the editor; the editor's blocks are the children of its board, its palettes Palette0…23 (a block mode each).
+		const string ToEditor = StageTests.ToMap + "tap CreateStageButton.OnClick\nuntil CreateStage\nframes 30\n";
 		static string Cell(int y, int x) { return "CreateBlockManager.blockBase.transform.parent.m_Children." + (1 + (y - 1) * 9 + x) + ".gameObject.m_Components.1"; }
 		const string Counts = "show CreateBlock.clearPanelNum\nshow CreateBlock.clearBlockNum\n";
 
@@ -17,12 +17,12 @@ namespace Tests
 		{
 			using (var game = new PlayerSession())
 			{
-				// the palette starts on the plate; its button picks the mouse (the block to clear)
-				string made = game.Do(ToEditor + "tap " + Cell(1, 0) + ".OnClick\ntap Palette.OnClick\ntap " + Cell(5, 4) + ".OnClick\n" + Counts
+				// the palette starts on the plate; the mouse's button picks the mouse (the block to clear)
+				string made = game.Do(ToEditor + "tap " + Cell(1, 0) + ".OnClick\ntap Palette23.OnClick\ntap " + Cell(5, 4) + ".OnClick\n" + Counts
 					+ "tap CreateStageModeManager.ExportStage\nframes 10\nshow CreateStageModeManager.tryMessageWindow.openFlag\nshow StageData.TryStageData.16");
 				Assert.Contains("CreateBlock.clearPanelNum = 1\nCreateBlock.clearBlockNum = 1\nCreateStageModeManager.tryMessageWindow.openFlag = True\n", made);
 				Assert.Contains("StageData.TryStageData.16 = ggggggggg100000000" + new string('0', 27) + "0000a0000" + new string('0', 36) + "ggggggggg", made);
-				string tried = game.Do("tap SceneManager2.Load Stage\nuntil Stage\nframes 200\nshow StageModeManager.gameMode\nshow StageModeManager.restTouch\nshow BlockManager.plateTotal\n"
+				string tried = game.Do("tap TryButton.OnClick\nuntil Stage\nframes 200\nshow StageModeManager.gameMode\nshow StageModeManager.restTouch\nshow BlockManager.plateTotal\n"
 					+ "show BlockManager.clearBlockATotal\nshow SaveData.instance.data.chancePoint\nboard");
 				Assert.Contains("StageModeManager.gameMode = Game\nStageModeManager.restTouch = 20\nBlockManager.plateTotal = 1\n", tried);
 				Assert.DoesNotContain("BlockManager.clearBlockATotal = 0\n", tried);
@@ -34,11 +34,29 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Issue 23 item 4: the palettes of the blocks the editor writes; a stone and a lock, with a mouse to clear, tried from the try
+		/// window's button; then back to the map.</summary>
+		[Fact]
+		public void AStoneAndALockFromThePalettesAreTriedOnTheBoard()
+		{
+			string output = Run.Player(ToEditor + "tap Palette3.OnClick\ntap " + Cell(3, 2) + ".OnClick\ntap Palette6.OnClick\ntap " + Cell(4, 5) + ".OnClick\n"
+				+ "tap Palette23.OnClick\ntap " + Cell(5, 4) + ".OnClick\nshow Palette6.check.gameObject.activeSelf\nshow Palette23.check.gameObject.activeSelf\n"
+				+ "tap CreateStageModeManager.ExportStage\nframes 10\nshow StageData.TryStageData.16\ntap TryButton.OnClick\nuntil Stage\nframes 200\nshow StageModeManager.gameMode\nboard\n"
+				+ "tap StageModeManager.StageBack\nuntil CreateStage\nframes 30\ntap CreateStageModeManager.End\nuntil StageSelect000\n");
+			Assert.Contains("Palette6.check.gameObject.activeSelf = False\nPalette23.check.gameObject.activeSelf = True\n", output);
+			Assert.Contains("StageData.TryStageData.16 = ggggggggg" + new string('0', 18) + "003000000" + "000006000" + "0000a0000" + new string('0', 36) + "ggggggggg\n", output);
+			// on the tried board: the stone (1) and the lock (3) where they were laid, the mouse (19) to bring down
+			Assert.Contains("StageModeManager.gameMode = Game\n", output);
+			var board = PlayerSession.Board(output);
+			Assert.Equal(new[] { '1', '3', '9' }, new[] { board[3][2], board[4][5], board[5][4] });
+			Assert.Contains("scene CreateStage\nscene StageSelect000\n", output);
+		}
+
 		[Fact]
 		public void ExportRefusesAStageWithNothingToClearNoMovesOrAMouseThatCannotFall()
 		{
 			string output = Run.Player(ToEditor + "tap CreateStageModeManager.ExportStage\nframes 10\nshow CreateStageModeManager.errorLabel.text\nshow CreateStageModeManager.tryMessageWindow.openFlag\n"
-				+ "tap Palette.OnClick\ntap " + Cell(9, 3) + ".OnClick\ntap CreateStageModeManager.ExportStage\nframes 10\nshow CreateStageModeManager.errorLabel.text\n"
+				+ "tap Palette23.OnClick\ntap " + Cell(9, 3) + ".OnClick\ntap CreateStageModeManager.ExportStage\nframes 10\nshow CreateStageModeManager.errorLabel.text\n"
 				+ "tap " + Cell(9, 3) + ".OnClick\ntap " + Cell(8, 3) + ".OnClick\ntap CreateStageModeManager.RestTouchWindowOpen\ntype CreateStageModeManager.inputRestTouchLabel 0\n"
 				+ "tap CreateStageModeManager.RestTouchWindowClose\ntap CreateStageModeManager.ExportStage\nframes 10\nshow CreateStageModeManager.errorLabel.text\n"
 				+ "show CreateStageModeManager.tryMessageWindow.openFlag\nshow StageData.TryStageData.1\n");

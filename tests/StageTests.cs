@@ -35,10 +35,35 @@ namespace Tests
 				Assert.True(int.Parse(result.Groups[1].Value) >= 2200);
 				Assert.Contains("StageModeManager.gameMode = Result", log);
 				string stars = result.Groups[2].Value;
-				string map = game.Do("tap StageModeManager.StageBack\nuntil StageSelect000\nframes 60\nshow StageIcon.name\nshow StageIcon.starTotal\nlabels");
+				// the result window shows the score (issue 23 item 1); Next, after a first clear, goes by the map, where the new stage opens
+				// and then its ready window (item 2)
+				string window = game.Do("show ResultWindow.gameObject.activeSelf\nlabels");
+				Assert.Contains("ResultWindow.gameObject.activeSelf = True\n", window);
+				Assert.Contains("label ResultWindow/scoreLabel: " + result.Groups[1].Value + "\n", window);
+				string map = game.Do("tap StageModeManager.NextStage\nuntil StageSelect000\nframes 60\nshow StageIcon.name\nshow StageIcon.starTotal\nlabels\nframes 100\n"
+					+ "show StageSelectManager.readyWindow.openFlag\nlabels");
 				Assert.Contains("StageIcon.name = 1\nStageIcon.starTotal = " + stars, map);
 				Assert.Contains("label StageSelectManager/stageStarNum: " + stars, map);
+				Assert.Contains("StageSelectManager.readyWindow.openFlag = True\n", map);
+				Assert.Contains("label StageSelectManager/stageNumLabel: STAGE:2\n", map);
 			}
+		}
+
+		/// <summary>Issue 23 items 1 and 2: a stage lost (stage 9's time runs out) shows the result window with the score and its Retry button,
+		/// which opens the stage's ready window on the map again.</summary>
+		[Fact]
+		public void ALostStageShowsItsResultAndRetryOpensItsReadyWindowAgain()
+		{
+			string eightCleared = string.Concat(Enumerable.Repeat("tap SaveData.instance.data.stageStars.Add 1\n", 8));
+			string output = Run.Player("until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n" + eightCleared
+				+ "tap SceneManager2.Load StageSelect000\nuntil StageSelect000\nframes 60\ntap StageMapManager.stageIconManager.stageIconList.8.LoadStage\nframes 30\ntap StageSelectManager.Play\nuntil Stage\nframes 1900\n"
+				+ "show StageModeManager.gameMode\nshow ResultWindow.gameObject.activeSelf\nshow ResultWindow.retryButton.gameObject.activeInHierarchy\nlabels\n"
+				+ "tap ResultWindow.retryButton.OnClick\nuntil StageSelect000\nframes 60\nshow StageSelectManager.readyWindow.openFlag\nlabels\n");
+			Assert.Contains("ステージ結果 Stage 9 ゲームオーバー スコア0 星0\n", output);
+			Assert.Contains("StageModeManager.gameMode = Result\nResultWindow.gameObject.activeSelf = True\nResultWindow.retryButton.gameObject.activeInHierarchy = True\n", output);
+			Assert.Contains("label ResultWindow/scoreLabel: 0\n", output);
+			Assert.Contains("StageSelectManager.readyWindow.openFlag = True\n", output);
+			Assert.Contains("label StageSelectManager/stageNumLabel: STAGE:9\n", output);
 		}
 
 		[Fact]

@@ -2,7 +2,8 @@
 // [SerializeField]), nested [Serializable] objects, arrays and lists. A reference to an asset given as a string is the
 // asset of that Resources path (how the player's scene data files name a TextAsset); one given as null is left unassigned;
 // one given as an object is the data's own child object (a prefab's copy, or a new one with those values), or as
-// {"ref": "Type"} the component of that type on the object, its parents or else in the scene (for a GameObject, its object).
+// {"ref": "Type"} the component of that type on the object, its parents or else in the scene (for a GameObject, its object),
+// or one on the scene's object of that name.
 using System;
 using System.Collections;
 using System.IO;
@@ -97,10 +98,11 @@ namespace UnityEngine
 		}
 
 		/// A reference a scene data file gives as {"ref": "Type"}: the component of that type (its name or full name) on the
-		/// owner's object or its nearest parent, else the scene's one (how a bar's onChange names the window that handles it).
+		/// owner's object or its nearest parent, else the scene's one (how a bar's onChange names the window that handles it);
+		/// or a component on the scene's object of that name (a root the player names, as a button).
 		static Object SceneRef(string name, Type type)
 		{
-			Func<Component, bool> named = x => x != null && type.IsInstanceOfType(x) && (x.GetType().Name == name || x.GetType().FullName == name);
+			Func<Component, bool> named = x => x != null && type.IsInstanceOfType(x) && (x.GetType().Name == name || x.GetType().FullName == name || x.gameObject.name == name);
 			for (Transform t = s_Owner.transform; t != null; t = t.parent)
 			{
 				foreach (Component c in t.gameObject.GetComponents<Component>()) if (named(c)) return c;
