@@ -97,6 +97,25 @@ namespace Tests
 			Assert.Contains("CouplingCheckWindow.nextObject.activeSelf = True", again);
 		}
 
+		/// <summary>Issue 21 item 10: the pairing window offers the server's second time, 24 hours at 150 %, and the pairing takes it.</summary>
+		[Fact]
+		public void TheLongerPairingTimeCanBeChosen()
+		{
+			string icons = "";
+			for (int i = 0; i < 2; i++)
+			{
+				icons += "tap CatSelectWindow.catIconList." + i + ".lockSprite.gameObject.SetActive False\n"
+					+ "tap CatSelectWindow.catIconList." + i + ".heartSprite.gameObject.SetActive False\n";
+			}
+			string output = Run.Player(Town + "tap CityLevelUpManager.AddExp 200 0\nframes 5\n" + Raise(9) + OpenPairing + icons
+				+ "tap CatSelectWindow.catIconList.0.SelectCat\ntap CatSelectWindow.catIconList.1.SelectCat\ntap CatSelectWindow.OpenCouplingDes\nframes 30\nlabels\n"
+				+ "tap CouplingCheckWindow.SetMagniTime 1\ntap CatSelectWindow.StartCoupling\nframes 60\n"
+				+ "show SaveData.instance.data.bornPercent\nshow CouplingCheckWindow.restTimeLabelFooter.text\n");
+			Assert.Contains("label CatSelectWindow/CouplingCheckWindow/UILabel: 24時間", output);
+			Assert.Contains("SaveData.instance.data.bornPercent = 150", output);
+			Assert.Matches(@"restTimeLabelFooter\.text = 23:59:5\d", output);
+		}
+
 		[Fact]
 		public void FullNurseryAsksToBuyCapacityBeforePairing()
 		{

@@ -95,10 +95,11 @@ namespace Tests
 		{
 			string data = Run.NewFolder();
 			string output = Run.Player(AfterTutorial + "show CageManager.moveItemList.29.name\ntap CageManager.moveItemList.29.furnitureManager.FurnitureTap\nframes 10\n"
-				+ "show ObstacleRemovalWindow.needNumLabel.text\ntap ObstacleRemovalWindow.ClickItem\nframes 10\nshow ObstacleRemovalWindow.messageWindow.openFlag\n"
+				+ "show ObstacleRemovalWindow.needNumLabel.text\nshow ObstacleRemovalWindow.needCheseLabels.0.text\ntap ObstacleRemovalWindow.ClickItem\nframes 10\nshow ObstacleRemovalWindow.messageWindow.openFlag\n"
 				+ "show SaveData.instance.data.coinNum\nshow SaveData.instance.expandList\npause\nframes 2\n", data);
 			Assert.Contains("CageManager.moveItemList.29.name = obstacle21_22", output);
 			Assert.Contains("ObstacleRemovalWindow.needNumLabel.text = 1/3", output);
+			Assert.Contains("ObstacleRemovalWindow.needCheseLabels.0.text = 20", output);   // issue 21 item 8: or 20 diamonds
 			Assert.Contains("ObstacleRemovalWindow.messageWindow.openFlag = False", output);
 			Assert.Contains("SaveData.instance.data.coinNum = 6000", output);
 			Assert.Contains("SaveData.instance.expandList = [2, 1]", output);

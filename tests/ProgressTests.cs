@@ -53,6 +53,17 @@ namespace Tests
 			Assert.DoesNotContain("countLabel: 2/1", output);
 		}
 
+		/// <summary>Issue 21 item 9: the roulette's wheel shows its eight prizes (foods, one to three of each).</summary>
+		[Fact]
+		public void FoodRouletteWheelShowsItsPrizes()
+		{
+			string output = Run.Player(Town + "tap RouletteManager.Open\nshow RouletteManager.rouletteWindow.openFlag\nshow RouletteManager.targetList.0.itemSprite.spriteName\nlabels\n");
+			Assert.Contains("RouletteManager.rouletteWindow.openFlag = True", output);
+			Assert.Contains("RouletteManager.targetList.0.itemSprite.spriteName = item_3", output);
+			Assert.Contains("label RouletteManager/targetList0/itemNum: x1", output);
+			Assert.Contains("label RouletteManager/targetList7/itemNum: x2", output);
+		}
+
 		[Fact]
 		public void DailyMissionsOpenWithTodaysThree()
 		{

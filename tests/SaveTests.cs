@@ -6,8 +6,8 @@ namespace Tests
 	public class SaveTests
 	{
 		const string ToTown = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n";
-		// As in ShopTests: the diamond shop seen first puts its item template away, so the coin shop's first item is tapped.
-		const string BuyCoins = "tap DiamondShop.OpenOrConnect\ntap DiamondShop.Close\ntap DiamondShopItem.OpenConfirmationWindow\ntap CoinShop.BuyCoin\n";
+		// As in ShopTests: the coin shop's first item, 5000 coins for 25 diamonds.
+		const string BuyCoins = "tap CageWindowManager.OpenCoinShopWindow\ntap DiamondShopItem.OpenConfirmationWindow\ntap CoinShop.BuyCoin\n";
 		const string Shown = "show SaveData.instance.data.coinNum\nlabels\n";
 
 		[Fact]

@@ -70,6 +70,10 @@ namespace Tests
 				+ "tap SaleManager.Buy\nframes 5\nshow SaveData.instance.data.diamondPoint\nshow SaveData.instance.data.bombPoint\nshow SaleManager.successWindow.openFlag\n");
 			Assert.Contains("SaleManager.saleButton.activeSelf = True", output);
 			Assert.Contains("label SaleManager/offLabel: 50%OFF", output);
+			// Issue 21 item 2: the sale's title and its item
+			Assert.Contains("label SaleManager/titleLabels0: はじめてセール", output);
+			Assert.Contains("label SaleManager/nameList0: ボム", output);
+			Assert.Contains("label SaleManager/numList0: x3", output);
 			Assert.Contains("label SaleManager/restTimeLabel: 残り 23:59:5", output);
 			Assert.Contains("SaveData.instance.data.diamondPoint = 25252500", output);
 			Assert.Contains("SaveData.instance.data.bombPoint = 3", output);
@@ -87,16 +91,28 @@ namespace Tests
 			Assert.Contains("SaveData.instance.data.bombPoint = 3", output);
 		}
 
+		/// <summary>Issue 21 item 1: the header's coin button opens the CoinShop's own window with its six packs.</summary>
 		[Fact]
 		public void CoinShopTurnsDiamondsIntoCoins()
 		{
-			// The diamond shop seen first puts its item template away; the coin shop's first item (25 diamonds for 5000 coins) is then tapped.
-			string output = Run.Player(ToTown + "frames 30\ntap DiamondShop.OpenOrConnect\ntap DiamondShop.Close\n"
+			// The coin shop's first item (25 diamonds for 5000 coins) is tapped.
+			string output = Run.Player(ToTown + "frames 30\ntap CageWindowManager.OpenCoinShopWindow\nlabels\n"
 				+ "tap DiamondShopItem.OpenConfirmationWindow\ntap CoinShop.BuyCoin\nframes 5\n"
 				+ "show SaveData.instance.data.coinNum\nshow SaveData.instance.data.diamondPoint\nlabels\n");
+			Assert.Contains("label CoinShop/CoinShopItem_6/addNumLabel: x250000", output);
 			Assert.Contains("SaveData.instance.data.coinNum = 10000", output);
 			Assert.Contains("SaveData.instance.data.diamondPoint = 25252500", output);
 			Assert.Contains("label CityHeader/diamondNum: 25252500", output);
+		}
+
+		/// <summary>Issue 21 item 1: the header's diamond button opens the DiamondShop's window, which lays out the server's packs.</summary>
+		[Fact]
+		public void DiamondButtonOpensTheDiamondShopWithItsPacks()
+		{
+			string output = Run.Player(ToTown + "frames 30\ntap CageWindowManager.OpenDiamondShopWindow\nframes 40\nshow DiamondShop.messageWindow.openFlag\nlabels\n");
+			Assert.Contains("DiamondShop.messageWindow.openFlag = True", output);
+			Assert.Contains("label DiamondShop/DiamondShopItem_1/addNumLabel: x10", output);
+			Assert.Contains("label DiamondShop/DiamondShopItem_6/addNumLabel: x600", output);
 		}
 
 		[Fact]

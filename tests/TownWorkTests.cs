@@ -118,22 +118,29 @@ namespace Tests
 			// Level 1 opens no floor; at level 14 the fourth floor costs 5000 coins, and 1500 are left after 500 + 1000 + 2000.
 			string output = Run.Player(Town + "tap ExtensionManager.floorManagers.1.TapFloorExtension\nshow ExtensionManager.floorManagers.1.warningLabel.text\n"
 				+ "tap CityLevelUpManager.AddExp 2400 0\nframes 5\n" + Expand(1) + Expand(2) + Expand(3) + Expand(4)
-				+ "show SaveData.instance.data.coinNum\nshow SaveData.instance.data.extensionFloor\nshow BuyDiamondWindow.checkWindow.messageWindow.openFlag\n");
+				+ "show SaveData.instance.data.coinNum\nshow SaveData.instance.data.extensionFloor\nshow BuyDiamondWindow.checkWindow.messageWindow.openFlag\n"
+				+ "tap BuyCheckWindow.ClickCheckWindow\nshow CageWindowManager.coinShopWindow.openFlag\n");
 			Assert.Contains("ExtensionManager.floorManagers.1.warningLabel.text = レベル3で広げられます", output);
 			Assert.Contains("SaveData.instance.data.coinNum = 1500", output);
 			Assert.Contains("SaveData.instance.data.extensionFloor = 2_1_3_4\n", output.Replace("\r", ""));
 			Assert.Contains("BuyDiamondWindow.checkWindow.messageWindow.openFlag = True", output);
+			// Issue 21 item 1: its "Yes" opens the coin shop
+			Assert.Contains("CageWindowManager.coinShopWindow.openFlag = True", output);
 		}
 
+		/// <summary>Issue 21 item 3: in the town entered again (six cooking levels saved) the list opens with them, and a pick closes the picker.</summary>
 		[Fact]
 		public void MenuEditorSetsTheDishTheRestaurantServes()
 		{
 			// The menu's one slot holds the salad (recipe 1); the list offers the owned recipes, corn soup (recipe 3) second.
-			string output = Run.Player(ToTown + "tap RecipeMenuWindow.Open\ntap RecipeMenuWindow.menuListItemList.0.Click\n"
+			string output = Run.Player(Town + "tap RecipeMenuWindow.Open\nshow RecipeMenuWindow.listWindow.openFlag\ntap RecipeMenuWindow.menuListItemList.0.Click\n"
 				+ "show RecipeMenuWindow.recipeListItemList.1.mstRecipe.id\ntap RecipeMenuWindow.recipeListItemList.1.Click\n"
-				+ "show SaveData.instance.data.cityMenu\nlabels\n");
+				+ "show SaveData.instance.data.cityMenu\nshow RecipeMenuWindow.recipeWindow.openFlag\nlabels\n");
+			Assert.Contains("RecipeMenuWindow.listWindow.openFlag = True", output);
 			Assert.Contains("RecipeMenuWindow.recipeListItemList.1.mstRecipe.id = 3", output);
 			Assert.Contains("SaveData.instance.data.cityMenu = 3", output);
+			Assert.Contains("RecipeMenuWindow.recipeWindow.openFlag = False", output);
+			Assert.Contains("label RecipeMenuWindow/cookExpLabels5: Lv.1  0/10", output);
 			Assert.Contains("label RecipeMenuWindow/menuListItemBase(Clone)/nameLabel: Corn Soup", output);
 		}
 	}

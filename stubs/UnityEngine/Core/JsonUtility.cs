@@ -2,7 +2,8 @@
 // [SerializeField]), nested [Serializable] objects, arrays and lists. A reference to an asset given as a string is the
 // asset of that Resources path (how the player's scene data files name a TextAsset); one given as null is left unassigned;
 // one given as an object is the data's own child object (a prefab's copy, or a new one with those values), or as
-// {"ref": "Type"} the component of that type on the object, its parents or else in the scene (for a GameObject, its object).
+// {"ref": "Type"} the component of that type on the object, its parents or else in the scene (for a GameObject, its object),
+// with "field": name what that component holds in that field.
 using System;
 using System.Collections;
 using System.IO;
@@ -192,6 +193,14 @@ namespace UnityEngine
 					if (e.ValueKind == JsonValueKind.Object && s_Owner != null && e.TryGetProperty("ref", out JsonElement name)
 						&& (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
 					{
+						// {"ref": "Type", "field": name}: what that component holds in its field (a window that two managers open)
+						if (e.TryGetProperty("field", out JsonElement field))
+						{
+							Component holder = SceneRef(name.GetString(), typeof(Component)) as Component;
+							FieldInfo held = holder == null ? null : Array.Find(Serialization.SerializedFields(holder.GetType()), f => f.Name == field.GetString());
+							value = held?.GetValue(holder);
+							return value is Object o && o && type.IsInstanceOfType(value);
+						}
 						// for a GameObject field, the object that component is on
 						value = type == typeof(GameObject) ? (SceneRef(name.GetString(), typeof(Component)) as Component)?.gameObject : SceneRef(name.GetString(), type);
 						return value != null;
