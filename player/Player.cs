@@ -256,6 +256,8 @@ namespace Player
 			int dot = target.LastIndexOf('.');
 			object c = Resolve(target.Substring(0, dot), out _);
 			if (c == null || c is string) { output.WriteLine("tap: no " + target.Substring(0, dot) + " in the scene"); return; }
+			// a tap, like a touch, reaches only an active object
+			if (c is Component shown && !shown.gameObject.activeInHierarchy) { output.WriteLine("tap: " + target.Substring(0, dot) + " is not active"); return; }
 			string name = target.Substring(dot + 1);
 			var method = c.GetType().GetMethods(Members).FirstOrDefault(m => m.Name == name && m.GetParameters().Length >= words.Length
 				&& m.GetParameters().Skip(words.Length).All(p => p.IsOptional));
@@ -268,7 +270,7 @@ namespace Player
 			catch (TargetInvocationException e)
 			{
 				// As in Unity, an exception in the game's handler is logged and play goes on.
-				Debug.LogException(e.InnerException);
+				UnityEngine.Debug.LogException(e.InnerException);
 			}
 		}
 

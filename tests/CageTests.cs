@@ -192,5 +192,14 @@ namespace Tests
 				Assert.Contains(window + ".openFlag = True", output);
 			}
 		}
+
+		/// <summary>Issue 20 item 8: a tap, like a touch, reaches no hamster that is not in the town (its object hidden).</summary>
+		[Fact]
+		public void AHiddenHamsterTakesNoStroke()
+		{
+			string output = Run.Player(AfterTutorial + Stroke.Replace(".0.", ".1.") + "frames 5\nshow CatManager.StrokeNum\n");
+			Assert.Contains("tap: CageManager.catList.1 is not active", output);
+			Assert.Contains("CatManager.StrokeNum = 0", output);
+		}
 	}
 }

@@ -130,5 +130,18 @@ namespace Tests
 			Assert.Contains("ExhibitionSaleManager.IsMove = False", output);
 			Assert.Contains("SaveData.instance.data.coinNum = 4700", output);
 		}
+
+		/// <summary>Issue 20 item 2: a second flower pot bought onto the first one's place overlaps it and is not placed.</summary>
+		[Fact]
+		public void FurnitureOverlappingAnotherIsRefused()
+		{
+			const string Buy = "tap CageWindowManager.OpenShopWindow\nframes 10\ntap ShopWindow.tabItemList.2.OnClick\nframes 5\n"
+				+ "tap ShopWindow.shopItemList.1.OpenConfirmationWindow\nframes 5\ntap ShopWindow.SetPriceAndBuy\nframes 10\ntap SelectBuilding.BuildingMoveFinish\nframes 10\n";
+			string output = Run.Player(AfterTutorial + Buy + Buy + "show CreateFurniture.currentFurniture.stationaryMove.inCollision\n"
+				+ "show CreateFurniture.decorationList\nshow SaveData.instance.data.coinNum\n");
+			Assert.Contains("CreateFurniture.currentFurniture.stationaryMove.inCollision = True", output);
+			Assert.Contains("CreateFurniture.decorationList = [decoration31_0 (FurnitureManager)]", output);
+			Assert.Contains("SaveData.instance.data.coinNum = 4900", output);
+		}
 	}
 }

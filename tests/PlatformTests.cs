@@ -216,5 +216,14 @@ namespace Tests
 			Assert.Matches("AssetBundleLoader : .*/chara_2 : Cannot resolve destination host", failed);
 			Assert.Contains("scene Title", failed);
 		}
+
+		/// <summary>Issue 20 item 1: an exception in a tapped handler is logged with its text, as in Unity (the shop's buy with nothing chosen).</summary>
+		[Fact]
+		public void AnExceptionInATappedHandlerIsLogged()
+		{
+			string output = Run.Player(ToTown + "tap ShopWindow.SetPriceAndBuy\n");
+			Assert.Contains("IndexOutOfRangeException", output);
+			Assert.Contains("at ShopWindow.SetPriceAndBuy()", output);
+		}
 	}
 }

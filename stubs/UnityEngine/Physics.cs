@@ -1,7 +1,8 @@
 // Stand-in for Unity's physics: Collider, BoxCollider, SphereCollider, CapsuleCollider, MeshCollider, Rigidbody,
 // Collider2D, BoxCollider2D, CircleCollider2D, PolygonCollider2D, Rigidbody2D, Physics, Physics2D, RaycastHit(2D),
 // Collision(2D), ContactPoint(2D). There is no physics world: components hold what the code sets; a collider's own
-// bounds answer Raycast/OverlapPoint on it; the world queries (Physics.Raycast, Physics2D.Raycast …) find no hit.
+// bounds answer Raycast/OverlapPoint on it; the world queries (Physics.Raycast, Physics2D.Raycast …) find no hit; 2D colliders
+// whose outlines begin or end to overlap get their trigger or collision enter/exit messages once a frame.
 using System;
 using System.Collections.Generic;
 
@@ -218,7 +219,8 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger { get; set; }
+		internal bool m_IsTrigger;
+		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 		public bool usedByEffector { get; set; }
 		public bool usedByComposite { get; set; }
 		public Vector2 offset { get; set; }
@@ -237,6 +239,12 @@ namespace UnityEngine
 			Vector3 b = transform.position + Vector3.Scale(new Vector3(max.x + offset.x, max.y + offset.y, 0f), s);
 			var r = new Bounds(); r.SetMinMax(Vector3.Min(a, b), Vector3.Max(a, b));
 			return r;
+		}
+		/// The collider's outline in the world, for the contact pass: its box's corners.
+		internal virtual Vector2[] Outline()
+		{
+			Bounds b = bounds;
+			return new[] { new Vector2(b.min.x, b.min.y), new Vector2(b.max.x, b.min.y), new Vector2(b.max.x, b.max.y), new Vector2(b.min.x, b.max.y) };
 		}
 		public virtual bool OverlapPoint(Vector2 point)
 		{
@@ -364,6 +372,12 @@ namespace UnityEngine
 					}
 				return Box(min, max);
 			}
+		}
+		/// Its first path placed by the transform's position and scale.
+		internal override Vector2[] Outline()
+		{
+			Vector3 s = transform.lossyScale, o = transform.position;
+			return Array.ConvertAll(m_Paths[0], v => new Vector2(o.x + (v.x + offset.x) * s.x, o.y + (v.y + offset.y) * s.y));
 		}
 		/// Point in polygon (even-odd) on the paths, placed by the transform's position and scale.
 		public override bool OverlapPoint(Vector2 point)
@@ -517,5 +531,59 @@ namespace UnityEngine
 		public static bool IsTouchingLayers(Collider2D collider, int layerMask = AllLayers) { return false; }
 		public static bool Simulate(float step) { return true; }
 		public static void SyncTransforms() { }
+
+		static HashSet<(Collider2D, Collider2D)> s_Touching = new HashSet<(Collider2D, Collider2D)>();
+
+		/// Once a frame (EngineLoop.Frame): a plain overlap pass over the enabled 2D colliders' outlines (convex, as the
+		/// town's tiles are; touching edges do not overlap); a pair that begins or ends to overlap gets OnTriggerEnter2D/Exit2D
+		/// (either is a trigger) or OnCollisionEnter2D/Exit2D on both objects.
+		internal static void Contacts()
+		{
+			var colliders = new List<Collider2D>();
+			foreach (GameObject go in EngineLoop.SceneObjects())
+			{
+				if (go.activeInHierarchy) colliders.AddRange(Array.FindAll(go.GetComponents<Collider2D>(), c => c.enabled));
+			}
+			Vector2[][] outlines = colliders.ConvertAll(c => c.Outline()).ToArray();
+			var now = new HashSet<(Collider2D, Collider2D)>();
+			for (int i = 0; i < colliders.Count; i++)
+			{
+				for (int j = i + 1; j < colliders.Count; j++)
+				{
+					if (!Apart(outlines[i], outlines[j]) && !Apart(outlines[j], outlines[i])) now.Add((colliders[i], colliders[j]));
+				}
+			}
+			var was = s_Touching;
+			s_Touching = now;
+			foreach (var pair in now) if (!was.Contains(pair)) Contact(pair.Item1, pair.Item2, "Enter");
+			foreach (var pair in was) if (!now.Contains(pair)) Contact(pair.Item1, pair.Item2, "Exit");
+		}
+
+		/// True when an edge of p separates the two outlines (no overlap past a touch).
+		static bool Apart(Vector2[] p, Vector2[] q)
+		{
+			if (p.Length < 3 || q.Length < 3) return true;
+			for (int i = 0; i < p.Length; i++)
+			{
+				Vector2 edge = p[(i + 1) % p.Length] - p[i], axis = new Vector2(-edge.y, edge.x);
+				if (axis == Vector2.zero) continue;
+				float pMin = float.MaxValue, pMax = float.MinValue, qMin = float.MaxValue, qMax = float.MinValue;
+				foreach (Vector2 v in p) { float d = Vector2.Dot(v, axis); pMin = Math.Min(pMin, d); pMax = Math.Max(pMax, d); }
+				foreach (Vector2 v in q) { float d = Vector2.Dot(v, axis); qMin = Math.Min(qMin, d); qMax = Math.Max(qMax, d); }
+				float slack = 1e-4f * (pMax - pMin + qMax - qMin);
+				if (pMax <= qMin + slack || qMax <= pMin + slack) return true;
+			}
+			return false;
+		}
+
+		static void Contact(Collider2D a, Collider2D b, string phase)
+		{
+			foreach (var (self, other) in new[] { (a, b), (b, a) })
+			{
+				if (!self) continue;
+				if (a.isTrigger || b.isTrigger) self.gameObject.SendMessage("OnTrigger" + phase + "2D", other, SendMessageOptions.DontRequireReceiver);
+				else self.gameObject.SendMessage("OnCollision" + phase + "2D", new Collision2D(other, self), SendMessageOptions.DontRequireReceiver);
+			}
+		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop (no Unity class of its own; the hooks the player uses): scenes and prefab assets built
 // whole before their Awake/OnEnable, placeholders for the references a scene file would have set, one Frame in Unity's
-// order (Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, end of frame, Destroy, scene load), pause and quit.
+// order (Start, FixedUpdate, 2D contacts, Update, coroutines, Invoke, LateUpdate, end of frame, Destroy, scene load), pause and quit.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -414,6 +414,7 @@ namespace UnityEngine
 			}
 
 			Update("FixedUpdate");
+			Physics2D.Contacts();
 			Update("Update");
 			WWW.WaitForAll(15f);
 			Coroutines.Resume(false);
