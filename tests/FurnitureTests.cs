@@ -124,11 +124,12 @@ namespace Tests
 		[Fact]
 		public void TheMarketsSetIsPlacedAndPaidFor()
 		{
-			// The market's first set (a flower pot and a lamp, 300 coins) placed where the camera looks.
-			string output = Run.Player(AfterTutorial + "tap ExhibitionSaleManager.Click\nframes 90\ntap ExhibitionSaleManager._exhibisionSaleProducts.0.Click\nframes 10\n"
+			// The market's first set (a flower pot and a lamp, 300 coins) placed where the camera looks, once the grass there
+			// (obstacle21_23, under the lamp) is removed (1000 coins) and gone (8 s).
+			string output = Run.Player(AfterTutorial + RemoveGrass.Replace(".29.", ".30.") + "frames 240\ntap ExhibitionSaleManager.Click\nframes 90\ntap ExhibitionSaleManager._exhibisionSaleProducts.0.Click\nframes 10\n"
 				+ "tap ExhibitionSaleManager.ClickBuy\nframes 90\ntap SelectBuilding.BuildingMoveFinish\nframes 10\nshow ExhibitionSaleManager.IsMove\nshow SaveData.instance.data.coinNum\n");
 			Assert.Contains("ExhibitionSaleManager.IsMove = False", output);
-			Assert.Contains("SaveData.instance.data.coinNum = 4700", output);
+			Assert.Contains("SaveData.instance.data.coinNum = 5700", output);
 		}
 
 		/// <summary>Issue 20 item 2: a second flower pot bought onto the first one's place overlaps it and is not placed.</summary>

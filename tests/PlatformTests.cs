@@ -217,11 +217,11 @@ namespace Tests
 			Assert.Contains("scene Title", failed);
 		}
 
-		/// <summary>Issue 20 item 1: an exception in a tapped handler is logged with its text, as in Unity (the shop's buy with nothing chosen).</summary>
+		/// <summary>Issue 20 item 1: an exception in a tapped handler is logged with its text, as in Unity (the shop opened, its buy with nothing chosen).</summary>
 		[Fact]
 		public void AnExceptionInATappedHandlerIsLogged()
 		{
-			string output = Run.Player(ToTown + "tap ShopWindow.SetPriceAndBuy\n");
+			string output = Run.Player(ToTown + "tap CageWindowManager.OpenShopWindow\nframes 10\ntap ShopWindow.SetPriceAndBuy\n");
 			Assert.Contains("IndexOutOfRangeException", output);
 			Assert.Contains("at ShopWindow.SetPriceAndBuy()", output);
 		}
