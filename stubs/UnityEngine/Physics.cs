@@ -219,8 +219,7 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		internal bool m_IsTrigger;
-		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
+		public bool isTrigger { get; set; }
 		public bool usedByEffector { get; set; }
 		public bool usedByComposite { get; set; }
 		public Vector2 offset { get; set; }
