@@ -409,11 +409,17 @@ public class BuyDiamondButton : MonoBehaviour
 
 		AddItem(item.category, item.addNum, false, true, 1);
 
-		// 店で買って街に置いている家具は、箱ではなく置いたものとして保存する
+		// 店で買って街に置いている家具は、箱ではなく置いたものとして保存する（家具の素は育つ時間を持った種として）
 		StationaryMove placing = StationaryMove.NowStationaryMove;
 		if (placing != null && placing.shopItem != null && placing.furnitureManager != null && placing.furnitureManager.itemNo == item.addNum)
 		{
-			placing.furnitureManager.UpdateOrInsertDataItem(ORMAccess.UseFlagType.Cage1);
+			FurnitureManager furniture = placing.furnitureManager;
+			furniture.UpdateOrInsertDataItem(furniture.seedFlag ? ORMAccess.UseFlagType.Seed : ORMAccess.UseFlagType.Cage1);
+			if (furniture.seedFlag)
+			{
+				int time = ShopItem.GetDecorationSeedFromBuildingId(item.addNum).timeSecond;
+				SaveData.instance.oRMAccess.UpdateCityRestTime(furniture.itemType, furniture.itemNo, furniture.identityNo, time, time);
+			}
 		}
 
 		// 薬はこのボタンのハムスターに使う

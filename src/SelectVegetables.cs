@@ -319,6 +319,11 @@ public class SelectVegetables : MonoBehaviour {
     public void StartPlant() {
         MainManager.instance.PlaySound(MainManager.SoundType.TreeConstruction);
 
+        //プランターに植える（育つ時間はボタンの示す秒数）
+        this.selectPlanter.buildingItem.createNo = this.selectPlant.id;
+        this.selectPlanter.buildingItem.maxTime = this.selectPlanter.buildingItem.restTime = this.selectPlant.id;
+        this.selectPlanter.buildingItem.SaveBuildingItem();
+
         this.confirmWindow.openFlag = false;
 
         this.open = false;

@@ -47,6 +47,31 @@ namespace Tests
 			Assert.Contains("CreateFurniture.decorationList.0.useItem.use_flag = 0", output);
 		}
 
+		/// <summary>Issue 22 item 1: the furniture seed (first in the Decoration tab, 2000 coins) is placed as a seed, grows for its
+		/// hours and, tapped, turns into its decoration, saved. The hours pass as the device's clock moves on: the first run keeps
+		/// the time of UTC−12, the next that of UTC+12 (a day later).</summary>
+		[Fact]
+		public void TheFurnitureSeedGrowsForItsTimeIntoItsDecoration()
+		{
+			string data = Run.NewFolder();
+			string bought = Run.WithEnvironment(AfterTutorial + "tap CageWindowManager.OpenShopWindow\nframes 10\ntap ShopWindow.tabItemList.2.OnClick\nframes 5\n"
+				+ "tap ShopWindow.shopItemList.0.OpenConfirmationWindow\nframes 5\ntap ShopWindow.SetPriceAndBuy\nframes 10\n"
+				+ "tap SelectBuilding.BuildingMoveFinish\nframes 10\nshow ShopWindow.transform.localPosition\nshow SaveData.instance.data.coinNum\nshow CreateFurniture.decorationList.0.useItem.use_flag\n"
+				+ "tap CreateFurniture.decorationList.0.FurnitureTap\nframes 5\nshow CreateFurniture.decorationList.0.useItem.use_flag\npause\nframes 2\n", data, "TZ", "Etc/GMT+12");
+			Assert.Contains("ShopWindow.transform.localPosition = (0.0, 0.0, 0.0)", bought);   // placed: the shop back on the screen
+			Assert.Contains("SaveData.instance.data.coinNum = 3000", bought);
+			// a seed (use_flag -6) that a tap before its time leaves a seed
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(bought, @"decorationList\.0\.useItem\.use_flag = -6\b").Count);
+
+			string grown = Run.WithEnvironment(Start + "show CreateFurniture.decorationList.0.buildingItem.restTime\ntap CreateFurniture.decorationList.0.FurnitureTap\nframes 30\n"
+				+ "tap SceneManager2.Load Cage\nframes 60\nshow CreateFurniture.decorationList\nshow CreateFurniture.decorationList.0.useItem.use_flag\n"
+				+ "show CreateFurniture.decorationList.0.mstBuilding.category\n", data, "TZ", "Etc/GMT-12");
+			Assert.Contains("CreateFurniture.decorationList.0.buildingItem.restTime = 0", grown);
+			Assert.Matches(@"decorationList = \[decoration\d+_0 \(FurnitureManager\)\]", grown);
+			Assert.Contains("CreateFurniture.decorationList.0.useItem.use_flag = 0", grown);
+			Assert.Contains("CreateFurniture.decorationList.0.mstBuilding.category = 4", grown);
+		}
+
 		[Fact]
 		public void CookingAtTheKitchenPaysCoinsAndTheHarvestStocksTheDish()
 		{

@@ -55,17 +55,22 @@ namespace Tests
 			Assert.Contains("CageManager.catList.0.careFlag = False\nCageManager.catList.0.motionType = FinishCare", output.Replace("\r", ""));
 		}
 
+		/// <summary>Issue 22 item 2: the planter (the table) offers the expand item of its category, the carrot; StartPlant plants it
+		/// (createNo, restTime, maxTime of the planter, saved). No code of the game harvests a planter.</summary>
 		[Fact]
-		public void CropWindowOffersThePlantersCropAndPlantsNothing()
+		public void CropIsPlantedInThePlanterAndSaved()
 		{
-			// The planter (the table) offers the expand item of its category; StartPlant only closes: no code plants or harvests a crop.
 			string output = Run.Player(Town + "tap SelectVegetables.Open\nframes 10\nshow SelectVegetables.selectPlanter\n"
 				+ "tap SelectVegetables.selectVegetablesButtonList.0.OnClick\nshow SelectVegetables.confirmWindow.openFlag\nshow SelectVegetables.createPlantNameLabel.text\n"
-				+ "tap SelectVegetables.StartPlant\nframes 5\nshow SelectVegetables.confirmWindow.openFlag\nshow SelectVegetables.selectPlanter.buildingItem.createNo\n");
+				+ "tap SelectVegetables.StartPlant\nframes 5\nshow SelectVegetables.confirmWindow.openFlag\nshow SelectVegetables.selectPlanter.buildingItem.createNo\n"
+				+ "show SelectVegetables.selectPlanter.buildingItem.maxTime\ntap SceneManager2.Load Cage\nframes 60\nshow CreateFurniture.tableList.0.buildingItem.createNo\n");
 			Assert.Contains("SelectVegetables.selectPlanter = table7_0 (FurnitureManager)", output);
 			Assert.Contains("SelectVegetables.confirmWindow.openFlag = True", output);
-			Assert.Contains("SelectVegetables.createPlantNameLabel.text = Sawを作る", output);
-			Assert.Contains("SelectVegetables.confirmWindow.openFlag = False\nSelectVegetables.selectPlanter.buildingItem.createNo = 0", output.Replace("\r", ""));
+			Assert.Contains("SelectVegetables.createPlantNameLabel.text = Carrotを作る", output);
+			// growing for the seconds that its button shows (the item's id), kept when the town is built again
+			Assert.Contains("SelectVegetables.confirmWindow.openFlag = False\nSelectVegetables.selectPlanter.buildingItem.createNo = 2\n"
+				+ "SelectVegetables.selectPlanter.buildingItem.maxTime = 2", output.Replace("\r", ""));
+			Assert.Contains("CreateFurniture.tableList.0.buildingItem.createNo = 2", output);
 		}
 
 		[Fact]

@@ -221,10 +221,12 @@ INSERT INTO mst_recipe VALUES (52, 6, 'Parfait 16', 54, 1600, 960, '6_16', '6_21
 INSERT INTO mst_recipe VALUES (53, 6, 'Parfait 17', 55, 1700, 1020, '6_17', '6_22', 60, 120, 2, 850, 27);
 INSERT INTO mst_recipe VALUES (54, 6, 'Parfait 18', 56, 1800, 1080, '6_18', '6_23', 60, 120, 3, 900, 28);
 
--- items: category 1 = expand (tools for obstacles, crops), 2 = food (the dishes of the recipes); ids run 1, 2, 3 … without gaps
+-- items: category 1 = expand (tools for obstacles, crops), 2 = food (the dishes of the recipes); ids run 1, 2, 3 … without gaps;
+-- the planter (a table, building category 2) grows the expand item whose id is its category (SelectVegetables.Open), item 2,
+-- which ObstacleRemovalWindow.NeedExpandItem also spends on trees and rocks
 CREATE TABLE mst_item (id INTEGER PRIMARY KEY, category INTEGER, name TEXT);
 INSERT INTO mst_item VALUES (1, 1, 'Shovel');
-INSERT INTO mst_item VALUES (2, 1, 'Saw');
+INSERT INTO mst_item VALUES (2, 1, 'Carrot');
 INSERT INTO mst_item VALUES (3, 2, 'Salad');
 INSERT INTO mst_item VALUES (4, 2, 'Toast');
 INSERT INTO mst_item VALUES (5, 2, 'Corn Soup');
@@ -305,6 +307,25 @@ INSERT INTO mst_building VALUES (24, 3, 'Rock', 1, 0, 3, 1, 1, 1, 0, 0, 0, 0, 0,
 INSERT INTO mst_building VALUES (31, 4, 'Flower Pot', 100, 0, 0, 1, 1, 1, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO mst_building VALUES (32, 4, 'Lamp', 200, 0, 0, 1, 1, 3, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO mst_building VALUES (33, 4, 'Bench', 300, 0, 0, 1, 1, 5, 0, 0, 0, 0, 0, 0, 0);
+-- decorations that grow from the furniture seed (ShopItem.DecorationSeedList; release_lv -1: not sold in the shop)
+INSERT INTO mst_building VALUES (35, 4, 'Decoration 35', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (36, 4, 'Decoration 36', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (37, 4, 'Decoration 37', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (38, 4, 'Decoration 38', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (39, 4, 'Decoration 39', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (40, 4, 'Decoration 40', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (41, 4, 'Decoration 41', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (42, 4, 'Decoration 42', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (43, 4, 'Decoration 43', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (44, 4, 'Decoration 44', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (59, 4, 'Flower Bed', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (113, 4, 'Swivel Chair', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (117, 4, 'Fountain Flower Bed', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (228, 4, 'Mini Fountain', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (267, 4, 'Decoration 267', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (268, 4, 'Decoration 268', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (269, 4, 'Decoration 269', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (270, 4, 'Decoration 270', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
 
 -- the player's levels by EXP (trainingExp): floors that may be opened, cooking levels (cook_exp), menu slots,
 -- dishes per order 'count_weight,...', kitchens and tables allowed (the tutorial's first order, 6 EXP, reaches level 2
