@@ -6,65 +6,86 @@ namespace Tests
 	/// <summary>Issue 14: breeding and the nursery (the Babyroom scene).</summary>
 	public class BreedingTests
 	{
-		/// <summary>A new player who named the town, took the first hamster and ended the tutorial, back in the town.</summary>
-		const string Town = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n"
-			+ "type NameInputWindow.inputName Hamtown\ntap NameInputWindow.SaveUserName\nframes 30\n"
-			+ "tap InitialAnimalWindow.Select 0\nframes 30\ntap CityTutorial.End\ntap SceneManager2.Load Cage\nframes 60\n";
+		const string ToTown = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n";
 
-		/// <summary>Drags a seed from the bait button onto the baby, then lets it eat (10 s).</summary>
+		/// <summary>A new player who named the town, took the first hamster offered (0: Ham, 1: Choco) and ended the tutorial, back in the town.</summary>
+		static string Town(int hamster)
+		{
+			return ToTown + "type NameInputWindow.inputName Hamtown\ntap NameInputWindow.SaveUserName\nframes 30\n"
+				+ "tap InitialAnimalWindow.Select " + hamster + "\nframes 30\ntap CityTutorial.End\ntap SceneManager2.Load Cage\nframes 60\n";
+		}
+
+		const string ToNursery = "tap CityHeader.ClickBabyroomButton\nuntil Babyroom\nframes 30\n";
+
+		/// <summary>Drags a seed from the bait button onto the baby as a finger does (out of the button, over the baby, up), then
+		/// lets it eat (10 s). Three seeds, then each waits three hours; a drag beyond them, or onto a sleeping baby, gives none.</summary>
 		static string Feed(int times)
 		{
-			return string.Concat(Enumerable.Repeat("tap BabyroomBaitButton.OnDragOut\ntap BabyroomManager.SetBait\nframes 320\n", times));
+			return string.Concat(Enumerable.Repeat("tap BabyroomBaitButton.OnDragOut\ntap BabyroomManager.babyManager.TouchEventMove\n"
+				+ "tap BabyroomManager.babyManager.TouchEventUp\nframes 320\n", times));
 		}
 
-		/// <summary>Raises the next baby in the nursery: the parent chosen, fed as many times as its care needs, a size chosen.</summary>
-		static string Raise(int feeds)
+		/// <summary>The first baby of the nursery (nine seeds) from the first hamster, over three runs of the game ten hours apart
+		/// by the device's clock (UTC−12, −2, +8): three seeds in each of the first two (four drags); the third goes on with
+		/// <paramref name="last"/> in the nursery. Returns the three outputs.</summary>
+		static string Raise(string data, int hamster, string last)
 		{
-			return "tap CityHeader.ClickBabyroomButton\nuntil Babyroom\nframes 30\ntap BabyroomListItem.SelectAnimal\ntap BabyroomListWindow.DecideNextBaby\nframes 5\n"
-				+ Feed(feeds) + "show BabyroomManager.finishCareWindow.openFlag\n"
-				+ "tap BabyroomManager.OpenSelectSize\ntap BabyroomManager.SelectSize 2\ntap BabyroomManager.DecideSize\nuntil Cage\nframes 30\n";
+			const string Seeds = "show SaveData.instance.data.babyCareCount\npause\nframes 2\n";
+			return Run.WithEnvironment(Town(hamster) + "show SaveData.instance.tbl_user_catList.Count\n" + ToNursery + "show BabyroomListWindow.listWindow.openFlag\n"
+					+ "tap BabyroomListItem.SelectAnimal\nshow BabyroomListWindow.nameLabel.text\ntap BabyroomListWindow.DecideNextBaby\nframes 5\n"
+					+ "show SaveData.instance.data.babyId\nshow BabyroomManager.CurrentBabyCare.count\n" + Feed(4) + Seeds, data, "TZ", "Etc/GMT+12")
+				+ Run.WithEnvironment(ToTown + ToNursery + Feed(4) + Seeds, data, "TZ", "Etc/GMT+2")
+				+ Run.WithEnvironment(ToTown + ToNursery + last, data, "TZ", "Etc/GMT-8");
 		}
+
+		const string ChooseSize = "tap BabyroomManager.OpenSelectSize\ntap BabyroomManager.SelectSize 2\ntap BabyroomManager.DecideSize\nuntil Cage\nframes 30\n";
 
 		/// <summary>The hamster list, and the pairing list that its baby button opens once the list has closed.</summary>
 		const string OpenPairing = "tap CageManager.OpenCatSelectWindow\nframes 30\ntap CatSelectWindow.CloseNormalAndOpenCoupling\nframes 60\n";
 
+		/// <summary>The icons of the two Chocos (after Ham's, not owned); their lock and heart marks start hidden, as the scene's
+		/// icon holds them (the engine's blank placeholders start shown).</summary>
+		static readonly string Icons = string.Concat(Enumerable.Range(1, 2).Select(i => "tap CatSelectWindow.catIconList." + i + ".lockSprite.gameObject.SetActive False\n"
+			+ "tap CatSelectWindow.catIconList." + i + ".heartSprite.gameObject.SetActive False\n"));
+
+		/// <summary>The two Chocos paired, their wait shortened with diamonds, their baby born, the town again.</summary>
+		static readonly string Pair = OpenPairing + Icons + "tap CatSelectWindow.catIconList.1.SelectCat\ntap CatSelectWindow.catIconList.2.SelectCat\n"
+			+ "tap CatSelectWindow.OpenCouplingDes\nframes 30\ntap CouplingCheckWindow.SetMagniTime 0\ntap CatSelectWindow.StartCoupling\nframes 60\n"
+			+ "tap CatSelectWindow.OpenCoupling\nframes 30\ntap CouplingCheckWindow.buyShortButton.OpenBuyWindow\nframes 5\ntap BuyDiamondWindow.BuyStart\nframes 3\n"
+			+ "tap CatSelectWindow.BornBaby\nframes 300\ntap CatSelectWindow.ReloadScene\nuntil Cage\nframes 30\n";
+
+		/// <summary>Issue 22 item 6: Choco × Choco (the first hamster and the one the nursery raised from it) has a baby, from
+		/// Choco's mst_mix row.</summary>
 		[Fact]
 		public void PairingWaitIsKeptShortenedAndEndsInABirthThatFreesTheParents()
 		{
 			string data = Run.NewFolder();
-			// Level 3 opens pairing; the nursery gives the second hamster. The icons' lock and heart marks start hidden, as the
-			// scene's icon holds them (the engine's blank placeholders start shown).
-			string icons = "";
-			for (int i = 0; i < 2; i++)
-			{
-				icons += "tap CatSelectWindow.catIconList." + i + ".lockSprite.gameObject.SetActive False\n"
-					+ "tap CatSelectWindow.catIconList." + i + ".heartSprite.gameObject.SetActive False\n";
-			}
-			string start = Run.Player(Town + "tap CityLevelUpManager.AddExp 200 0\nframes 5\n" + Raise(9) + OpenPairing
-				+ "show CatSelectWindow.couplingFlag\n" + icons + "tap CatSelectWindow.catIconList.0.SelectCat\ntap CatSelectWindow.catIconList.1.SelectCat\n"
+			// Level 3 opens pairing; the nursery gives the second hamster.
+			string start = Raise(data, 1, Feed(3) + ChooseSize + "tap CityLevelUpManager.AddExp 200 0\nframes 5\n" + OpenPairing
+				+ "show CatSelectWindow.couplingFlag\n" + Icons + "tap CatSelectWindow.catIconList.1.SelectCat\ntap CatSelectWindow.catIconList.2.SelectCat\n"
 				+ "show CatSelectWindow.couplingButton.activeSelf\ntap CatSelectWindow.OpenCouplingDes\nframes 30\nshow CouplingCheckWindow.window.openFlag\n"
 				+ "tap CouplingCheckWindow.SetMagniTime 0\ntap CatSelectWindow.StartCoupling\nframes 60\nshow SaveData.instance.couplingCatList.Count\n"
-				+ "show CouplingCheckWindow.restTimeLabelFooter.text\nshow CatSelectWindow.catIconList.0.useFlag\npause\n", data);
+				+ "show CouplingCheckWindow.restTimeLabelFooter.text\nshow CatSelectWindow.catIconList.1.useFlag\npause\n");
 			Assert.Contains("CatSelectWindow.couplingFlag = True", start);   // the list reopened in pairing mode
 			Assert.Contains("CatSelectWindow.couplingButton.activeSelf = True", start);
 			Assert.Contains("CouplingCheckWindow.window.openFlag = True", start);
 			Assert.Contains("SaveData.instance.couplingCatList.Count = 2", start);
 			Assert.Matches(@"restTimeLabelFooter\.text = 07:59:5\d", start);   // eight hours, the first time in the list
-			Assert.Contains("CatSelectWindow.catIconList.0.useFlag = -3", start);
+			Assert.Contains("CatSelectWindow.catIconList.1.useFlag = -3", start);
 
 			string uses = "";
 			for (int i = 0; i < 3; i++)
 			{
 				uses += "show SaveData.instance.tbl_user_catList." + i + ".use_flag\n";
 			}
-			string later = Run.Player("until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n"
+			string later = Run.WithEnvironment("until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n"
 				+ "show SaveData.instance.couplingCatList.Count\ntap CatSelectWindow.OpenCoupling\nframes 30\nshow CouplingCheckWindow.restTimeLabel.text\n"
 				+ "show BuyDiamondButton.itemList.46.itemPrice\nshow SaveData.instance.data.diamondPoint\ntap CouplingCheckWindow.buyShortButton.OpenBuyWindow\nframes 5\n"
 				+ "tap BuyDiamondWindow.BuyStart\nframes 3\nshow SaveData.instance.data.diamondPoint\nshow SaveData.instance.couplingCatList.Count\n"
 				+ "show CouplingCheckWindow.nextObject.activeSelf\nshow SaveData.instance.data.couplingFree\n"
 				+ "tap CatSelectWindow.BornBaby\nframes 300\nshow CouplingCheckWindow.bornLabel.text\nshow CouplingCheckWindow.finishButtonObject.activeSelf\n"
 				+ "show CouplingCheckWindow.babyIconSprite.scale\nshow SaveData.instance.tbl_user_catList.Count\n" + uses
-				+ "tap CatSelectWindow.ReloadScene\nuntil Cage\nframes 30\npause\n", data);
+				+ "tap CatSelectWindow.ReloadScene\nuntil Cage\nframes 30\npause\n", data, "TZ", "Etc/GMT-8");
 			Assert.Contains("SaveData.instance.couplingCatList.Count = 2", later);   // the wait was saved
 			Assert.Matches(@"restTimeLabel\.text = 07:5\d:\d\d", later);
 			Assert.Contains("BuyDiamondButton.itemList.46.itemPrice = 0", later);   // the first shortening is free
@@ -82,13 +103,13 @@ namespace Tests
 
 			// Kept over a restart: three hamsters, the baby counted against the nursery's capacity; pairing again, the second
 			// shortening costs a diamond an hour of the wait.
-			string again = Run.Player("until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n"
+			string again = Run.WithEnvironment("until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n"
 				+ "show SaveData.instance.tbl_user_catList.Count\ntap CageManager.OpenMenuWindow\nframes 5\nshow CatSelectWindow.menuCouplingUpperLimit.text\n"
-				+ "tap CageManager.OpenCatSelectWindow\nframes 30\ntap CatSelectWindow.CloseNormalAndOpenCoupling\nframes 60\n" + icons
-				+ "tap CatSelectWindow.catIconList.0.SelectCat\ntap CatSelectWindow.catIconList.1.SelectCat\ntap CatSelectWindow.OpenCouplingDes\nframes 30\n"
+				+ "tap CageManager.OpenCatSelectWindow\nframes 30\ntap CatSelectWindow.CloseNormalAndOpenCoupling\nframes 60\n" + Icons
+				+ "tap CatSelectWindow.catIconList.1.SelectCat\ntap CatSelectWindow.catIconList.2.SelectCat\ntap CatSelectWindow.OpenCouplingDes\nframes 30\n"
 				+ "tap CouplingCheckWindow.SetMagniTime 0\ntap CatSelectWindow.StartCoupling\nframes 60\ntap CatSelectWindow.OpenCoupling\nframes 30\n"
 				+ "show BuyDiamondButton.itemList.46.itemPrice\nshow SaveData.instance.data.diamondPoint\ntap CouplingCheckWindow.buyShortButton.OpenBuyWindow\nframes 5\n"
-				+ "tap BuyDiamondWindow.BuyStart\nframes 3\nshow SaveData.instance.data.diamondPoint\nshow CouplingCheckWindow.nextObject.activeSelf\n", data);
+				+ "tap BuyDiamondWindow.BuyStart\nframes 3\nshow SaveData.instance.data.diamondPoint\nshow CouplingCheckWindow.nextObject.activeSelf\n", data, "TZ", "Etc/GMT-8");
 			Assert.Contains("SaveData.instance.tbl_user_catList.Count = 3", again);
 			Assert.Contains("CatSelectWindow.menuCouplingUpperLimit.text = 2/5", again);
 			Assert.Contains("BuyDiamondButton.itemList.46.itemPrice = 8", again);
@@ -100,13 +121,12 @@ namespace Tests
 		[Fact]
 		public void FullNurseryAsksToBuyCapacityBeforePairing()
 		{
-			// Each hamster raised in the nursery counts against its capacity of five; each next baby needs two seeds more.
-			string output = Run.Player(Town + "tap CityLevelUpManager.AddExp 200 0\nframes 5\n" + Raise(9) + Raise(11) + Raise(13) + Raise(15) + Raise(17)
+			// Each baby counts against the nursery's capacity of five: the one it raised, and the four born of pairings.
+			string output = Raise(Run.NewFolder(), 1, Feed(3) + ChooseSize + "tap CityLevelUpManager.AddExp 200 0\nframes 5\n" + string.Concat(Enumerable.Repeat(Pair, 4))
 				+ "show SaveData.instance.tbl_user_catList.Count\n" + OpenPairing + "show CatSelectWindow.couplingFlag\nshow BuyDiamondWindow.window.openFlag\n"
 				+ "show BuyDiamondWindow.itemType\nshow BuyDiamondWindow.itemPrise\nshow SaveData.instance.data.diamondPoint\ntap BuyDiamondWindow.BuyStart\nframes 3\n"
 				+ "show SaveData.instance.data.diamondPoint\nshow SaveData.instance.data.babyCatCapacityCurrent\ntap CatSelectWindow.OpenCoupling\nframes 30\n"
 				+ "show CatSelectWindow.couplingFlag\n");
-			Assert.Equal(5, System.Text.RegularExpressions.Regex.Matches(output, "finishCareWindow.openFlag = True").Count);
 			Assert.Contains("SaveData.instance.tbl_user_catList.Count = 6", output);
 			Assert.Contains("CatSelectWindow.couplingFlag = False", output);   // full: no pairing list
 			Assert.Contains("BuyDiamondWindow.window.openFlag = True", output);
@@ -118,22 +138,22 @@ namespace Tests
 			Assert.Contains("CatSelectWindow.couplingFlag = True", output);   // room again: the pairing list opens
 		}
 
+		/// <summary>Issue 22 item 6: the seeds dragged onto the baby as a finger does, three, then their wait.</summary>
 		[Fact]
 		public void NurseryRaisesABabyThatJoinsTheHamstersAndIsSaved()
 		{
 			string data = Run.NewFolder();
-			string output = Run.Player(Town + "show SaveData.instance.tbl_user_catList.Count\ntap CityHeader.ClickBabyroomButton\nuntil Babyroom\nframes 30\n"
-				+ "show BabyroomListWindow.listWindow.openFlag\ntap BabyroomListItem.SelectAnimal\nshow BabyroomListWindow.nameLabel.text\n"
-				+ "tap BabyroomListWindow.DecideNextBaby\nframes 5\nshow SaveData.instance.data.babyId\nshow BabyroomManager.CurrentBabyCare.count\n"
-				+ Feed(8) + "show SaveData.instance.data.babyCareCount\nshow BabyroomManager.finishCareWindow.openFlag\n"
-				+ Feed(1) + "show SaveData.instance.data.babyCareCount\nshow BabyroomManager.finishCareWindow.openFlag\n"
-				+ "tap BabyroomManager.OpenSelectSize\ntap BabyroomManager.SelectSize 2\ntap BabyroomManager.DecideSize\nuntil Cage\nframes 30\n"
-				+ "show SaveData.instance.tbl_user_catList.Count\nshow SaveData.instance.data.babyId\n", data);
+			string output = Raise(data, 0, Feed(2) + "show SaveData.instance.data.babyCareCount\nshow BabyroomManager.finishCareWindow.openFlag\n"
+				+ Feed(1) + "show SaveData.instance.data.babyCareCount\nshow BabyroomManager.finishCareWindow.openFlag\n" + ChooseSize
+				+ "show SaveData.instance.tbl_user_catList.Count\nshow SaveData.instance.data.babyId\n");
 			Assert.Contains("SaveData.instance.tbl_user_catList.Count = 1", output);
 			Assert.Contains("BabyroomListWindow.listWindow.openFlag = True", output);
 			Assert.Contains("BabyroomListWindow.nameLabel.text = ハム", output);
 			Assert.Contains("SaveData.instance.data.babyId = 1", output);
 			Assert.Contains("BabyroomManager.CurrentBabyCare.count = 9", output);
+			// four drags a run: the fourth seed waits for the first three
+			Assert.Contains("SaveData.instance.data.babyCareCount = 3\n", output.Replace("\r", ""));
+			Assert.Contains("SaveData.instance.data.babyCareCount = 6\n", output.Replace("\r", ""));
 			Assert.Contains("SaveData.instance.data.babyCareCount = 8\nBabyroomManager.finishCareWindow.openFlag = False", output.Replace("\r", ""));
 			Assert.Contains("SaveData.instance.data.babyCareCount = 9\nBabyroomManager.finishCareWindow.openFlag = True", output.Replace("\r", ""));
 			Assert.Contains("SaveData.instance.tbl_user_catList.Count = 2\nSaveData.instance.data.babyId = 0", output.Replace("\r", ""));

@@ -82,7 +82,59 @@ INSERT INTO mst_skill VALUES (3, 3, 0, 5, 100, 10800, 'スコアが増える', '
 
 -- pairing: chance (per mille) and the hamster born
 CREATE TABLE mst_mix (id INTEGER PRIMARY KEY, probability1 INTEGER, probability2 INTEGER, probability3 INTEGER, probability4 INTEGER, probability5 INTEGER, born_id1 INTEGER, born_id2 INTEGER, born_id3 INTEGER, born_id4 INTEGER, born_id5 INTEGER);
+-- each hamster that pairs has its row (id = its id, CatSelectWindow.BornBaby); from the others a baby of their own kind
 INSERT INTO mst_mix VALUES (1, 500, 300, 200, 0, 0, 1, 2, 8, 0, 0);
+INSERT INTO mst_mix VALUES (2, 1000, 0, 0, 0, 0, 2, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (3, 1000, 0, 0, 0, 0, 3, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (4, 1000, 0, 0, 0, 0, 4, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (5, 1000, 0, 0, 0, 0, 5, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (6, 1000, 0, 0, 0, 0, 6, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (7, 1000, 0, 0, 0, 0, 7, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (8, 1000, 0, 0, 0, 0, 8, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (9, 1000, 0, 0, 0, 0, 9, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (10, 1000, 0, 0, 0, 0, 10, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (11, 1000, 0, 0, 0, 0, 11, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (12, 1000, 0, 0, 0, 0, 12, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (13, 1000, 0, 0, 0, 0, 13, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (14, 1000, 0, 0, 0, 0, 14, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (15, 1000, 0, 0, 0, 0, 15, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (16, 1000, 0, 0, 0, 0, 16, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (17, 1000, 0, 0, 0, 0, 17, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (18, 1000, 0, 0, 0, 0, 18, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (19, 1000, 0, 0, 0, 0, 19, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (20, 1000, 0, 0, 0, 0, 20, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (21, 1000, 0, 0, 0, 0, 21, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (22, 1000, 0, 0, 0, 0, 22, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (23, 1000, 0, 0, 0, 0, 23, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (24, 1000, 0, 0, 0, 0, 24, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (25, 1000, 0, 0, 0, 0, 25, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (26, 1000, 0, 0, 0, 0, 26, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (27, 1000, 0, 0, 0, 0, 27, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (28, 1000, 0, 0, 0, 0, 28, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (29, 1000, 0, 0, 0, 0, 29, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (30, 1000, 0, 0, 0, 0, 30, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (31, 1000, 0, 0, 0, 0, 31, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (32, 1000, 0, 0, 0, 0, 32, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (33, 1000, 0, 0, 0, 0, 33, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (34, 1000, 0, 0, 0, 0, 34, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (35, 1000, 0, 0, 0, 0, 35, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (36, 1000, 0, 0, 0, 0, 36, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (37, 1000, 0, 0, 0, 0, 37, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (38, 1000, 0, 0, 0, 0, 38, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (39, 1000, 0, 0, 0, 0, 39, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (40, 1000, 0, 0, 0, 0, 40, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (41, 1000, 0, 0, 0, 0, 41, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (42, 1000, 0, 0, 0, 0, 42, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (43, 1000, 0, 0, 0, 0, 43, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (44, 1000, 0, 0, 0, 0, 44, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (45, 1000, 0, 0, 0, 0, 45, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (46, 1000, 0, 0, 0, 0, 46, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (47, 1000, 0, 0, 0, 0, 47, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (48, 1000, 0, 0, 0, 0, 48, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (49, 1000, 0, 0, 0, 0, 49, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (50, 1000, 0, 0, 0, 0, 50, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (51, 1000, 0, 0, 0, 0, 51, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (52, 1000, 0, 0, 0, 0, 52, 0, 0, 0, 0);
 
 -- coins for a stage cleared with 1, 2, 3 stars
 CREATE TABLE mst_stage_coin (id INTEGER PRIMARY KEY, star1 INTEGER, star2 INTEGER, star3 INTEGER);
