@@ -82,7 +82,59 @@ INSERT INTO mst_skill VALUES (3, 3, 0, 5, 100, 10800, 'スコアが増える', '
 
 -- pairing: chance (per mille) and the hamster born
 CREATE TABLE mst_mix (id INTEGER PRIMARY KEY, probability1 INTEGER, probability2 INTEGER, probability3 INTEGER, probability4 INTEGER, probability5 INTEGER, born_id1 INTEGER, born_id2 INTEGER, born_id3 INTEGER, born_id4 INTEGER, born_id5 INTEGER);
+-- each hamster that pairs has its row (id = its id, CatSelectWindow.BornBaby); from the others a baby of their own kind
 INSERT INTO mst_mix VALUES (1, 500, 300, 200, 0, 0, 1, 2, 8, 0, 0);
+INSERT INTO mst_mix VALUES (2, 1000, 0, 0, 0, 0, 2, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (3, 1000, 0, 0, 0, 0, 3, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (4, 1000, 0, 0, 0, 0, 4, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (5, 1000, 0, 0, 0, 0, 5, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (6, 1000, 0, 0, 0, 0, 6, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (7, 1000, 0, 0, 0, 0, 7, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (8, 1000, 0, 0, 0, 0, 8, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (9, 1000, 0, 0, 0, 0, 9, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (10, 1000, 0, 0, 0, 0, 10, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (11, 1000, 0, 0, 0, 0, 11, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (12, 1000, 0, 0, 0, 0, 12, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (13, 1000, 0, 0, 0, 0, 13, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (14, 1000, 0, 0, 0, 0, 14, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (15, 1000, 0, 0, 0, 0, 15, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (16, 1000, 0, 0, 0, 0, 16, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (17, 1000, 0, 0, 0, 0, 17, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (18, 1000, 0, 0, 0, 0, 18, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (19, 1000, 0, 0, 0, 0, 19, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (20, 1000, 0, 0, 0, 0, 20, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (21, 1000, 0, 0, 0, 0, 21, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (22, 1000, 0, 0, 0, 0, 22, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (23, 1000, 0, 0, 0, 0, 23, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (24, 1000, 0, 0, 0, 0, 24, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (25, 1000, 0, 0, 0, 0, 25, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (26, 1000, 0, 0, 0, 0, 26, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (27, 1000, 0, 0, 0, 0, 27, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (28, 1000, 0, 0, 0, 0, 28, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (29, 1000, 0, 0, 0, 0, 29, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (30, 1000, 0, 0, 0, 0, 30, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (31, 1000, 0, 0, 0, 0, 31, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (32, 1000, 0, 0, 0, 0, 32, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (33, 1000, 0, 0, 0, 0, 33, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (34, 1000, 0, 0, 0, 0, 34, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (35, 1000, 0, 0, 0, 0, 35, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (36, 1000, 0, 0, 0, 0, 36, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (37, 1000, 0, 0, 0, 0, 37, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (38, 1000, 0, 0, 0, 0, 38, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (39, 1000, 0, 0, 0, 0, 39, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (40, 1000, 0, 0, 0, 0, 40, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (41, 1000, 0, 0, 0, 0, 41, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (42, 1000, 0, 0, 0, 0, 42, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (43, 1000, 0, 0, 0, 0, 43, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (44, 1000, 0, 0, 0, 0, 44, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (45, 1000, 0, 0, 0, 0, 45, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (46, 1000, 0, 0, 0, 0, 46, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (47, 1000, 0, 0, 0, 0, 47, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (48, 1000, 0, 0, 0, 0, 48, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (49, 1000, 0, 0, 0, 0, 49, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (50, 1000, 0, 0, 0, 0, 50, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (51, 1000, 0, 0, 0, 0, 51, 0, 0, 0, 0);
+INSERT INTO mst_mix VALUES (52, 1000, 0, 0, 0, 0, 52, 0, 0, 0, 0);
 
 -- coins for a stage cleared with 1, 2, 3 stars
 CREATE TABLE mst_stage_coin (id INTEGER PRIMARY KEY, star1 INTEGER, star2 INTEGER, star3 INTEGER);
@@ -221,10 +273,12 @@ INSERT INTO mst_recipe VALUES (52, 6, 'Parfait 16', 54, 1600, 960, '6_16', '6_21
 INSERT INTO mst_recipe VALUES (53, 6, 'Parfait 17', 55, 1700, 1020, '6_17', '6_22', 60, 120, 2, 850, 27);
 INSERT INTO mst_recipe VALUES (54, 6, 'Parfait 18', 56, 1800, 1080, '6_18', '6_23', 60, 120, 3, 900, 28);
 
--- items: category 1 = expand (tools for obstacles, crops), 2 = food (the dishes of the recipes); ids run 1, 2, 3 … without gaps
+-- items: category 1 = expand (tools for obstacles, crops), 2 = food (the dishes of the recipes); ids run 1, 2, 3 … without gaps;
+-- the planter (a table, building category 2) grows the expand item whose id is its category (SelectVegetables.Open), item 2,
+-- which ObstacleRemovalWindow.NeedExpandItem also spends on trees and rocks
 CREATE TABLE mst_item (id INTEGER PRIMARY KEY, category INTEGER, name TEXT);
 INSERT INTO mst_item VALUES (1, 1, 'Shovel');
-INSERT INTO mst_item VALUES (2, 1, 'Saw');
+INSERT INTO mst_item VALUES (2, 1, 'Carrot');
 INSERT INTO mst_item VALUES (3, 2, 'Salad');
 INSERT INTO mst_item VALUES (4, 2, 'Toast');
 INSERT INTO mst_item VALUES (5, 2, 'Corn Soup');
@@ -305,6 +359,25 @@ INSERT INTO mst_building VALUES (24, 3, 'Rock', 1, 0, 3, 1, 1, 1, 0, 0, 0, 0, 0,
 INSERT INTO mst_building VALUES (31, 4, 'Flower Pot', 100, 0, 0, 1, 1, 1, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO mst_building VALUES (32, 4, 'Lamp', 200, 0, 0, 1, 1, 3, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO mst_building VALUES (33, 4, 'Bench', 300, 0, 0, 1, 1, 5, 0, 0, 0, 0, 0, 0, 0);
+-- decorations that grow from the furniture seed (ShopItem.DecorationSeedList; release_lv -1: not sold in the shop)
+INSERT INTO mst_building VALUES (35, 4, 'Decoration 35', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (36, 4, 'Decoration 36', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (37, 4, 'Decoration 37', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (38, 4, 'Decoration 38', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (39, 4, 'Decoration 39', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (40, 4, 'Decoration 40', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (41, 4, 'Decoration 41', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (42, 4, 'Decoration 42', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (43, 4, 'Decoration 43', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (44, 4, 'Decoration 44', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (59, 4, 'Flower Bed', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (113, 4, 'Swivel Chair', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (117, 4, 'Fountain Flower Bed', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (228, 4, 'Mini Fountain', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (267, 4, 'Decoration 267', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (268, 4, 'Decoration 268', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (269, 4, 'Decoration 269', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO mst_building VALUES (270, 4, 'Decoration 270', 0, 0, 0, 1, 1, -1, 0, 0, 0, 0, 0, 0, 0);
 
 -- the player's levels by EXP (trainingExp): floors that may be opened, cooking levels (cook_exp), menu slots,
 -- dishes per order 'count_weight,...', kitchens and tables allowed (the tutorial's first order, 6 EXP, reaches level 2
