@@ -122,14 +122,8 @@ namespace Tests
 		[Fact]
 		public void TheLongerPairingTimeCanBeChosen()
 		{
-			string icons = "";
-			for (int i = 0; i < 2; i++)
-			{
-				icons += "tap CatSelectWindow.catIconList." + i + ".lockSprite.gameObject.SetActive False\n"
-					+ "tap CatSelectWindow.catIconList." + i + ".heartSprite.gameObject.SetActive False\n";
-			}
-			string output = Run.Player(Town + "tap CityLevelUpManager.AddExp 200 0\nframes 5\n" + Raise(9) + OpenPairing + icons
-				+ "tap CatSelectWindow.catIconList.0.SelectCat\ntap CatSelectWindow.catIconList.1.SelectCat\ntap CatSelectWindow.OpenCouplingDes\nframes 30\nlabels\n"
+			string output = Raise(Run.NewFolder(), 1, Feed(3) + ChooseSize + "tap CityLevelUpManager.AddExp 200 0\nframes 5\n" + OpenPairing + Icons
+				+ "tap CatSelectWindow.catIconList.1.SelectCat\ntap CatSelectWindow.catIconList.2.SelectCat\ntap CatSelectWindow.OpenCouplingDes\nframes 30\nlabels\n"
 				+ "tap CouplingCheckWindow.SetMagniTime 1\ntap CatSelectWindow.StartCoupling\nframes 60\n"
 				+ "show SaveData.instance.data.bornPercent\nshow CouplingCheckWindow.restTimeLabelFooter.text\n");
 			Assert.Contains("label CatSelectWindow/CouplingCheckWindow/UILabel: 24時間", output);
