@@ -246,6 +246,30 @@ namespace Tests
 			Assert.Contains("ShowroomManager.ShowroomMode = False", output);
 		}
 
+		/// <summary>Issue 21 item 5: two other towns stand on two floors of the showroom (their furniture and hamsters built, the
+		/// unused floors hidden), and the second floor's town is visited.</summary>
+		[Fact]
+		public void ShowroomBuildsTwoTownsOnTwoFloorsAndVisitsTheSecond()
+		{
+			string store = NewStore();
+			NewPlayer(store, "Hamtown");
+			NewPlayer(store, "Chipland");
+			Player c = NewPlayer(store, "Nutville");
+			string floors = "CreateShowroomFurniture.showroomFloors.";
+			string output = Run.Player(ToTown + "tap CageWindowManager.ClickShowroomButton\n" + Load + "show " + floors + "0.transform\nshow " + floors + "1.transform\n"
+				+ "show " + floors + "2.gameObject.activeSelf\nshow CreateShowroomFurniture.transform\nshow " + floors + "1.userShowroomDto.userId\n"
+				+ "tap " + floors + "1.TapFloor\nshow ShowroomManager.infoWindow.openFlag\ntap ShowroomManager.Visit\n" + Load + "show PostManager.UserId\n", c.Data, store);
+			Assert.DoesNotContain("Exception", output);
+			// each floor: its ground and the town's kitchen and table; one hamster a town
+			Assert.Equal(2, Regex.Matches(output, @"showroomFloors\.[01]\.transform = \[floorSpriteRenderer \(UnityEngine.Transform\), ShowroomFurnitureManager\(Clone\)\(Clone\) \(UnityEngine.Transform\), ShowroomFurnitureManager\(Clone\)\(Clone\)").Count);
+			Assert.Contains(floors + "2.gameObject.activeSelf = False", output);
+			Assert.Equal(2, Regex.Matches(output, @"CatManager\(Clone\)\(Clone\)").Count);
+			Assert.Contains("ShowroomManager.infoWindow.openFlag = True", output);
+			string second = Regex.Match(output, @"1\.userShowroomDto\.userId = (\d+)").Groups[1].Value;
+			Assert.NotEqual(c.Id, second);
+			Assert.Contains("PostManager.UserId = " + second, output);
+		}
+
 		/// <summary>The visitor waits for the friend window's first opening (its paper), then asks for part of the dishes held.</summary>
 		const string Visitor = "tap FriendManager.OpenFriendWindow\nframes 10\nshow EmergencyOrderManager.emergencyButton.activeSelf\n";
 

@@ -74,6 +74,23 @@ namespace Tests
 			Assert.Contains("SaveData.instance.data.diamondPoint = " + diamonds[1], next);
 		}
 
+		/// <summary>Issue 21 item 4: the town's information dialog closes on its buttons, Take (which grants) and Later (which does not).</summary>
+		[Fact]
+		public void InformationDialogClosesOnTakeAndOnLater()
+		{
+			string settings = Run.Settings(Run.NewFolder(), all => all["incentives"] = JsonNode.Parse("[{\"id\":2,\"activeFlg\":1,\"dispType\":5,\"intervalType\":-1,\"intervalVolume\":0,\"isOneTimeOnly\":0,"
+				+ "\"incentiveType\":21,\"incentiveVolume\":50,\"title\":\"Town gift\",\"message\":\"50 diamonds\",\"textOk\":\"Take\",\"textNg\":\"Later\"}]"));
+			string script = ToTown + "show MainManager.informationDialog.openFlag\nshow SaveData.instance.data.diamondPoint\ntap MainManager.informationDialog{0}Object.SendMessage OnClick\nframes 5\n"
+				+ "show MainManager.informationDialog.openFlag\nshow SaveData.instance.data.diamondPoint\n";
+			foreach (var button in new[] { "Positive", "Negative" })
+			{
+				string output = Run.WithEnvironment(string.Format(script, button), Run.NewFolder(), "GAME_SERVER_SETTINGS", settings);
+				Assert.Equal(new[] { "True", "False" }, Regex.Matches(output, @"informationDialog.openFlag = (\w+)").Select(m => m.Groups[1].Value));
+				var diamonds = Regex.Matches(output, @"diamondPoint = (\d+)").Select(m => long.Parse(m.Groups[1].Value)).ToList();
+				Assert.Equal(button == "Positive" ? 50 : 0, diamonds[1] - diamonds[0]);
+			}
+		}
+
 		[Fact]
 		public void MenuKeyAsksAndYesSavesAndEndsTheProgram()
 		{

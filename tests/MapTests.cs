@@ -170,5 +170,17 @@ namespace Tests
 			Assert.Contains("label UnlockManager/unlockItemName: 新しいハムスター", output);
 			Assert.Contains("scene Cage", output.Substring(output.IndexOf("UnlockManager.strokeButton.activeSelf")));
 		}
+
+		/// <summary>Issue 21 item 7: with a cleared stage and a hamster other than the first in the town (its art still loading), the map
+		/// places the hamster's icon near the next stage.</summary>
+		[Fact]
+		public void TheMapShowsTheTownsHamsterAfterAClearedStage()
+		{
+			string output = Run.Player(ToTown + "type NameInputWindow.inputName Hamtown\ntap NameInputWindow.SaveUserName\nframes 30\ntap InitialAnimalWindow.Select 1\nframes 30\n"
+				+ "tap CityTutorial.End\n" + Cleared(1, 3) + ToMap + Show("StageMapManager.catIcon.catNo", "StageMapManager.catIcon.transform.localPosition"));
+			Assert.DoesNotContain("NullReferenceException", output);
+			Assert.Contains("StageMapManager.catIcon.catNo = 2", output);
+			Assert.DoesNotContain("StageMapManager.catIcon.transform.localPosition = (0.0, 0.0,", output);
+		}
 	}
 }

@@ -120,8 +120,9 @@ namespace UnityEngine
 	{
 		Color m_Color = Color.white;
 		Vector2 m_Size;
+		[SerializeField] Sprite m_Sprite;   // as Unity's scene file keeps it: a scene data file names the sprite by its path
 
-		public Sprite sprite { get; set; }
+		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 		public Color color { get { return m_Color; } set { m_Color = value; } }
 		public bool flipX { get; set; }
 		public bool flipY { get; set; }
