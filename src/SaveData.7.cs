@@ -231,8 +231,8 @@ public partial class SaveData : MonoBehaviour
 	/// <summary>
 	/// 新しい街に最初から置く調理台とテーブルの位置.
 	/// </summary>
-	private static readonly Vector2 DefaultKitchenPosition = new Vector2(-118, 120);
-	private static readonly Vector2 DefaultTablePosition = new Vector2(118, 40);
+	private static readonly Vector2 DefaultKitchenPosition = new Vector2(-632, -280);
+	private static readonly Vector2 DefaultTablePosition = new Vector2(-513, -360);
 
 	/// <summary>
 	/// ハムスター獲得ログのアクション番号.

@@ -41,7 +41,8 @@ namespace Tests
 				+ "show CreateFurniture.decorationList\ntap BoxWindow.SetTab 2\nframes 5\nshow BoxWindow.buildingItemList.0.itemNum\n"
 				+ "tap BoxWindow.buildingItemList.0.Click\nframes 5\ntap SelectBuilding.BuildingMoveFinish\nframes 5\n"
 				+ "show CreateFurniture.decorationList\nshow CreateFurniture.decorationList.0.useItem.use_flag\n", data);
-			Assert.Contains("CreateFurniture.decorationList = [decoration31_0 (FurnitureManager)]\nCreateFurniture.decorationList.0.floorId = 2", output.Replace("\r", ""));
+			// placed where the camera looks: the town's centre, floor 5
+			Assert.Contains("CreateFurniture.decorationList = [decoration31_0 (FurnitureManager)]\nCreateFurniture.decorationList.0.floorId = 5", output.Replace("\r", ""));
 			Assert.Contains("CreateFurniture.decorationList = []\n", output.Replace("\r", ""));
 			Assert.Contains("BoxWindow.buildingItemList.0.itemNum = 1", output);
 			Assert.Contains("CreateFurniture.decorationList.0.useItem.use_flag = 0", output);
@@ -87,24 +88,24 @@ namespace Tests
 			Assert.Contains("\"visitorId\":\"1\"", File.ReadAllText(store));
 		}
 
-		/// <summary>An obstacle on the first floor (the grass obstacle21_22): tapped, removed with a tool.</summary>
-		const string RemoveGrass = "tap CageManager.moveItemList.29.furnitureManager.FurnitureTap\nframes 10\ntap ObstacleRemovalWindow.ClickItem\nframes 10\n";
+		/// <summary>An obstacle on the first floor (the grass obstacle21_0): tapped, removed with a tool.</summary>
+		const string RemoveGrass = "tap CageManager.moveItemList.7.furnitureManager.FurnitureTap\nframes 10\ntap ObstacleRemovalWindow.ClickItem\nframes 10\n";
 
 		[Fact]
 		public void RemovingAnObstacleSpendsAToolPaysCoinsAndIsSaved()
 		{
 			string data = Run.NewFolder();
-			string output = Run.Player(AfterTutorial + "show CageManager.moveItemList.29.name\ntap CageManager.moveItemList.29.furnitureManager.FurnitureTap\nframes 10\n"
+			string output = Run.Player(AfterTutorial + "show CageManager.moveItemList.7.name\ntap CageManager.moveItemList.7.furnitureManager.FurnitureTap\nframes 10\n"
 				+ "show ObstacleRemovalWindow.needNumLabel.text\ntap ObstacleRemovalWindow.ClickItem\nframes 10\nshow ObstacleRemovalWindow.messageWindow.openFlag\n"
 				+ "show SaveData.instance.data.coinNum\nshow SaveData.instance.expandList\npause\nframes 2\n", data);
-			Assert.Contains("CageManager.moveItemList.29.name = obstacle21_22", output);
+			Assert.Contains("CageManager.moveItemList.7.name = obstacle21_0", output);
 			Assert.Contains("ObstacleRemovalWindow.needNumLabel.text = 1/3", output);
 			Assert.Contains("ObstacleRemovalWindow.messageWindow.openFlag = False", output);
 			Assert.Contains("SaveData.instance.data.coinNum = 6000", output);
 			Assert.Contains("SaveData.instance.expandList = [2, 1]", output);
 
-			string again = Run.Player(Start + "show CageManager.moveItemList.29.name\nshow SaveData.instance.data.coinNum\n", data);
-			Assert.Contains("CageManager.moveItemList.29.name = obstacle21_23", again);
+			string again = Run.Player(Start + "show CageManager.moveItemList.7.name\nshow SaveData.instance.data.coinNum\n", data);
+			Assert.Contains("CageManager.moveItemList.7.name = obstacle21_1", again);
 			Assert.Contains("SaveData.instance.data.coinNum = 6000", again);
 		}
 
@@ -112,13 +113,13 @@ namespace Tests
 		public void WithNoToolLeftTheObstacleStaysAndTheShortageWindowOpens()
 		{
 			// three tools remove three grass obstacles; the fourth asks for a tool the player has not
-			string output = Run.Player(AfterTutorial + RemoveGrass + RemoveGrass.Replace(".29.", ".30.") + RemoveGrass.Replace(".29.", ".31.")
-				+ RemoveGrass.Replace(".29.", ".32.") + "show ObstacleRemovalWindow.checkWindow.openFlag\nshow SaveData.instance.expandList\n"
-				+ "show SaveData.instance.data.coinNum\nshow CageManager.moveItemList.32.furnitureManager.isDelete\n");
+			string output = Run.Player(AfterTutorial + RemoveGrass + RemoveGrass.Replace(".7.", ".8.") + RemoveGrass.Replace(".7.", ".9.")
+				+ RemoveGrass.Replace(".7.", ".10.") + "show ObstacleRemovalWindow.checkWindow.openFlag\nshow SaveData.instance.expandList\n"
+				+ "show SaveData.instance.data.coinNum\nshow CageManager.moveItemList.10.furnitureManager.isDelete\n");
 			Assert.Contains("ObstacleRemovalWindow.checkWindow.openFlag = True", output);
 			Assert.Contains("SaveData.instance.expandList = [0, 1]", output);
 			Assert.Contains("SaveData.instance.data.coinNum = 8000", output);
-			Assert.Contains("CageManager.moveItemList.32.furnitureManager.isDelete = False", output);
+			Assert.Contains("CageManager.moveItemList.10.furnitureManager.isDelete = False", output);
 		}
 
 		[Fact]

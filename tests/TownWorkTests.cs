@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -110,6 +112,19 @@ namespace Tests
 			Assert.Contains("ExtensionManager.floorManagers.1.isRelease = True", output);
 			Assert.Contains("ExtensionManager.extensionWindow.openFlag = False", output);
 			Assert.Contains("\"item_category\":\"93\",\"item_id\":\"1\",\"coin_type\":\"1\",\"coin_usage\":\"500\"", File.ReadAllText(Path.Combine(data, "server.json")));
+		}
+
+		/// <summary>Issue 21 item 6: each floor is its own area; opening floor 1 frees the obstacles on it (their taps), and only those.</summary>
+		[Fact]
+		public void OpeningAFloorFreesItsObstacles()
+		{
+			// moveItemList 7: a grass on the first floor (2), 19: an obstacle on floor 1, 13: one on floor 3
+			string items = string.Concat(new[] { 7, 19, 13 }.Select(i => "show CageManager.moveItemList." + i + ".furnitureManager.floorId\nshow CageManager.moveItemList." + i + ".furnitureManager.isReleaseFloor\n"));
+			string output = Run.Player(Town + items + "tap CityLevelUpManager.AddExp 200 0\nframes 5\n" + Expand(1) + "frames 2\n" + items);
+			var floors = Regex.Matches(output, @"\.floorId = (\d+)").Select(m => m.Groups[1].Value);
+			Assert.Equal(new[] { "2", "1", "3", "2", "1", "3" }, floors);
+			var free = Regex.Matches(output, @"isReleaseFloor = (\w+)").Select(m => m.Groups[1].Value);
+			Assert.Equal(new[] { "True", "False", "False", "True", "True", "False" }, free);
 		}
 
 		[Fact]

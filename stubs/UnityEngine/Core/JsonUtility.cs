@@ -53,6 +53,9 @@ namespace UnityEngine
 					if (objectToOverwrite is Behaviour b && IsFalse(doc.RootElement, "m_Enabled")) b.enabled = false;
 					// "m_IsActive": false, its object's own flag (a window laid inactive: its Awake, OnEnable and Start come when it opens)
 					if (objectToOverwrite is Component oc && IsFalse(doc.RootElement, "m_IsActive")) oc.gameObject.SetActive(false);
+					// "m_LocalPosition": {x, y, z}, its object's place under its parent as Unity's scene file keeps it (a town's floor)
+					if (objectToOverwrite is Component pc && doc.RootElement.ValueKind == JsonValueKind.Object && doc.RootElement.TryGetProperty("m_LocalPosition", out JsonElement p)
+						&& ReadValue(p, typeof(Vector3), null, out object v)) pc.transform.localPosition = (Vector3)v;
 				}
 			}
 			finally { s_Owner = owner; }
