@@ -40,7 +40,7 @@ namespace Player
 		};
 
 		/// <summary>
-		/// Prefabs that the game loads by path and looks into: their root components.
+		/// Prefabs that the game loads by path and looks into, or that a scene's data copies: their root components.
 		/// </summary>
 		public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
 		{

@@ -338,10 +338,10 @@ namespace Tests
 			return rows.Skip(Math.Max(0, rows.Count - 11)).ToList();
 		}
 
-		/// <summary>A swap (x,y,Right|Down) of two colour blocks that makes the longest run of a colour, or null.</summary>
+		/// <summary>A swap (x,y,Right|Down) of two colour blocks that makes the longest run of a colour, the lowest of those first (what falls into its place may run again), or null.</summary>
 		public static string FindMove(string output)
 		{
-			return Swaps(Board(output)).Where(s => s.Run >= 3).OrderByDescending(s => s.Run).Select(s => s.Move).FirstOrDefault();
+			return Swaps(Board(output)).Where(s => s.Run >= 3).OrderByDescending(s => s.Run).ThenByDescending(s => s.Y).Select(s => s.Move).FirstOrDefault();
 		}
 
 		/// <summary>A swap of two different colour blocks that makes no run.</summary>
