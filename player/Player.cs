@@ -43,7 +43,7 @@ namespace Player
 		};
 
 		/// <summary>
-		/// Prefabs that the game loads by path and looks into: their root components.
+		/// Prefabs that the game loads by path and looks into, or that a scene's data copies: their root components.
 		/// </summary>
 		public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
 		{
@@ -53,7 +53,7 @@ namespace Player
 			{ "Stamp/Stamp_1", new[] { "UISprite" } },
 			{ "Stamp/Stamp_2", new[] { "UISprite" } },
 			{ "Showroom/Cat", new[] { "CatManager" } },
-			{ "Showroom/Building", new[] { "ShowroomFurnitureManager" } },
+			{ "Showroom/Building", new[] { "ShowroomFurnitureManager+EditPolygonColliderCity+PolygonCollider2D" } },
 			{ "Animation/Building_1", new[] { "FurnitureAnimation" } },
 			{ "Animation/Building_2", new[] { "FurnitureAnimation" } },
 			{ "Animation/Building_3", new[] { "FurnitureAnimation" } },
@@ -101,7 +101,11 @@ namespace Player
 			{ "Cage/Floor6", new[] { "FloorManager" } },
 			{ "Cage/Floor8", new[] { "FloorManager" } },
 			{ "Cage/Floor9", new[] { "FloorManager" } },
-			{ "Cage/Floor13", new[] { "FloorManager" } },
+			{ "Cage/Floor7", new[] { "FloorManager" } },
+			{ "Cage/Floor10", new[] { "FloorManager" } },
+			{ "Cage/Floor11", new[] { "FloorManager" } },
+			{ "Cage/Floor12", new[] { "FloorManager" } },
+			{ "Start/InformationDialogNegative", new[] { "TouchMessage" } },
 			{ "Stage1", new[] { "StageIconPack" } },
 			{ "Stage2", new[] { "StageIconPack" } },
 			{ "Stage3", new[] { "StageIconPack" } },
