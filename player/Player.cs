@@ -228,6 +228,11 @@ namespace Player
 					for (int i = 0; i < max && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != words[1] && !EngineLoop.QuitRequested; i++) EngineLoop.Frame();
 					output.WriteLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 					break;
+				case "while":
+					// while Component.member… value [max frames]: runs frames while the value shown is that one.
+					string[] wait = words.Length > 2 ? words[2].Split(' ') : new[] { "" };
+					for (int i = 0; i < (wait.Length > 1 ? int.Parse(wait[1]) : 2000) && "" + Show(words[1]) == wait[0] && !EngineLoop.QuitRequested; i++) EngineLoop.Frame();
+					break;
 				case "tap":
 					Tap(words[1], words.Length > 2 ? words[2].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0], output);
 					EngineLoop.Frame();

@@ -17,11 +17,13 @@ namespace Tests
 
 		const string ToNursery = "tap CityHeader.ClickBabyroomButton\nuntil Babyroom\nframes 30\n";
 
-		/// <summary>Drags a seed from the bait button onto the baby as a finger does (out of the button, over the baby, up), then
-		/// lets it eat (10 s). Three seeds, then each waits three hours; a drag beyond them, or onto a sleeping baby, gives none.</summary>
+		/// <summary>Drags a seed from the bait button onto the baby as a finger does (out of the button, over the baby once it is
+		/// awake, up), then lets it eat (10 s). Three seeds, then each waits three hours; a drag beyond them, or onto a sleeping
+		/// baby, gives none.</summary>
 		static string Feed(int times)
 		{
-			return string.Concat(Enumerable.Repeat("tap BabyroomBaitButton.OnDragOut\ntap BabyroomManager.babyManager.TouchEventMove\n"
+			return string.Concat(Enumerable.Repeat("tap BabyroomBaitButton.OnDragOut\nwhile BabyroomManager.babyManager.motionType Sleep\n"
+				+ "while BabyroomManager.babyManager.motionType WakeUp\ntap BabyroomManager.babyManager.TouchEventMove\n"
 				+ "tap BabyroomManager.babyManager.TouchEventUp\nframes 320\n", times));
 		}
 
