@@ -25,7 +25,7 @@ namespace Player
 			{ "Babyroom", new[] { "ResourcesManager", "BabyroomManager", "BabyroomListWindow", "CatManager", "BabyroomBaitButton", "Cross.JsonManager" } },
 			{ "StageSelect000", new[] { "ResourcesManager", "StageSelectManager", "UnlockManager", "Heart", "StageSelectObjects", "CityHeader", "RankingManager", "EventRankingManager", "BattleEventRankingManager", "GuildEventRankingManager", "AndroidBackButtonCustom", "UserStageManager", "Cross.JsonManager",
 				"NextWorldButton=TouchMessage", "PrevWorldButton=TouchMessage", "DifficultWorldButton=TouchMessage", "SundayWorldButton=TouchMessage", "MondayWorldButton=TouchMessage",
-				"TuesdayWorldButton=TouchMessage", "WednesdayWorldButton=TouchMessage", "ThursdayWorldButton=TouchMessage", "FridayWorldButton=TouchMessage", "CreateStageButton=TouchMessage" } },
+				"TuesdayWorldButton=TouchMessage", "WednesdayWorldButton=TouchMessage", "ThursdayWorldButton=TouchMessage", "FridayWorldButton=TouchMessage", "CreateStageButton=TouchMessage", "PlayLockButton=TouchMessage" } },
 			{ "StageMap1", new[] { "StageMapManager", "StageIconManager" } },
 			{ "StageMapDifficult1", new[] { "StageMapManager", "StageIconManager" } },
 			{ "StageMapOld", new[] { "StageMapManager", "StageIconManager" } },

@@ -84,17 +84,17 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheEventWorldOpensAndTheWorldButtonsTurnThePages()
+		public void TheEventWorldOpensAndTheNormalWorldsOnePageHidesThePageButtons()
 		{
-			string output = Run.Player(ToTown + ToMap + "tap StageSelectManager.SetEventMap\nframes 100\n"
+			string output = Run.Player(ToTown + Cleared(50, 3) + ToMap + "tap StageSelectManager.SetEventMap\nframes 100\n"
 				+ Show("WorldManager.worldMode", Icons + "2.gameObject.activeSelf", Icons + "3.gameObject.activeSelf")
 				+ "tap StageSelectManager.SetNormalMap\nframes 100\n" + Show("WorldManager.worldMode", Icons + "Count")
-				+ Tap("NextWorldButton") + Show("StageData.worldNumber", "StageSelectManager.prevWorldButton.activeSelf")
-				+ Tap("PrevWorldButton") + Show("StageData.worldNumber", "StageSelectManager.prevWorldButton.activeSelf"));
+				+ Show("StageSelectManager.nextWorldButton.activeSelf", "StageSelectManager.prevWorldButton.activeSelf") + Tap("NextWorldButton") + Show("StageData.worldNumber"));
 			Assert.Contains("WorldManager.worldMode = Event1\n" + Icons + "2.gameObject.activeSelf = True\n" + Icons + "3.gameObject.activeSelf = False\n", output);
 			Assert.Contains("WorldManager.worldMode = Normal\n" + Icons + "Count = 50\n", output);
-			Assert.Contains("StageData.worldNumber = 1\nStageSelectManager.prevWorldButton.activeSelf = True\n", output);
-			Assert.Contains("StageData.worldNumber = 0\nStageSelectManager.prevWorldButton.activeSelf = False\n", output);
+			// the 50 stages fit one page (a map holds 400): even with all cleared, no page button shows, and the hidden one takes no tap
+			Assert.Contains("StageSelectManager.nextWorldButton.activeSelf = False\nStageSelectManager.prevWorldButton.activeSelf = False\n"
+				+ "tap: NextWorldButton is not active\nStageData.worldNumber = 0\n", output);
 		}
 
 		[Fact]
@@ -136,7 +136,7 @@ namespace Tests
 			string window = "tap StageSelectManager.playLockTextWindow.Close\nframes 30\n";
 			string output = Run.Player(ToTown + Cleared(34, 2) + ToMap + "tap " + Icons + "34.LoadStage\nframes 30\n"
 				+ Show("StageSelectManager.playLock.activeSelf", "StageSelectManager.playButtonCollider.enabled")
-				+ "tap StageSelectManager.playLockWindow.Open\nframes 30\nlabels\n"
+				+ "tap PlayLockButton.OnClick\nframes 30\nlabels\n"
 				+ "tap StageSelectManager.StageUnlockStarButton\nframes 30\n" + Show("StageSelectManager.playLockTextWindow.text") + window
 				+ "tap StageSelectManager.StageUnlockStrokeButton\nframes 30\n" + Show("StageSelectManager.playLockTextWindow.text") + window
 				+ "tap StageSelectManager.StageUnlockTimeButton\nframes 30\n" + Show("StageSelectManager.playLockTextWindow.text") + window
@@ -163,7 +163,7 @@ namespace Tests
 		[Fact]
 		public void EnoughStarsOpenALockedStage()
 		{
-			string output = Run.Player(ToTown + Cleared(34, 3) + ToMap + "tap " + Icons + "34.LoadStage\nframes 30\ntap StageSelectManager.playLockWindow.Open\nframes 30\nlabels\n"
+			string output = Run.Player(ToTown + Cleared(34, 3) + ToMap + "tap " + Icons + "34.LoadStage\nframes 30\ntap PlayLockButton.OnClick\nframes 30\nlabels\n"
 				+ "tap StageSelectManager.StageUnlockStarButton\nframes 30\n" + Show("StageSelectManager.playLock.activeSelf", "SaveData.instance.data.diamondPoint", "SaveData.instance.data.playLockStage"));
 			Assert.Contains("label StageSelectManager/unlockStarLabel: 45/36", output);
 			Assert.Contains("StageSelectManager.playLock.activeSelf = False\nSaveData.instance.data.diamondPoint = 25252525\nSaveData.instance.data.playLockStage = 60\n", output);

@@ -200,9 +200,10 @@ namespace UnityEngine
 						// {"ref": "Type", "field": name}: what that component holds in its field (a window that two managers open)
 						if (e.TryGetProperty("field", out JsonElement field))
 						{
-							Component holder = SceneRef(name.GetString(), typeof(Component)) as Component;
+							Component holder = SceneRef(name.GetString(), typeof(MonoBehaviour)) as Component;
 							FieldInfo held = holder == null ? null : Array.Find(Serialization.SerializedFields(holder.GetType()), f => f.Name == field.GetString());
 							value = held?.GetValue(holder);
+							if (type == typeof(GameObject) && value is Component heldComponent) value = heldComponent.gameObject;
 							return value is Object o && o && type.IsInstanceOfType(value);
 						}
 						// for a GameObject field, the object that component is on
