@@ -118,8 +118,8 @@ namespace Tests
 		[Fact]
 		public void DiamondsBoughtForMoneyAreAnsweredUnpaidAndNoneAdded()
 		{
-			// The diamond shop is opened before the coin shop lays out its items, so its first item is the first one tapped.
-			string output = Run.Player(ToTown + "tap DiamondShop.OpenOrConnect\nframes 30\n"
+			// The header's diamond button opens the shop (laid closed, so a tap reaches it only then); its first item is tapped.
+			string output = Run.Player(ToTown + "tap CageWindowManager.OpenDiamondShopWindow\nframes 40\n"
 				+ "tap DiamondShopItem.OpenConfirmationWindow\nshow DiamondShop.currentDiamondShopItem.diamondInfo.productId\n"
 				+ "tap DiamondShop.Buy\nframes 20\n"
 				+ "show DiamondShop.errorWindow.openFlag\nshow DiamondShop.buySuccessWindow.openFlag\nshow SaveData.instance.data.diamondPoint\n");

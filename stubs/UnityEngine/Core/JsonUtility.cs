@@ -197,10 +197,10 @@ namespace UnityEngine
 					if (e.ValueKind == JsonValueKind.Object && s_Owner != null && e.TryGetProperty("ref", out JsonElement name)
 						&& (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
 					{
-						// {"ref": "Type", "field": name}: what that component holds in its field (a window that two managers open)
+						// {"ref": "Type", "field": name}: what that script holds in its field (a window that two managers open), not the named object's Transform
 						if (e.TryGetProperty("field", out JsonElement field))
 						{
-							Component holder = SceneRef(name.GetString(), typeof(Component)) as Component;
+							Component holder = SceneRef(name.GetString(), typeof(MonoBehaviour)) as Component;
 							FieldInfo held = holder == null ? null : Array.Find(Serialization.SerializedFields(holder.GetType()), f => f.Name == field.GetString());
 							value = held?.GetValue(holder);
 							return value is Object o && o && type.IsInstanceOfType(value);
