@@ -327,12 +327,11 @@ namespace Tests
 		public void MarketSetIsBoughtForCoinsPlacedAndKeptInTheTown()
 		{
 			string data = Run.NewFolder();
-			// The merchant comes at level 6; the set (server settings) is two decorations for 300 coins; the grass where its lamp
-			// goes (obstacle21_23) is removed first, in the town entered again after the tutorial, and gone after 8 s.
-			string buy = Run.Player(FirstStart("Hamtown") + "tap SceneManager2.Load Cage\n" + Load + "tap CageManager.moveItemList.30.furnitureManager.FurnitureTap\nframes 10\n"
-				+ "tap ObstacleRemovalWindow.ClickItem\nframes 250\ntap CityLevelUpManager.AddExp 3000 0\nframes 5\nshow ExhibitionSaleManager._merchantObject.activeSelf\n"
+			// The merchant comes at level 6; the set (server settings) is two decorations for 300 coins, turned so that its lamp
+			// misses the grass where the camera looks (obstacle21_23, on floor 5, not yet open).
+			string buy = Run.Player(FirstStart("Hamtown") + "tap CityLevelUpManager.AddExp 3000 0\nframes 5\nshow ExhibitionSaleManager._merchantObject.activeSelf\n"
 				+ "show SaveData.instance.data.coinNum\ntap ExhibitionSaleManager.Click\n" + Load + "tap ExhibitionSaleManager._exhibisionSaleProducts.0.Click\nframes 5\n"
-				+ "show ExhibitionSaleManager._nameLabel.text\ntap ExhibitionSaleManager.ClickBuy\n" + Load + "tap SelectBuilding.BuildingMoveFinish\nframes 5\n"
+				+ "show ExhibitionSaleManager._nameLabel.text\ntap ExhibitionSaleManager.ClickBuy\n" + Load + "tap SelectBuilding.BuildingReverse\nframes 5\ntap SelectBuilding.BuildingMoveFinish\nframes 5\n"
 				+ "show SaveData.instance.data.coinNum\nshow ExhibitionSaleManager.IsMove\n", data);
 			int before = int.Parse(Regex.Match(buy, @"data\.coinNum = (\d+)").Groups[1].Value);
 			Assert.Contains("ExhibitionSaleManager._merchantObject.activeSelf = True", buy);

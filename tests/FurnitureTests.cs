@@ -151,12 +151,12 @@ namespace Tests
 		[Fact]
 		public void TheMarketsSetIsPlacedAndPaidFor()
 		{
-			// The market's first set (a flower pot and a lamp, 300 coins) placed where the camera looks, once the grass there
-			// (obstacle21_23, under the lamp) is removed (1000 coins) and gone (8 s).
-			string output = Run.Player(AfterTutorial + RemoveGrass.Replace(".29.", ".30.") + "frames 240\ntap ExhibitionSaleManager.Click\nframes 90\ntap ExhibitionSaleManager._exhibisionSaleProducts.0.Click\nframes 10\n"
-				+ "tap ExhibitionSaleManager.ClickBuy\nframes 90\ntap SelectBuilding.BuildingMoveFinish\nframes 10\nshow ExhibitionSaleManager.IsMove\nshow SaveData.instance.data.coinNum\n");
+			// The market's first set (a flower pot and a lamp, 300 coins) placed where the camera looks (floor 5, not yet open), turned
+			// so that its lamp misses the grass there (obstacle21_23, which a closed floor keeps).
+			string output = Run.Player(AfterTutorial + "tap ExhibitionSaleManager.Click\nframes 90\ntap ExhibitionSaleManager._exhibisionSaleProducts.0.Click\nframes 10\n"
+				+ "tap ExhibitionSaleManager.ClickBuy\nframes 90\ntap SelectBuilding.BuildingReverse\nframes 10\ntap SelectBuilding.BuildingMoveFinish\nframes 10\nshow ExhibitionSaleManager.IsMove\nshow SaveData.instance.data.coinNum\n");
 			Assert.Contains("ExhibitionSaleManager.IsMove = False", output);
-			Assert.Contains("SaveData.instance.data.coinNum = 5700", output);
+			Assert.Contains("SaveData.instance.data.coinNum = 4700", output);
 		}
 
 		/// <summary>Issue 20 item 2: a second flower pot bought onto the first one's place overlaps it and is not placed.</summary>

@@ -197,12 +197,16 @@ namespace UnityEngine
 					if (e.ValueKind == JsonValueKind.Object && s_Owner != null && e.TryGetProperty("ref", out JsonElement name)
 						&& (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
 					{
-						// {"ref": "Type", "field": name}: what that component holds in its field (a window that two managers open)
+						// {"ref": "Type", "field": name}: what that component holds in its field (a window that two managers open), or
+						// a path of fields ("confirmationWindow.textMesh": a label in a window of its own)
 						if (e.TryGetProperty("field", out JsonElement field))
 						{
-							Component holder = SceneRef(name.GetString(), typeof(Component)) as Component;
-							FieldInfo held = holder == null ? null : Array.Find(Serialization.SerializedFields(holder.GetType()), f => f.Name == field.GetString());
-							value = held?.GetValue(holder);
+							value = SceneRef(name.GetString(), typeof(MonoBehaviour)) as Component;
+							foreach (string part in field.GetString().Split('.'))
+							{
+								FieldInfo held = value == null ? null : Array.Find(Serialization.SerializedFields(value.GetType()), f => f.Name == part);
+								value = held?.GetValue(value);
+							}
 							return value is Object o && o && type.IsInstanceOfType(value);
 						}
 						// for a GameObject field, the object that component is on
