@@ -197,12 +197,16 @@ namespace UnityEngine
 					if (e.ValueKind == JsonValueKind.Object && s_Owner != null && e.TryGetProperty("ref", out JsonElement name)
 						&& (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
 					{
-						// {"ref": "Type", "field": name}: what that script holds in its field (a window that two managers open), not the named object's Transform
+						// {"ref": "Type", "field": name}: what that script holds in its field (a window that two managers open; for a
+						// GameObject field, its object), or a path of fields ("confirmationWindow.textMesh": a label in a window of its own)
 						if (e.TryGetProperty("field", out JsonElement field))
 						{
-							Component holder = SceneRef(name.GetString(), typeof(MonoBehaviour)) as Component;
-							FieldInfo held = holder == null ? null : Array.Find(Serialization.SerializedFields(holder.GetType()), f => f.Name == field.GetString());
-							value = held?.GetValue(holder);
+							value = SceneRef(name.GetString(), typeof(MonoBehaviour)) as Component;
+							foreach (string part in field.GetString().Split('.'))
+							{
+								FieldInfo held = value == null ? null : Array.Find(Serialization.SerializedFields(value.GetType()), f => f.Name == part);
+								value = held?.GetValue(value);
+							}
 							if (type == typeof(GameObject) && value is Component heldComponent) value = heldComponent.gameObject;
 							return value is Object o && o && type.IsInstanceOfType(value);
 						}
