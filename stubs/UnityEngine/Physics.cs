@@ -544,7 +544,8 @@ namespace UnityEngine
 				if (go.activeInHierarchy) colliders.AddRange(Array.FindAll(go.GetComponents<Collider2D>(), c => c.enabled));
 			}
 			Vector2[][] outlines = colliders.ConvertAll(c => c.Outline()).ToArray();
-			Rect[] boxes = Array.ConvertAll(outlines, o => Rect.MinMaxRect(MinOf(o, v => v.x), MinOf(o, v => v.y), -MinOf(o, v => -v.x), -MinOf(o, v => -v.y)));
+			// the colliders' own world boxes (in the plane: their z may differ) rule out most pairs before their outlines are compared
+			Rect[] boxes = colliders.ConvertAll(c => { Bounds b = c.bounds; return Rect.MinMaxRect(b.min.x, b.min.y, b.max.x, b.max.y); }).ToArray();
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < colliders.Count; i++)
 			{
@@ -557,13 +558,6 @@ namespace UnityEngine
 			s_Touching = now;
 			foreach (var pair in now) if (!was.Contains(pair)) Contact(pair.Item1, pair.Item2, "Enter");
 			foreach (var pair in was) if (!now.Contains(pair)) Contact(pair.Item1, pair.Item2, "Exit");
-		}
-
-		static float MinOf(Vector2[] points, Func<Vector2, float> value)
-		{
-			float min = float.MaxValue;
-			foreach (Vector2 v in points) min = Math.Min(min, value(v));
-			return min;
 		}
 
 		/// True when an edge of p separates the two outlines (no overlap past a touch).
