@@ -194,6 +194,7 @@ public class AnimalSelectButton : MonoBehaviour {
                 SaveData.instance.data.favoriteDiamond == 0) {
                 SaveData.instance.data.favoriteDiamond = 1;
                 SaveData.instance.data.diamondPoint++;
+                SaveData.instance.Save();
             }
         }else {
             if(cageManager.ChangeCatAtlas(this.animalNo, this.identityNo, size, this)) {
