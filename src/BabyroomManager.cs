@@ -334,6 +334,7 @@ public class BabyroomManager : MonoBehaviour
         BabyroomResult res = jo.GetJson<BabyroomResult>();
         if (res == null)
         {
+            OpenError();
             return;
         }
         if (!res.resultSuccess)
@@ -456,7 +457,7 @@ public class BabyroomManager : MonoBehaviour
     {
         selectNextBaby = animalId;
 
-        JsonOperation jo = JsonManager.Create(ObveZa.MonoBehaviour.WWW.Json.URL.StartNewBaby, SuccessStartNewBaby, r => {/*ng*/ },
+        JsonOperation jo = JsonManager.Create(ObveZa.MonoBehaviour.WWW.Json.URL.StartNewBaby, SuccessStartNewBaby, r => OpenError(),
             null, PostDeviceId, Global.deviceId);
         jo.Start();
     }
@@ -472,6 +473,7 @@ public class BabyroomManager : MonoBehaviour
         if (res == null || !res.resultSuccess)
         {
             //NG
+            OpenError();
             return;
         }
 
@@ -549,7 +551,7 @@ public class BabyroomManager : MonoBehaviour
         {
 
             //育成終了（新しく起動するために）
-            JsonOperation jo = JsonManager.Create(ObveZa.MonoBehaviour.WWW.Json.URL.FinishBabyCare, SuccessFinishBabyCare, r => {/*ng*/ },
+            JsonOperation jo = JsonManager.Create(ObveZa.MonoBehaviour.WWW.Json.URL.FinishBabyCare, SuccessFinishBabyCare, r => OpenError(),
                  null, PostDeviceId, Global.deviceId);
             jo.Start();
         }

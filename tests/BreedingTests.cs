@@ -175,6 +175,11 @@ namespace Tests
 
 			string next = Run.Player("until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\nshow SaveData.instance.tbl_user_catList.Count\n", data);
 			Assert.Contains("SaveData.instance.tbl_user_catList.Count = 2", next);
+
+			// with no network, choosing the next baby opens the error window instead of leaving the nursery empty and silent
+			string offline = Run.WithEnvironment(ToTown + ToNursery + "tap BabyroomListItem.SelectAnimal\ntap BabyroomListWindow.DecideNextBaby\nframes 5\n"
+				+ "show BabyroomManager.errorWindow.openFlag\n", data, "GAME_SERVER_URL", "none");
+			Assert.Contains("BabyroomManager.errorWindow.openFlag = True", offline);
 		}
 	}
 }
