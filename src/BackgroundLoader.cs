@@ -9,6 +9,8 @@ public class BackgroundLoader : MonoBehaviour {
 
 	public TextAsset bytes;
 
+	private Material materialInstance;
+
 	private void Start(){
 		if(init) {
 			init = false;
@@ -22,10 +24,13 @@ public class BackgroundLoader : MonoBehaviour {
 			Resources.UnloadAsset(bytes);
 			DestroyImmediate(gameObject.GetComponent<Renderer>().sharedMaterial.mainTexture);
 		}
+		if(materialInstance != null) {
+			DestroyImmediate(materialInstance);
+		}
 
 		bytes = Resources.Load(bgName + bgNo, typeof(TextAsset), true) as TextAsset;
 		if (bytes != null) {
-			gameObject.GetComponent<Renderer>().sharedMaterial = Instantiate (material) as Material;
+			gameObject.GetComponent<Renderer>().sharedMaterial = materialInstance = Instantiate (material) as Material;
 			gameObject.GetComponent<Renderer>().sharedMaterial.mainTexture = Cross.TextureCustom.ToTexture2D(bytes, FilterMode.Bilinear);
 
 			gameObject.SetActive(true);
