@@ -287,7 +287,7 @@ public class BattleEventRankingManager : MonoBehaviour
         for (int i = 0; i < rankNum; i++)
         {
             //rankingNullデータ
-            if (tempRankList.eventRankList[i].userValue == 0)
+            if (tempRankList.eventRankList[i] != null && tempRankList.eventRankList[i].userValue == 0)
             {
                 continue;
             }
@@ -298,22 +298,23 @@ public class BattleEventRankingManager : MonoBehaviour
             obj.transform.localScale = indexOriginal.transform.localScale;
 
             indexList.Add(obj.GetComponent<RankingIndex>());
+            int n = indexList.Count - 1;
 
             if (tempRankList.eventRankList[i] != null)
             {
-                indexList[i].name = "Index_" + i;
-                indexList[i].playerName.text = tempRankList.eventRankList[i].userName;
-                indexList[i].rank.text = (i + 1) + "th";
-                indexList[i].date.text = tempRankList.eventRankList[i].updateDatetime;
-                indexList[i].point.text = tempRankList.eventRankList[i].userValue.ToString() + win;
+                indexList[n].name = "Index_" + i;
+                indexList[n].playerName.text = tempRankList.eventRankList[i].userName;
+                indexList[n].rank.text = (i + 1) + "th";
+                indexList[n].date.text = tempRankList.eventRankList[i].updateDatetime;
+                indexList[n].point.text = tempRankList.eventRankList[i].userValue.ToString() + win;
 
-                indexList[i].country.text = tempRankList.eventRankList[i].countryCode;
-                indexList[i].countrySprite.spriteName = tempRankList.eventRankList[i].countryCode.ToUpper();
+                indexList[n].country.text = tempRankList.eventRankList[i].countryCode;
+                indexList[n].countrySprite.spriteName = tempRankList.eventRankList[i].countryCode.ToUpper();
             }
 
-            vecTemp = indexList[i].transform.localPosition;
-            vecTemp.y = indexOriginal.transform.localPosition.y + i * indexHeight;
-            indexList[i].transform.localPosition = vecTemp;
+            vecTemp = indexList[n].transform.localPosition;
+            vecTemp.y = indexOriginal.transform.localPosition.y + n * indexHeight;
+            indexList[n].transform.localPosition = vecTemp;
         }
         if (tempRankList.selfRankDto != null && tempRankList.selfRankDto.deviceId != null)
         {
@@ -329,7 +330,7 @@ public class BattleEventRankingManager : MonoBehaviour
         }
         else
         {
-            indexSelf.playerName.text = tempRankList.selfRankDto.userName;
+            indexSelf.playerName.text = tempRankList.selfRankDto != null ? tempRankList.selfRankDto.userName : string.Empty;
             indexSelf.rank.text = string.Empty;
             indexSelf.date.text = string.Empty;
             indexSelf.point.text = "0";
@@ -368,6 +369,8 @@ public class BattleEventRankingManager : MonoBehaviour
                 {
                     return;
                 }
+                tabMode = TabMode.Star;
+                hideOtherTab(rankTabSprite.gameObject);
                 InitPanel();
                 LoadWebDataStar();
                 break;
@@ -455,6 +458,7 @@ public class BattleEventRankingManager : MonoBehaviour
 
         if (rankList == null)
         {
+            LoadWebDataFailure(jo);
             return;
         }
 
@@ -466,7 +470,7 @@ public class BattleEventRankingManager : MonoBehaviour
     private void SetRankingData()
     {
         touchFlag = false;
-        selfRank = rankList.selfRankDto.userRank;
+        selfRank = rankList.selfRankDto != null ? rankList.selfRankDto.userRank : -1;
 
         const int ReloadTime = 600; // 10min
 
@@ -664,6 +668,7 @@ public class BattleEventRankingManager : MonoBehaviour
 
         if (eventReward == null)
         {
+            CloseMessageWindow();
             return;
         }
 
@@ -845,14 +850,19 @@ public class BattleEventRankingManager : MonoBehaviour
             win = LocalizationCustom.Get("465", LocalizationCustom.LocalizeType.Normal);
         }
 
-        for (int i = 0, n = rewardIndexList.Count; i < n; i++)
+        for (int i = 0, j = 0, n = rewardIndexList.Count; i < n; i++, j++)
         {
+            while (j < data.eventRewardList.Length && data.eventRewardList[j] == null)
+            {
+                j++;
+            }
+
             if (rewardIndexList[i] == null)
             {
                 continue;
             }
 
-            if (data.eventRewardList.Length <= i || data.eventRewardList[i] == null)
+            if (data.eventRewardList.Length <= j || data.eventRewardList[j] == null)
             {
                 continue;
             }
@@ -860,22 +870,22 @@ public class BattleEventRankingManager : MonoBehaviour
             //順位であることを説明
             if (stageEventFlag)
             {
-                rewardIndexList[i].getRankLabel.text = rank + data.eventRewardList[i].ptNeededEnd + win;
+                rewardIndexList[i].getRankLabel.text = rank + data.eventRewardList[j].ptNeededEnd + win;
             }
             else
             {
-                rewardIndexList[i].getRankLabel.text = rank + data.eventRewardList[i].ptNeededStart + win + " ～ " + data.eventRewardList[i].ptNeededEnd + win;
+                rewardIndexList[i].getRankLabel.text = rank + data.eventRewardList[j].ptNeededStart + win + " ～ " + data.eventRewardList[j].ptNeededEnd + win;
             }
 
             //EventRewardDto data内の名前確認
             if (LocalizationCustom.Japanese(LocalizationCustom.LocalizeType.Normal) == true)
             {
-                rewardIndexList[i].itemNameLabel.text = data.eventRewardList[i].description;
+                rewardIndexList[i].itemNameLabel.text = data.eventRewardList[j].description;
             }
 
             else
             {
-                rewardIndexList[i].itemNameLabel.text = data.eventRewardList[i].descriptionEn;
+                rewardIndexList[i].itemNameLabel.text = data.eventRewardList[j].descriptionEn;
             }
         }
     }
