@@ -108,6 +108,7 @@ public partial class Block : MonoBehaviour
             }
             else
             {
+                plateSprite.color = new Color(1, 1, 1, 1);
                 plateSprite.spriteName = blockManager.plateSpriteNames[plateLife - 1];
             }
         }
