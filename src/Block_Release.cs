@@ -302,7 +302,7 @@ public partial class Block : MonoBehaviour
                 if (CheckStone(blockList[i]))
                 {
                     blockList[i].ReleaseTweenStart(true, true);
-                    break;
+                    continue;
                 }
                 if (CheckCloverAndBreak(blockList[i], swapBlock, false, true))
                 {
