@@ -33,7 +33,9 @@ public class BreathMoveColor : MonoBehaviour {
 		float calc1 = 0.5f + (currcurvalue) * 0.5f;
 		float calc2 = 0.5f - (currcurvalue) * 0.5f;
 		Color applyColor = defaultColor * calc1 + aimColor * calc2;
-		updateSprite (applyColor);
+		if (updateSprite != null) {
+			updateSprite (applyColor);
+		}
 	}
 
 	private void UpdateUISprite (Color color) {
