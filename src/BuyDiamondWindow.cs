@@ -889,7 +889,7 @@ public class BuyDiamondWindow : MonoBehaviour
 			// 参照に失敗している場合はそのアトラスを使用する
 			if (MainManager.instance.catAtlasList != null
 				&& MainManager.instance.catAtlasList.normalSprite != null
-				&& sprite.atlas.name != MainManager.instance.catAtlasList.normalSprite.atlas.name)
+				&& (sprite.atlas == null || sprite.atlas.name != MainManager.instance.catAtlasList.normalSprite.atlas.name))
 			{
 				sprite.atlas = MainManager.instance.catAtlasList.normalSprite.atlas;
 			}
@@ -1093,7 +1093,7 @@ public class BuyDiamondWindow : MonoBehaviour
 				if(CoinShop.coinInfoList != null && CoinShop.coinInfoList.Count > index3) {
 					int num = SaveData.instance.data.coinNum + CoinShop.coinInfoList[index3].num;
 					SaveData.instance.data.coinNum = num;
-					return num;
+					resultNum = num;
 				}
 				break;
 
@@ -1108,7 +1108,8 @@ public class BuyDiamondWindow : MonoBehaviour
 
 			case BuyDiamondWindow.Category.StageStar :
 				SaveData.instance.data.starNum = SaveData.instance.data.starNum + itemNum;
-				return SaveData.instance.data.starNum;
+				resultNum = SaveData.instance.data.starNum;
+				break;
 		}
 		SaveData.instance.Save();
 		return resultNum;
