@@ -301,7 +301,7 @@ public class CatIcon : MonoBehaviour
 			float coolTime = SaveData.instance.GetSkillCoolTime( item.item_id, item.state03 );
 			if ( coolTime > 0 ) {
 				// 時間になおす
-				string time = ( ( int )( coolTime / 60 / 60 ) % 60 ).ToString( "00" ) + ":" +
+				string time = ( ( int )( coolTime / 60 / 60 ) ).ToString( "00" ) + ":" +
 							  ( ( int )( coolTime / 60 ) % 60 ).ToString( "00" )       + ":" +
 							  ( ( int )( coolTime ) % 60 ).ToString( "00" );
 				skillRestTimeLabel.text = time;
