@@ -113,7 +113,7 @@ public class CatSkillSelectWindow : MonoBehaviour {
 
       catSkillButton.catSprite.color = new Color (1f, 1f, 1f, (!coolTime && UseCat.state07 > 0) ? 1f : 0.5f);
 
-      string calcRestTime = ((int)(skillCoolTime / 60 / 60) % 60).ToString ("00")
+      string calcRestTime = ((int)(skillCoolTime / 60 / 60)).ToString ("00")
                           + ":" + ((int)(skillCoolTime / 60) % 60).ToString ("00")
                           + ":" + ((int)skillCoolTime % 60).ToString ("00");
       restTimeLabel.text = coolTime ? calcRestTime : string.Empty;
