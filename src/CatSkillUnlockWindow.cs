@@ -103,7 +103,7 @@ public class CatSkillUnlockWindow : MonoBehaviour {
             (int)DefinitionConsumption.ConsumptionCategory.Cat,
             (int)DefinitionConsumption.ConsumptionName.CatSkillUnlock,
             0,
-            selectCatIcon.mstCat.id,
+            selectCatIcon.mstCat != null ? selectCatIcon.mstCat.id : 0,
             skillId,
             skillScoreId,
             unlockValue,
