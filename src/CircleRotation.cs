@@ -202,7 +202,7 @@ public class CircleRotation : MonoBehaviour
                 this.targetList.Clear();
                 for (int n = 0; n < num * 2 + 1; n++)
                 {
-                    this.targetList.Add(num4 * (float)(n - this.itemList.Count));
+                    this.targetList.Add(num4 * (float)(n - num));
                 }
                 for (int num8 = 0; num8 < this.targetList.Count; num8++)
                 {
