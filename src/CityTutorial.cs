@@ -764,6 +764,7 @@ public class CityTutorial : MonoBehaviour
         SaveData.instance.Save();
 
         string paperName = GetPaperName(paperTutorialType);
+        tutorialFlow = false;
         OpenPaperTutorial(paperName, paperTutorial, paperResources, false);
     }
 
