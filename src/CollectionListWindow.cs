@@ -223,7 +223,7 @@ public class CollectionListWindow : MonoBehaviour {
                     }
                 }
                 // レストランランクチェック
-                rank = GetCollectionRank(RestaurantCategory, buildingList[i].id);
+                rank = GetCollectionRank(RestaurantCategory, i + 1);
                 int currentRank = SaveData.instance.GetCollectionCityNum(SaveData.CollectionCategory.restaurantRank, i + 1);
                 int nowRank2 = GetRank(rank, threeStarFoodCount);
                 if (currentRank < nowRank2) {
@@ -260,7 +260,7 @@ public class CollectionListWindow : MonoBehaviour {
                 }
             }
 
-            rank = GetCollectionRank(LoveCategory, i + 1);
+            rank = GetCollectionRank(LoveCategory, tblIdList[i]);
             int currentRank = SaveData.instance.GetCollectionCityNum(SaveData.CollectionCategory.loveRank, tblIdList[i]);
             int nowRank = GetRank(rank, maxlove);
             if (currentRank < nowRank) {
@@ -764,7 +764,7 @@ public class CollectionListWindow : MonoBehaviour {
         for (int i = 0, count = cookingDetailStars.Length; i < count; i++) {
             cookingDetailStars[i].spriteName = i < cookingCurrentRank ? "star_1" : "star_2";
         }
-        foodCollectionItemBase.gameObject.SetActive(true);
+        cookingCollectionItemBase.gameObject.SetActive(true);
         List<Mst_Recipe> mstRecipeList = SaveData.instance.GetRecipeFromCookingCategory(collectionListItem.itemId);
         int count2 = 0;
         for (int i = 0, count3 = mstRecipeList.Count; i < count3; i++) {
