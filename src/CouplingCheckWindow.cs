@@ -247,6 +247,7 @@ public class CouplingCheckWindow : MonoBehaviour
 	public void Open(int catNoLeft, int identityNoLeft, float scaleLeft, int catNoRight, int identityNoRight, float scaleRight, bool selectFlag)
     {
         this.window.closeFinishMethodList.Clear();
+        this.bornBabyAnimation = false;
 
         if (selectFlag)
         {
@@ -433,7 +434,7 @@ public class CouplingCheckWindow : MonoBehaviour
             {
                 if(magniTimeList[i].frameSprite != null)
                     magniTimeList[i].frameSprite.alpha = 0;
-                return;
+                continue;
             }
 
             if (magniTimeList[i].frameSprite != null)
