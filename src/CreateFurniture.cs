@@ -114,6 +114,7 @@ public class CreateFurniture : MonoBehaviour {
 		if (shopItem != null) {
 			//アイテムIDを更新して直す
 			identityNo = MainManager.instance.GetIdentityNo(b.itemType, itemNo);
+			copy.identityNo = identityNo;
 			copy.SetMstBuilding();
 			copy.stationaryMove.SetStationary();
 			SetPosition (copy, prevPos, buyContinue);
@@ -135,13 +136,13 @@ public class CreateFurniture : MonoBehaviour {
 			copy.SetUseItem(false, userItem, buildingItem);
 			//元の位置を設定
 			copy.UpdatePositionFromDatabase();
-			AddFurnitureNum(buildingCategory, 1, copy);
 
 			//フロア状態になっていたら削除する
 			if (copy.floorId == 0) {
 				Destroy (copy.gameObject);
 				return;
 			}
+			AddFurnitureNum(buildingCategory, 1, copy);
 		}
 
 		if (copy.mstBuilding == null) {
@@ -160,11 +161,11 @@ public class CreateFurniture : MonoBehaviour {
 		//==================================================
 		switch (buildingCategory) {
 		case ORMAccessMst.BuildingCategory.kitchen:
-			kitchenList.Add (copy);
+			if (kitchenList.IndexOf (copy) < 0) kitchenList.Add (copy);
 
 			break;
 		case ORMAccessMst.BuildingCategory.table:
-			tableList.Add (copy);
+			if (tableList.IndexOf (copy) < 0) tableList.Add (copy);
 			break;
 		}
 

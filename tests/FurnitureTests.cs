@@ -16,12 +16,14 @@ namespace Tests
 		public void TheFirstKitchenAndTableStandOnTheTownsFloor()
 		{
 			string output = Run.Player(Start + "show CreateFurniture.kitchenList.0.mstBuilding.name\nshow CreateFurniture.kitchenList.0.floorId\n"
-				+ "show CreateFurniture.tableList.0.mstBuilding.name\nshow CreateFurniture.KitchenNum\nshow CreateFurniture.TableNum\n");
+				+ "show CreateFurniture.tableList.0.mstBuilding.name\nshow CreateFurniture.KitchenNum\nshow CreateFurniture.TableNum\n"
+				+ "show CreateFurniture.kitchenList.Count\nshow CreateFurniture.tableList.Count\n");
 			Assert.Contains("CreateFurniture.kitchenList.0.mstBuilding.name = Salad Counter", output);
 			Assert.Contains("CreateFurniture.kitchenList.0.floorId = 2", output);
 			Assert.Contains("CreateFurniture.tableList.0.mstBuilding.name = Wooden Table", output);
 			Assert.Contains("CreateFurniture.KitchenNum = 1", output);
 			Assert.Contains("CreateFurniture.TableNum = 1", output);
+			Assert.Contains("CreateFurniture.kitchenList.Count = 1\nCreateFurniture.tableList.Count = 1\n", output);   // each listed once
 		}
 
 		[Fact]
