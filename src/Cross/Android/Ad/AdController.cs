@@ -176,6 +176,7 @@ namespace Cross.Android.Ad
                 if( adAndroidJavaObject is ObveZa ) return Company.ObveZa;
                 if( adAndroidJavaObject is AppliPromotion ) return Company.AppliPromotion;
                 if( adAndroidJavaObject is InMobi ) return Company.InMobi;
+                if( adAndroidJavaObject is iMobile ) return Company.iMobile;
                 if( adAndroidJavaObject is Zucks ) return Company.Zucks;
                 if( adAndroidJavaObject is AdGeneration ) return Company.AdGeneration;
                 return Company.None;
@@ -264,6 +265,7 @@ namespace Cross.Android.Ad
             this.show    = show;
             this.@finally= @finally;
             IsLoaded     = false;
+            showTimeLimit= DateTime.MinValue;
             if( gameObject.activeSelf == false ) gameObject.SetActive(true);
             JudgeEvent   = judgeResult;
             LoadEvent    = loadResult;
@@ -336,7 +338,7 @@ namespace Cross.Android.Ad
 
                 bool judged = ad >= 0;
                 if( JudgeEvent != null ) JudgeEvent( judged );
-                if( judged == false && LoadEvent != null ) LoadEvent( false );
+                if( judged == false && LoadEvent != null && (adType == AdType.Rectangle || adType == AdType.Dialog) ) LoadEvent( false );
 
                 switch( adType )
                 {
@@ -441,7 +443,7 @@ namespace Cross.Android.Ad
                                           }
                                           else adAndroidJavaObject.ShowInterstitial(progress, limit, timeOut);
                                           break;
-                case AdType.Dialog      : if(alertDialog != null && alertDialog.neutralButton != null)
+                case AdType.Dialog      : if(alertDialog != null && alertDialog.neutralButton != null && Status != null)
                                           {
                                               alertDialog.neutralButton.text  = Status.string02;
                                               alertDialog.positiveButton.text = !string.IsNullOrEmpty(Status.string03) ? Status.string03 : alertDialog.positiveButton.text;
@@ -472,7 +474,7 @@ namespace Cross.Android.Ad
         {
             base.LateUpdate();
             if( lateUpdate != null ){ lateUpdate(); lateUpdate=null; }
-            else if( showTimeLimit <= DateTime.Now ) LastShowEvent(false);
+            else if( showTimeLimit != DateTime.MinValue && showTimeLimit <= DateTime.Now ) { showTimeLimit = DateTime.MinValue; LastShowEvent(false); }
         }
 
         protected virtual void OnEnable()
@@ -610,7 +612,7 @@ namespace Cross.Android.Ad
                                           }
                                           else
                                           {
-                                              adAndroidJavaObject = new ObveZa(adType, Finally);
+                                              if( adAndroidJavaObject == null ) adAndroidJavaObject = new ObveZa(adType, Finally);
                                               ret += " : ObveZa";
                                           }
                                           break;
