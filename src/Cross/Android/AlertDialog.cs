@@ -118,17 +118,13 @@ namespace Cross.Android
 			{
 				for (int index = 0, length = @params.Length; index < length; index++)
 				{
-					if (@params[index] == null)
+					if (index > 0)
 					{
 						paramator += Split;
 					}
-					else if (string.IsNullOrEmpty(paramator))
+					if (@params[index] != null)
 					{
 						paramator += @params[index].ToString();
-					}
-					else
-					{
-						paramator = paramator + Split + @params[index].ToString();
 					}
 				}
 			}

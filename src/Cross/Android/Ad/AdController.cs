@@ -911,11 +911,8 @@ namespace Cross.Android.Ad
                 {
                     for( int i=0, n=args.Length; i<n; i++ )
                     {
-                        if( args[i] == null )
-                                     parameters += Split;
-                        else if( string.IsNullOrEmpty(parameters) )
-                                     parameters += args[i].ToString();
-                        else         parameters +=  Split + args[i].ToString();
+                        if( i > 0 )             parameters += Split;
+                        if( args[i] != null )   parameters += args[i].ToString();
                     }
                 }
                 list.Add(parameters);
@@ -945,11 +942,8 @@ namespace Cross.Android.Ad
                 {
                     for( int i=0, n=args.Length; i<n; i++ )
                     {
-                        if( args[i] == null )
-                                     parameters += Split;
-                        else if( string.IsNullOrEmpty(parameters) )
-                                     parameters += args[i].ToString();
-                        else         parameters +=  Split + args[i].ToString();
+                        if( i > 0 )             parameters += Split;
+                        if( args[i] != null )   parameters += args[i].ToString();
                     }
                 }
                 list.Add(parameters);
@@ -977,11 +971,8 @@ namespace Cross.Android.Ad
                 {
                     for( int i=0, n=args.Length; i<n; i++ )
                     {
-                        if( args[i] == null )
-                                     parameters += Split;
-                        else if( string.IsNullOrEmpty(parameters) )
-                                     parameters +=args[i].ToString();
-                        else         parameters +=Split + args[i].ToString();
+                        if( i > 0 )             parameters += Split;
+                        if( args[i] != null )   parameters += args[i].ToString();
                     }
                 }
                 list.Add(parameters);
@@ -1003,11 +994,8 @@ namespace Cross.Android.Ad
                 {
                     for( int i=0, n=args.Length; i<n; i++ )
                     {
-                        if( args[i] == null )
-                                     parameters += Split;
-                        else if( string.IsNullOrEmpty(parameters) )
-                                     parameters += args[i].ToString();
-                        else         parameters += Split + args[i].ToString();
+                        if( i > 0 )             parameters += Split;
+                        if( args[i] != null )   parameters += args[i].ToString();
                     }
                 }
                 list.Add(parameters);
