@@ -76,11 +76,11 @@ namespace Cross
 			switch (type2)
 			{
 			case Type.Login:
-				this.@continue = false;
+				this.@continue = true;
 				GooglePlayGamesManager.Login(this.callback);
 				break;
 			case Type.LoginActiveOff:
-				this.@continue = false;
+				this.@continue = true;
 				this.callback += delegate(bool r)
 				{
 					if (r && base.gameObject.activeSelf)
@@ -106,6 +106,11 @@ namespace Cross
 					GooglePlayGamesManager.Login(delegate(bool r)
 					{
 						this.@continue = false;
+						if (!r)
+						{
+							this.callback(false);
+							return;
+						}
 						GooglePlayGamesManager.ShowAchievementsUI();
 					});
 				}
@@ -122,6 +127,11 @@ namespace Cross
 					GooglePlayGamesManager.Login(delegate(bool r)
 					{
 						this.@continue = false;
+						if (!r)
+						{
+							this.callback(false);
+							return;
+						}
 						GooglePlayGamesManager.ShowLeaderboardUI();
 					});
 				}
