@@ -39,6 +39,9 @@ namespace Tests
 			string offline = Run.WithEnvironment("frames 60\nshow AdManager.IsConnect\nshow AdManager.AdTable.List\n", data, "GAME_SERVER_URL", "none");
 			Assert.Contains("AdManager.IsConnect = False", offline);
 			Assert.Contains("AdManager.AdTable.List = [Cross.AdTable+Status]\n", offline.Replace("\r", ""));
+			// a request that fails runs no success handler, so the kept table outlives a second start with no network
+			string again = Run.WithEnvironment("frames 60\nshow AdManager.AdTable.List.0.id\n", data, "GAME_SERVER_URL", "none");
+			Assert.Contains("AdManager.AdTable.List.0.id = 30\n", again.Replace("\r", ""));
 		}
 
 		/// <summary>Issue 20 item 5: the reward video's network answers "no ad", so a tap with none (which loads again) does not leave the video loading.</summary>

@@ -89,6 +89,10 @@ namespace Cross {
 				return;
 			}
 
+			if (www != null) {
+				www.Dispose();
+			}
+
 			if (form == null) {
 				www = new WWW(url);
 			} else {
@@ -207,7 +211,7 @@ namespace Cross {
 				for (int i = 0; i < paramater.Length - 1; i += 2) {
 					j = i + 1;
 					if (paramater[j] != null) {
-						post.Add(paramater[i].ToString(), paramater[j]);
+						post[paramater[i].ToString()] = paramater[j];
 					}
 				}
 
@@ -316,12 +320,27 @@ namespace Cross {
 		/// 通信スレッド
 		/// </summary>
 		public IEnumerator ConnectThread() {
+			float startTime = Time.realtimeSinceStartup;
 			try {
 				while (www.isDone == false) {
+					if (TimeLimit.HasValue && Time.realtimeSinceStartup - startTime >= TimeLimit.Value) {
+						CurrentStatus = Status.TimeOut;
+						CurrentMode = Mode.Failure;
+						www.Dispose();
+						www = null;
+						ActionListExecute(failure);
+						yield break;
+					}
 					yield return null;
 				}
 
-				ActionListExecute(success);
+				if (string.IsNullOrEmpty(www.error) == false) {
+					CurrentStatus = Status.WWWError;
+					CurrentMode = Mode.Failure;
+					ActionListExecute(failure);
+				} else {
+					ActionListExecute(success);
+				}
 			} finally {
 				IsComplete = true;
 				ActionListExecute(@finally);
