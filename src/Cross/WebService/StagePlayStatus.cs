@@ -93,7 +93,7 @@ namespace Cross.WebService
 
         protected virtual void InsertCommonHistory(string string02, string string03, int? int03, int? int04, int? int05, int? int06, int? int07, int? int08, int? int09, int? int10, int? int11, int? int12, int? int13, int? int14, int? int15, int? int16, int? int17, int? int18, int? int19, int? int20, int? int21, int? int22, int? int23, int? int24, int? int25, int? int26, int? int27, int? int28, int? int29, int? int30, System.Action<JsonOperation> success, System.Action<JsonOperation> failure, System.Action<JsonOperation> finally_)
         {
-            Service.InsertCommonHistory(1, Utility.DeviceId, null, null, stageId, stageVer, int03, int04, int05, int06, int07, int08, int09, int10, int11, int12, int13, int14, int15, int16, int17, int18, int19, int20, int21, int22, int23, int24, int25, int26, int27, int28, int29, int30, success, failure, finally_);
+            Service.InsertCommonHistory(1, Utility.DeviceId, string02, string03, stageId, stageVer, int03, int04, int05, int06, int07, int08, int09, int10, int11, int12, int13, int14, int15, int16, int17, int18, int19, int20, int21, int22, int23, int24, int25, int26, int27, int28, int29, int30, success, failure, finally_);
         }
 
         protected abstract void FinishExecute(
