@@ -189,11 +189,11 @@ public class Dog : MonoBehaviour {
 			transform.position += movePosition;
 			movePosition = movePosition * 0.8f;
 			if (actionType == Dog.ActionType.StageSelectNeutral
-				&& Vector3.Distance(transform.position, currentStageIcon.transform.position) > 0.01f) {
+				&& Vector3.Distance(transform.position, movePosEnd) > 0.01f) {
 				SetActionType(Dog.ActionType.Walk);
 			}
 			if (actionType == Dog.ActionType.Walk
-				&& Vector3.Distance(transform.position, currentStageIcon.transform.position) <= 0.01f) {
+				&& Vector3.Distance(transform.position, movePosEnd) <= 0.01f) {
 				SetActionType(Dog.ActionType.StageSelectNeutral);
 			}
 		}
