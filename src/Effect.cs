@@ -33,7 +33,7 @@ public class Effect : MonoBehaviour {
 					this.color.ResetToBeginning();
 					this.color.enabled = false;
 					// スプライトを変更.
-					sprite.spriteName = effectLevel[i].spriteName;
+					sprite.spriteName = (effectLevel[i + 1].combo <= combo) ? effectLevel[i + 1].spriteName : effectLevel[i].spriteName;
 					sprite.alpha = 1;
 					gameObject.transform.localScale = Vector3.one * 0.0001f;
 					// サイズを設定.
