@@ -246,6 +246,11 @@ public class EmergencyOrderManager : MonoBehaviour
 		int coinNum = GetCoinNum();
 		SaveData.instance.data.coinNum += coinNum;
 
+		int mstItemId1 = SaveData.instance.data.emergencyOrderMstItemId1;
+		int mstItemId2 = SaveData.instance.data.emergencyOrderMstItemId2;
+		int needNum1 = SaveData.instance.data.emergencyOrderNeedNum1;
+		int needNum2 = SaveData.instance.data.emergencyOrderNeedNum2;
+
 		SaveData.instance.EmergencyOrderReset();
 		SaveData.instance.data.chancePoint ++;
 
@@ -255,10 +260,10 @@ public class EmergencyOrderManager : MonoBehaviour
 		SaveData.instance.Save();
 
 		BuyDiamondWindow.SendUserItemsData(95, 0,
-			SaveData.instance.data.emergencyOrderMstItemId1,
-			SaveData.instance.data.emergencyOrderMstItemId2,
-			SaveData.instance.data.emergencyOrderNeedNum1,
-			SaveData.instance.data.emergencyOrderNeedNum2,
+			mstItemId1,
+			mstItemId2,
+			needNum1,
+			needNum2,
 			coinNum, 0, SaveData.instance.data.coinNum);
 	}
 
