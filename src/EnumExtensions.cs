@@ -9,8 +9,9 @@ public static class EnumExtensions
             throw new ArgumentException("flag の型が、現在のインスタンスの型と異なっています。");
         }
 
-        var instanceValue = Convert.ToUInt64(self);
-        var flagValue = Convert.ToUInt64(flag);
+        var isUInt64 = Type.GetTypeCode(self.GetType()) == TypeCode.UInt64;
+        var instanceValue = isUInt64 ? Convert.ToUInt64(self) : unchecked((ulong)Convert.ToInt64(self));
+        var flagValue = isUInt64 ? Convert.ToUInt64(flag) : unchecked((ulong)Convert.ToInt64(flag));
 
         return (instanceValue & flagValue) == flagValue;
     }
