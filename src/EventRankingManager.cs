@@ -149,7 +149,7 @@ public class EventRankingManager : MonoBehaviour
 			this.rankNum = RankMax;
 		}
 		for (i = 0; i < this.rankNum; i++) {
-			if (EventRankingManager.eventRankList.EventUserRankDtoList [i].userValue == 0) {
+			if (EventRankingManager.eventRankList.EventUserRankDtoList [i] != null && EventRankingManager.eventRankList.EventUserRankDtoList [i].userValue == 0) {
 				continue;
 			}
 			GameObject go = (GameObject)Instantiate (this.indexOriginal.gameObject);
@@ -157,18 +157,19 @@ public class EventRankingManager : MonoBehaviour
 			go.transform.localPosition = this.indexOriginal.transform.localPosition;
 			go.transform.localScale = this.indexOriginal.transform.localScale;
 			this.indexList.Add (go.GetComponent<RankingIndex> ());
+			int n = this.indexList.Count - 1;
 			if (EventRankingManager.eventRankList.EventUserRankDtoList [i] != null) {
-				this.indexList [i].name = "Index_" + i;
-				this.indexList [i].playerName.text = EventRankingManager.eventRankList.EventUserRankDtoList [i].userName;
-				this.indexList [i].rank.text = (i + 1).ToString () + "th";
-				this.indexList [i].date.text = EventRankingManager.eventRankList.EventUserRankDtoList [i].updateDatetime;
-				this.indexList [i].point.text = EventRankingManager.eventRankList.EventUserRankDtoList [i].userValue + "";
-				this.indexList [i].country.text = EventRankingManager.eventRankList.EventUserRankDtoList [i].countryCode;
-				this.indexList [i].countrySprite.spriteName = EventRankingManager.eventRankList.EventUserRankDtoList [i].countryCode.ToUpper ();
+				this.indexList [n].name = "Index_" + i;
+				this.indexList [n].playerName.text = EventRankingManager.eventRankList.EventUserRankDtoList [i].userName;
+				this.indexList [n].rank.text = (i + 1).ToString () + "th";
+				this.indexList [n].date.text = EventRankingManager.eventRankList.EventUserRankDtoList [i].updateDatetime;
+				this.indexList [n].point.text = EventRankingManager.eventRankList.EventUserRankDtoList [i].userValue + "";
+				this.indexList [n].country.text = EventRankingManager.eventRankList.EventUserRankDtoList [i].countryCode;
+				this.indexList [n].countrySprite.spriteName = EventRankingManager.eventRankList.EventUserRankDtoList [i].countryCode.ToUpper ();
 			}
-			this.vecTemp = this.indexList [i].transform.localPosition;
-			this.vecTemp.y = this.indexOriginal.transform.localPosition.y + i * indexHeight;
-			this.indexList [i].transform.localPosition = this.vecTemp;
+			this.vecTemp = this.indexList [n].transform.localPosition;
+			this.vecTemp.y = this.indexOriginal.transform.localPosition.y + n * indexHeight;
+			this.indexList [n].transform.localPosition = this.vecTemp;
 		}
 		if (EventRankingManager.eventRankList.SelfUserRankDto != null&& EventRankingManager.eventRankList.SelfUserRankDto.deviceId != null) {
 			indexSelf.playerName.text = EventRankingManager.eventRankList.SelfUserRankDto.userName;
@@ -179,7 +180,7 @@ public class EventRankingManager : MonoBehaviour
 			this.indexSelf.countrySprite.spriteName = EventRankingManager.eventRankList.SelfUserRankDto.countryCode.ToUpper ();
 			indexSelf.gameObject.SetActive (false);
 		} else {
-			this.indexSelf.playerName.text = EventRankingManager.eventRankList.SelfUserRankDto.userName;
+			this.indexSelf.playerName.text = EventRankingManager.eventRankList.SelfUserRankDto != null ? EventRankingManager.eventRankList.SelfUserRankDto.userName : string.Empty;
 			this.indexSelf.rank.text = string.Empty;
 			this.indexSelf.date.text = string.Empty;
 			this.indexSelf.point.text = CurrentScore.ToString ();
@@ -210,6 +211,8 @@ public class EventRankingManager : MonoBehaviour
 			if (this.tabMode == TabMode.Star) {
 				break;
 			}
+			this.tabMode = TabMode.Star;
+			this.hideOtherTab (this.rankTabSprite.gameObject);
 			this.InitPanel ();
 			LoadWebDataStar ();
 			break;
@@ -280,6 +283,7 @@ public class EventRankingManager : MonoBehaviour
 	{
 		EventRankingManager.eventRankList = jo.GetJson<RankListEvent> ();
 		if (EventRankingManager.eventRankList == null) {
+			LoadWebDataFailure (jo);
 			return;
 		}
 		EventRankingManager.successTime = System.DateTime.Now;
@@ -289,7 +293,7 @@ public class EventRankingManager : MonoBehaviour
 	private void SetRankingData ()
 	{
 		this.touchFlag = false;
-		this.selfRank = EventRankingManager.eventRankList.SelfUserRankDto.userRank;
+		this.selfRank = EventRankingManager.eventRankList.SelfUserRankDto != null ? EventRankingManager.eventRankList.SelfUserRankDto.userRank : -1;
 		int s = 10;
 		this.reloadLabel.text = LocalizationCustom.Get ("462", LocalizationCustom.LocalizeType.Normal) + s + LocalizationCustom.Get ("463", LocalizationCustom.LocalizeType.Normal);
 		if (this.selfRank > 0) {
@@ -429,6 +433,7 @@ eventInfoDto.ttlStartDatetime + " ～ " + eventInfoDto.ttlEndDatetime + "\n\n" +
 	{
 		EventRankingManager.eventReward = jo.GetJson<EventReward> ();
 		if (EventRankingManager.eventReward == null) {
+			CloseMessageWindow ();
 			return;
 		}
 		this.CreateRewardIndex (EventRankingManager.eventReward);
@@ -575,22 +580,26 @@ eventInfoDto.ttlStartDatetime + " ～ " + eventInfoDto.ttlEndDatetime + "\n\n" +
 			rankString = LocalizationCustom.Get ("626", LocalizationCustom.LocalizeType.Normal);
 			rankingString = LocalizationCustom.Get ("465", LocalizationCustom.LocalizeType.Normal);
 		}
+		int b = -1;
 		for (int i = 0, iMax = rewardIndexList.Count; i < iMax; i++) {
+			do {
+				b++;
+			} while (b < data.EventRewardBeanList.Length && data.EventRewardBeanList [b] == null);
 			if (rewardIndexList [i] == null) {
 				continue;
 			}
-			if (data.EventRewardBeanList.Length <= i || data.EventRewardBeanList [i] == null) {
+			if (data.EventRewardBeanList.Length <= b || data.EventRewardBeanList [b] == null) {
 				continue;
 			}
 			if (stageEventFlag) {
-				rewardIndexList [i].getRankLabel.text = rankString + data.EventRewardBeanList [i].ptNeededEnd + rankingString;
+				rewardIndexList [i].getRankLabel.text = rankString + data.EventRewardBeanList [b].ptNeededEnd + rankingString;
 			} else {
-				rewardIndexList [i].getRankLabel.text = rankString + data.EventRewardBeanList [i].ptNeededStart + rankingString + " ～ " + data.EventRewardBeanList [i].ptNeededEnd + rankingString;
+				rewardIndexList [i].getRankLabel.text = rankString + data.EventRewardBeanList [b].ptNeededStart + rankingString + " ～ " + data.EventRewardBeanList [b].ptNeededEnd + rankingString;
 			}
 			if (LocalizationCustom.Japanese(LocalizationCustom.LocalizeType.Normal)) {
-				rewardIndexList [i].itemNameLabel.text = data.EventRewardBeanList [i].description;
+				rewardIndexList [i].itemNameLabel.text = data.EventRewardBeanList [b].description;
 			} else {
-				rewardIndexList [i].itemNameLabel.text = data.EventRewardBeanList [i].descriptionEn;
+				rewardIndexList [i].itemNameLabel.text = data.EventRewardBeanList [b].descriptionEn;
 			}
 		}
 	}
