@@ -52,7 +52,7 @@ public class ExtensionManager : MonoBehaviour
     {
         VisitMode = PostManager.VisitMode;
 
-        string floorData = SaveData.instance.GetExtensionFloor(VisitMode);
+        string floorData = (SaveData.instance == null || SaveData.instance.data == null) ? null : SaveData.instance.GetExtensionFloor(VisitMode);
 
         if (SaveData.instance == null || SaveData.instance.data == null || string.IsNullOrEmpty(floorData))
         {
@@ -195,7 +195,7 @@ public class ExtensionManager : MonoBehaviour
 
     public void Update()
     {
-        string floorData = SaveData.instance.GetExtensionFloor(VisitMode);
+        string floorData = (SaveData.instance == null || SaveData.instance.data == null) ? null : SaveData.instance.GetExtensionFloor(VisitMode);
 
         if (SaveData.instance == null || SaveData.instance.data == null || floorData == null)
         {
