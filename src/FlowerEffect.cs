@@ -25,15 +25,20 @@ public class FlowerEffect : MonoBehaviour {
 	public UISprite sprite;
 
 	public List<FlowerEffect> effectList = new List<FlowerEffect>();
+
+	private bool tweenStarted;
 	
 	// Use this for initialization
 	void Start () {
-		sprite.gameObject.SetActive(false);
+		if (!tweenStarted) {
+			sprite.gameObject.SetActive(false);
+		}
 	}
 
 	void SetTWeen() {
 
 		alpha = alphaMoveSpeed;
+		tweenStarted = true;
 		
 		// The transform is reset first so every reuse tweens from the same start. Scale grows from
 		// 1 to 2.6 over 1.5 s, and position moves to (0, -500, -1) over 1 s.

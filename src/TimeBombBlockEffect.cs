@@ -12,15 +12,21 @@ public class TimeBombBlockEffect : MonoBehaviour
 
     float alpha = 3f;
 
+    private bool tweenStarted;
+
 	// Use this for initialization
 	void Start ()
     {
-        this.sprite.gameObject.SetActive(false);
+        if (!this.tweenStarted)
+        {
+            this.sprite.gameObject.SetActive(false);
+        }
 	}
 
     void SetTWeen()
     {
         this.alpha = 3f;
+        this.tweenStarted = true;
         this.sprite.transform.localPosition = Vector3.zero;
         this.sprite.transform.localEulerAngles = Vector3.zero;
         this.sprite.transform.localScale = new Vector3(1f, 1f, 1f);
