@@ -781,7 +781,7 @@ public class FriendManager : MonoBehaviour
             }
 
 			// フレンドの追加ボタン情報を更新
-            if (list[i].friendInfoDto.friendId == currentAddFriend.friendId)
+            if (list[i].friendInfoDto.friendId == friendIdWork)
             {
                 list[i].SetAddIcon(false);
             }
