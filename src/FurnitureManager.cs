@@ -434,7 +434,7 @@ public class FurnitureManager : MonoBehaviour {
             }
         }
 
-        if (restTime <= 0f && furnitureAnimation.buildingAnimator != null && !coolTime && mstBuilding.anim_type == 1) {
+        if (restTime <= 0f && furnitureAnimation != null && furnitureAnimation.buildingAnimator != null && !coolTime && mstBuilding.anim_type == 1) {
             //料理制作物置き場
             if (buildingCategory == ORMAccessMst.BuildingCategory.kitchen) {
                 string finishState = "finish";
@@ -1175,7 +1175,7 @@ public class FurnitureManager : MonoBehaviour {
                 furnitureAnimation.SetHamsterSprite (restaurantOrder.hamsterId, spriteIdx);
             }
         }
-        if (furnitureAnimation.buildingAnimator != null && lastAnimState != animeStr) {
+        if (furnitureAnimation != null && furnitureAnimation.buildingAnimator != null && lastAnimState != animeStr) {
             furnitureAnimation.buildingAnimator.Play (animeStr);
             furnitureAnimation.buildingAnimator.transform.SetLocalScale (animeStr == "Angry" ? 0f : 1f);
             lastAnimState = animeStr;
