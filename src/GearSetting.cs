@@ -42,7 +42,7 @@ public class GearSetting : MonoBehaviour {
 		openFlag = false;
 		for(int i = 0, cnt = gearComponentList.Count; i < cnt; ++i){
 			if(gearComponentList[i] == null)	continue;
-			gearComponentList[i].pos = gearComponentList[i].target.transform.localPosition;
+			if(gearComponentList[i].target != null)	gearComponentList[i].pos = gearComponentList[i].target.transform.localPosition;
 		}
 		if(gearSprite != null){
 			gearSpriteRot							= gearSprite.transform.localEulerAngles;
