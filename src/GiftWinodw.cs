@@ -55,7 +55,8 @@ public class GiftWinodw : MonoBehaviour {
 		}
 	}
 	void GetListSuccess(JsonOperation jo) {
-		Data presentList = jsonOperation.GetJson<Data>();
+		if (jo != jsonOperation) return;
+		Data presentList = jo.GetJson<Data>();
 		CreateIndex(presentList, indexList);
 		int giftCount = 0;
 		for (int i = 0; i < indexList.Count; i++) {
@@ -92,7 +93,8 @@ public class GiftWinodw : MonoBehaviour {
 		}
 	}
 	void GetHistorySuccess(JsonOperation jo) {
-		Data presentList = jsonOperation.GetJson<Data>();
+		if (jo != jsonOperation) return;
+		Data presentList = jo.GetJson<Data>();
 		CreateIndex(presentList, indexHistoryList);
 		for (int i = 0; i < indexHistoryList.Count; i++) {
 			indexHistoryList[i].Hide();
