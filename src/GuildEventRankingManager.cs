@@ -272,7 +272,7 @@ public class GuildEventRankingManager : MonoBehaviour
 
         for (int j = 0; j < rankNum; j++)
         {
-            if (tempRankList.eventRankList[j].userValue == 0)
+            if (tempRankList.eventRankList[j] != null && tempRankList.eventRankList[j].userValue == 0)
             {
                 continue;
             }
@@ -282,21 +282,22 @@ public class GuildEventRankingManager : MonoBehaviour
             obj.transform.localPosition = indexOriginal.transform.localPosition;   //pos指定インデックスを設定
             obj.transform.localScale = indexOriginal.transform.localScale;
             indexList.Add(obj.GetComponent<RankingIndex>());
+            int n = indexList.Count - 1;
 
             if (tempRankList.eventRankList[j] != null)
             {
-                indexList[j].name = "Index_" + j;
-                indexList[j].playerName.text = tempRankList.eventRankList[j].userName;
-                indexList[j].rank.text = ((j + 1).ToString() + "th");
-                indexList[j].date.text = tempRankList.eventRankList[j].updateDatetime;
-                indexList[j].point.text = tempRankList.eventRankList[j].userValue.ToString() + unitString;
-                indexList[j].country.text = tempRankList.eventRankList[j].countryCode;
-                indexList[j].countrySprite.spriteName = tempRankList.eventRankList[j].countryCode.ToUpper();
+                indexList[n].name = "Index_" + j;
+                indexList[n].playerName.text = tempRankList.eventRankList[j].userName;
+                indexList[n].rank.text = ((j + 1).ToString() + "th");
+                indexList[n].date.text = tempRankList.eventRankList[j].updateDatetime;
+                indexList[n].point.text = tempRankList.eventRankList[j].userValue.ToString() + unitString;
+                indexList[n].country.text = tempRankList.eventRankList[j].countryCode;
+                indexList[n].countrySprite.spriteName = tempRankList.eventRankList[j].countryCode.ToUpper();
             }
 
-            vecTemp = indexList[j].transform.localPosition;
-            vecTemp.y = indexOriginal.transform.localPosition.y + j * indexHeight;
-            indexList[j].transform.localPosition = vecTemp; //Y座標を計算
+            vecTemp = indexList[n].transform.localPosition;
+            vecTemp.y = indexOriginal.transform.localPosition.y + n * indexHeight;
+            indexList[n].transform.localPosition = vecTemp; //Y座標を計算
         }//for
 
         //自分のデータの書き換え
@@ -312,7 +313,7 @@ public class GuildEventRankingManager : MonoBehaviour
         }
         else
         {
-            indexSelf.playerName.text = tempRankList.selfRankDto.userName;
+            indexSelf.playerName.text = tempRankList.selfRankDto != null ? tempRankList.selfRankDto.userName : string.Empty;
             indexSelf.rank.text = string.Empty;
             indexSelf.date.text = string.Empty;
             indexSelf.point.text = "0";
@@ -346,6 +347,8 @@ public class GuildEventRankingManager : MonoBehaviour
                 {
                     return;
                 }
+                tabMode = TabMode.Star;
+                hideOtherTab(rankTabSprite.gameObject);
                 InitPanel();
                 LoadWebDataStar();
                 break;
@@ -436,6 +439,7 @@ public class GuildEventRankingManager : MonoBehaviour
 
         if (rankList == null)
         {
+            LoadWebDataFailure(jo);
             return;
         }
 
@@ -449,7 +453,7 @@ public class GuildEventRankingManager : MonoBehaviour
     private void SetRankingData()
     {
         touchFlag = false;
-        this.selfRank = rankList.selfRankDto.userRank;
+        this.selfRank = rankList.selfRankDto != null ? rankList.selfRankDto.userRank : -1;
 
         int sec = 10;
         this.reloadLabel.text = LocalizationCustom.Get("462") + sec + LocalizationCustom.Get("463");
@@ -670,6 +674,7 @@ public class GuildEventRankingManager : MonoBehaviour
 
         if (eventReward == null)
         {
+            CloseMessageWindow();
             return;
         }
 
@@ -877,36 +882,41 @@ public class GuildEventRankingManager : MonoBehaviour
             scoreString2 = LocalizationCustom.Get("465");
         }
 
-        for (int i = 0, max = rewardIndexList.Count; i < max; i++)
+        for (int i = 0, j = 0, max = rewardIndexList.Count; i < max; i++, j++)
         {
+            while (j < data.eventRewardList.Length && data.eventRewardList[j] == null)
+            {
+                j++;
+            }
+
             if (rewardIndexList[i] == null)
             {
                 continue;
             }
 
-            if (data.eventRewardList.Length <= i || data.eventRewardList[i] == null)
+            if (data.eventRewardList.Length <= j || data.eventRewardList[j] == null)
             {
                 continue;
             }
 
             if (stageEventFlag)
             {
-                rewardIndexList[i].getRankLabel.text = getScoreString + data.eventRewardList[i].ptNeededEnd + scoreString2;
+                rewardIndexList[i].getRankLabel.text = getScoreString + data.eventRewardList[j].ptNeededEnd + scoreString2;
             }
             else
             {
-                rewardIndexList[i].getRankLabel.text = getScoreString + data.eventRewardList[i].ptNeededStart + scoreString2 + " ～ " + data.eventRewardList[i].ptNeededEnd + scoreString2;
+                rewardIndexList[i].getRankLabel.text = getScoreString + data.eventRewardList[j].ptNeededStart + scoreString2 + " ～ " + data.eventRewardList[j].ptNeededEnd + scoreString2;
             }
 
             // 文言取得
             if (LocalizationCustom.Japanese(LocalizationCustom.LocalizeType.Normal))
             {
-                rewardIndexList[i].itemNameLabel.text = data.eventRewardList[i].description;
+                rewardIndexList[i].itemNameLabel.text = data.eventRewardList[j].description;
             }
             // 英語
             else
             {
-                rewardIndexList[i].itemNameLabel.text = data.eventRewardList[i].descriptionEn;
+                rewardIndexList[i].itemNameLabel.text = data.eventRewardList[j].descriptionEn;
             }
         }
     }
