@@ -199,7 +199,7 @@ public class HarvestEffect : MonoBehaviour {
         {
             Create(HarvestNum);
 
-            SetHarvestEffect(num, moveEaseType, scaleEaseType, effectType, startPos, startScl, spriteName, dispNum, numOnly, finishAction, coinNum, 0.5f, "");
+            return SetHarvestEffect(num, moveEaseType, scaleEaseType, effectType, startPos, startScl, spriteName, dispNum, numOnly, finishAction, coinNum, tweenTime, atlasName);
         }
 
         return false;
