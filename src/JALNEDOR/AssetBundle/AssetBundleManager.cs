@@ -174,6 +174,25 @@ namespace JALNEDOR.AssetBundle
             // this one.
             _assetBundleLoaderFinishList = new List<AssetBundleLoader>();
 
+            if (CountMax == 0)
+            {
+                IsLoading = false;
+                IsComplete = true;
+
+                if (_iAssetBundleManagerEvent != null)
+                {
+                    try
+                    {
+                        _iAssetBundleManagerEvent.OnComplete(_assetBundleLoaderFinishList, SuccessCount, FailureCount, FinishCount, CountMax, Progress, Time);
+                    }
+                    finally
+                    {
+                        _assetBundleLoaderFinishList = null;
+                    }
+                }
+                return;
+            }
+
             // The array is a copy of the list, so the loader manager receives a snapshot.
             AssetBundleLoaderManager.LoadAssetBundleFromCacheOrDownload(_assetBundleLoadParameterList.ToArray());
         }
