@@ -146,12 +146,12 @@ namespace JALNEDOR.GoogleAnalytics
 			}
 			_stringBuilder.Append(_transactionUrl);
 			_stringBuilder.Append("&sr=").Append(Screen.width).Append("x").Append(Screen.height);
-			_stringBuilder.Append("&ti=").Append(transactionId);
-			_stringBuilder.Append("&ta=").Append(affiliation);
-			_stringBuilder.Append("&tr=").Append(revenue);
-			_stringBuilder.Append("&tt=").Append(tax);
-			_stringBuilder.Append("&ts=").Append(shipping);
-			_stringBuilder.Append("&cu=").Append(currency);
+			_stringBuilder.Append("&ti=").Append(WWW.EscapeURL(transactionId));
+			_stringBuilder.Append("&ta=").Append(WWW.EscapeURL(affiliation));
+			_stringBuilder.Append("&tr=").Append(revenue.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			_stringBuilder.Append("&tt=").Append(tax.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			_stringBuilder.Append("&ts=").Append(shipping.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			_stringBuilder.Append("&cu=").Append(WWW.EscapeURL(currency));
 			string url = _stringBuilder.ToString();
 			_stringBuilder.Length = 0;
 			Run(url);
