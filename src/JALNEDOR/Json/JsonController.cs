@@ -122,6 +122,7 @@ namespace JALNEDOR.Json
                         // The failure callback runs before IsComplete is set, so code inside it
                         // still sees IsComplete as false.
                         OnTimeOut(www, post, failure);
+                        www.Dispose();
                         IsComplete = true;
                         yield break;
                     }
@@ -132,6 +133,7 @@ namespace JALNEDOR.Json
 
             // Here too the callbacks run before IsComplete becomes true.
             OnWWWIsDone(www, post, success, failure);
+            www.Dispose();
 
             IsComplete = true;
         }
@@ -149,21 +151,21 @@ namespace JALNEDOR.Json
             bool isError = false;
             try
             {
-                // JSONかどうか
-                if (!IsJson(www))
-                {
-                    isError = true;
-                    CurrentStatus = JsonConnectionStatus.JsonLack;
-                    if (failure != null) failure();
-
-                    return;
-                }
-
                 // 通信エラー
                 if (!string.IsNullOrEmpty(www.error))
                 {
                     isError = true;
                     CurrentStatus = JsonConnectionStatus.WWWError;
+                    if (failure != null) failure();
+
+                    return;
+                }
+
+                // JSONかどうか
+                if (!IsJson(www))
+                {
+                    isError = true;
+                    CurrentStatus = JsonConnectionStatus.JsonLack;
                     if (failure != null) failure();
 
                     return;
