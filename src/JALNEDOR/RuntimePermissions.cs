@@ -50,8 +50,10 @@ namespace JALNEDOR
                 }
             }
 
-            AndroidJavaClass jc = new AndroidJavaClass("com.obveza.runtimepermissions.RuntimePermissions");
-            jc.CallStatic("requestPermissions", useDialog, _instance.gameObject.name, title, message, button, list.ToStringArray());
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.obveza.runtimepermissions.RuntimePermissions"))
+            {
+                jc.CallStatic("requestPermissions", useDialog, _instance.gameObject.name, title, message, button, list.ToStringArray());
+            }
         }
         #endregion
 
@@ -66,6 +68,7 @@ namespace JALNEDOR
         public void OnAlreadyPermissionsRoot()
         {
             Debug.Log("RuntimePermissions.OnAlreadyPermissionsRoot()");
+            if (_iRequestPermissionsEvent == null) return;
             _iRequestPermissionsEvent.Success(null);
         }
 
