@@ -47,6 +47,11 @@ public class Loading : Singleton<Loading>
     private string loadingSpriteName = string.Empty;
 
     /// <summary>
+    /// ローディングがオンになっているか.
+    /// </summary>
+    private bool isOn = false;
+
+    /// <summary>
     /// ローディングをオンにします.
     /// </summary>
     /// <param name="force">強制オンフラグ。</param>
@@ -76,7 +81,10 @@ public class Loading : Singleton<Loading>
 
         if(Loading.Instance.loadingSprite != null)
         {
-            Loading.Instance.loadingSpriteName = Loading.Instance.loadingSprite.spriteName;
+            if(Loading.Instance.isOn == false)
+            {
+                Loading.Instance.loadingSpriteName = Loading.Instance.loadingSprite.spriteName;
+            }
 
             if(string.IsNullOrEmpty(spriteName) == false)
             {
@@ -86,13 +94,18 @@ public class Loading : Singleton<Loading>
 
         if(Loading.Instance.panel != null)
         {
-            Loading.Instance.depth = Loading.Instance.panel.depth;
+            if(Loading.Instance.isOn == false)
+            {
+                Loading.Instance.depth = Loading.Instance.panel.depth;
+            }
 
             if(force)
             {
                 Loading.Instance.panel.depth = 99999;
             }
         }
+
+        Loading.Instance.isOn = true;
 
         if(Loading.Instance.backgroundSprite != null)
         {
@@ -132,6 +145,8 @@ public class Loading : Singleton<Loading>
         {
             Loading.Instance.panel.depth = Loading.Instance.depth;
         }
+
+        Loading.Instance.isOn = false;
 
         if(Loading.Instance.backgroundSprite != null)
         {
