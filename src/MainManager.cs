@@ -1593,6 +1593,7 @@ public class MainManager : MonoBehaviour,IPurchaseListener
 			
 			SaveData.instance.oRMAccess.UpdateDataState (ORMAccess.CategoryType.Cat, catList [i].item_id, catList [i].state03,
 			                                             catList [i].state04, 3, identityNo);
+			catList [i].state03 = identityNo;
 		}
 	}
 
@@ -3373,11 +3374,11 @@ public class MainManager : MonoBehaviour,IPurchaseListener
 		SetHarvestNotification(6, SaveData.HarvestNotificationType.Roulette, SaveData.instance.data.rouletteVideoTimer);
 
 		// ベビーが生まれた.
-		if (Parameters.Length <= 6)
+		if (Parameters.Length <= 7)
 		{
 			return;
 		}
-		param = Parameters[6];
+		param = Parameters[7];
 		if (param != null && SaveData.instance.data.pushNotificationFlag && SaveData.instance.data.babySeedNum > 0 && SaveData.instance.data.babyNotificationFlag) 
 		{
 			// ベビーが生まれるまでの計算.
