@@ -132,7 +132,7 @@ public class MessageWindow : MonoBehaviour
 		
 
 			openFlagValue = value;
-			if( window.activeSelf == value )
+			if( window.activeSelf == value && window.GetComponent<iTween>() == null )
 			{
 				return;
 			}
@@ -152,7 +152,7 @@ public class MessageWindow : MonoBehaviour
 
 			if( window.GetComponent<iTween>() != null )
 			{
-				return;
+				iTween.Stop( window );
 			}
 
 			Hashtable param = new Hashtable();
