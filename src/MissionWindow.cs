@@ -284,6 +284,9 @@ public class MissionWindow : MonoBehaviour {
 		// 文字が空でない場合
 		if(!string.IsNullOrEmpty(window.text)){
 
+			// 表示時間タイマーを初期化
+			this.timer = 0.0f;
+
 			// ウィンドウを開く
 			window.Open ();
 

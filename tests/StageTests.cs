@@ -56,9 +56,10 @@ namespace Tests
 		{
 			string eightCleared = string.Concat(Enumerable.Repeat("tap SaveData.instance.data.stageStars.Add 1\n", 8));
 			string output = Run.Player("until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n" + eightCleared
-				+ "tap SceneManager2.Load StageSelect000\nuntil StageSelect000\nframes 60\ntap StageMapManager.stageIconManager.stageIconList.8.LoadStage\nframes 30\ntap StageSelectManager.Play\nuntil Stage\nframes 1900\n"
+				+ "tap SceneManager2.Load StageSelect000\nuntil StageSelect000\nframes 60\ntap StageMapManager.stageIconManager.stageIconList.8.LoadStage\nframes 30\ntap StageSelectManager.Play\nuntil Stage\nframes 66\nshow MissionWindow.window.openFlag\nframes 1934\n"
 				+ "show StageModeManager.gameMode\nshow ResultWindow.gameObject.activeSelf\nshow ResultWindow.retryButton.gameObject.activeInHierarchy\nlabels\n"
 				+ "tap ResultWindow.retryButton.OnClick\nuntil StageSelect000\nframes 60\nshow StageSelectManager.readyWindow.openFlag\nlabels\n");
+			Assert.Contains("MissionWindow.window.openFlag = True\n", output);   // the goals show their two seconds from the window's opening
 			Assert.Contains("ステージ結果 Stage 9 ゲームオーバー スコア0 星0\n", output);
 			Assert.Contains("StageModeManager.gameMode = Result\nResultWindow.gameObject.activeSelf = True\nResultWindow.retryButton.gameObject.activeInHierarchy = True\n", output);
 			Assert.Contains("label ResultWindow/scoreLabel: 0\n", output);
