@@ -35,7 +35,7 @@ namespace ObveZa.Basic
             StringBuilder builder = new StringBuilder();
             for (int i = 0; i < text.Length; ++i)
             {
-                string addText = text[i] as string;
+                string addText = text[i] != null ? text[i].ToString() : null;
                 if (!string.IsNullOrEmpty(addText)) builder.Append(text[i].ToString());
             }
             return builder.ToString();
