@@ -38,6 +38,7 @@ namespace ObveZa.MonoBehaviour.Singleton
                 }
                 catch
                 {
+                    plugin = null;
                     Debug.Log(ObveZa.Basic.String.Append(className, "は存在しません。"));
                 }
             }
