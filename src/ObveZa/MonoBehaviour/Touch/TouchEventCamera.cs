@@ -125,7 +125,7 @@ namespace ObveZa.MonoBehaviour.Touch
 			admit = Input.touchCount > 0 && (touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Moved) && Physics.Raycast(targetCamera.ScreenPointToRay(touch.position), out hit);
 			if(admit)
 			{
-				length = Vector2.Distance(Input.mousePosition, oldScreenPosition);
+				length = Vector2.Distance(touch.position, oldScreenPosition);
 			}
 			return admit ? Mathf.Abs(length) / Screen.height <= StationaryAdjust ? Event.Stationary : Event.Move : Event.None;
 		}
