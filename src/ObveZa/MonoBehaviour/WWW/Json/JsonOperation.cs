@@ -183,6 +183,8 @@ namespace ObveZa.MonoBehaviour.WWW.Json
                 return;
             }
 
+            if (www != null)
+                www.Dispose();
             if (form == null)
                 www = new UnityEngine.WWW(url);
             else
@@ -256,7 +258,9 @@ namespace ObveZa.MonoBehaviour.WWW.Json
 
                 post.Remove(parameter[i]);
             }
-            DictionaryToWWWForm(ref form, ref post, parameter);
+            form = post.Count > 0 ? new WWWForm() : null;
+            foreach (string key in post.Keys)
+                form.AddField(key, post[key] ?? string.Empty);
         }
 
 
@@ -382,6 +386,7 @@ namespace ObveZa.MonoBehaviour.WWW.Json
         public IEnumerator ConnectThread()
         {
             var startTime = System.DateTime.Now;
+            var request = www;
             float time;
             bool bBreak = false;
             while (!www.isDone)
@@ -423,6 +428,12 @@ namespace ObveZa.MonoBehaviour.WWW.Json
                 // success or failure callback throws.
                 isComplete = true;
                 ActionListExecute(@finally);
+                if (bBreak)
+                {
+                    request.Dispose();
+                    if (www == request)
+                        www = null;
+                }
             }
         }
 
