@@ -113,7 +113,7 @@ public class OrderItem : MonoBehaviour
 				catList != null && 
 				catList.Count > 0 && 
 				SaveData.instance.CheckRunCare(catList[0].item_id) &&
-				noticeSprite.gameObject.activeSelf == false);
+				(noticeSprite == null || noticeSprite.gameObject.activeSelf == false));
 		}
 	}
 
