@@ -20,9 +20,8 @@ public class PlaySound : MonoBehaviour
 		{
 			var beforeSoundType = soundType;
 			soundType = (MainManager.SoundType)System.Enum.Parse(typeof(MainManager.SoundType), soundName);
-			// exist becomes true only when the parsed value differs from what soundType held
-			// before, and until then Update ignores the play tick.
-			exist = (beforeSoundType != soundType);
+			// exist becomes true once the name has parsed, and until then Update ignores the play tick.
+			exist = true;
 		}
 	}
 
