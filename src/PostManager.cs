@@ -584,6 +584,7 @@ public class PostManager : MonoBehaviour
 	{
 		recieveOk = false;
 		CheckList checkList = jo.GetJson<CheckList>();
+		if(checkList == null) return;
 
 		// Result 0 and result 2 share one error window with different text, and result 1 marks the
 		// row as filled. Any other result opens nothing but still refreshes the limit.
