@@ -624,6 +624,7 @@ public class RankingManager : MonoBehaviour
                     }
 
                     starRankingFlag = true;
+                    SetRankListNull();
                     break;
                 }
             case "World":
@@ -634,6 +635,7 @@ public class RankingManager : MonoBehaviour
                     }
 
                     starRankingFlag = false;
+                    SetRankListNull();
                     break;
                 }
         }
@@ -824,8 +826,9 @@ public class RankingManager : MonoBehaviour
     }
     void LoadWebDataSuccess(JsonOperation jo)
     {
-        if (WorldManager.worldMode == WorldManager.Mode.Event1)
+        if (!badgeFlag && !strokeFlag && !cageLevelFlag && WorldManager.worldMode == WorldManager.Mode.Event1)
         {
+            tempRankList = null;
             SetRankListFromRankListEvent(jo.GetJson<RankListEvent>());
 
             if (tempRankList == null)
