@@ -236,7 +236,7 @@ public class RecipeWindow : MonoBehaviour
 
         // Rows with isRelease come first, and within each group the smaller recipe id comes first.
         // For example, released ids 7 and 3 end up as 3, 7.
-        recipeItemList.Sort((a, b) =>
+        recipeItemList.Sort(0, recipeNum, Comparer<RecipeItem>.Create((a, b) =>
         {
             //解放済み
             if (a.isRelease && !b.isRelease)
@@ -262,7 +262,7 @@ public class RecipeWindow : MonoBehaviour
             }
             return -1;
         }
-        );
+        ));
 
         // Sorting changes the list order, so positions are reassigned from the template downward
         // for the filled rows.
