@@ -178,11 +178,14 @@ public class RecordManager : MonoBehaviour {
 		//トロフィーインデックスのポジションをセット
 		for(int i=0;i<trophyIndexList.Count;i++) {
 			tempVec = trophyIndexList[i].transform.localPosition;
-			tempVec.y = trophyIndexOriginal.transform.localPosition.y - (i * recordIndexHeight);
+			tempVec.y = trophyIndexOriginal.transform.localPosition.y - (i * trophyIndexHeight);
 			trophyIndexList[i].transform.localPosition = tempVec;
 		}
 
+		bool prevRecordWindowFlag = recordWindowFlag;
+		recordWindowFlag = false;
 		UpdateCameraDragColliderHeight(trophyIndexList.Count);
+		recordWindowFlag = prevRecordWindowFlag;
 	}
 
 	void AddTrophyIndex(string titleText, bool trophyFlag) {
