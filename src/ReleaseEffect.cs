@@ -15,6 +15,8 @@ public class ReleaseEffect : MonoBehaviour {
 
     float alpha = 2;
 
+    Vector3 startScale = Vector3.one;
+
 	// Use this for initialization
 	void Start () 
     {
@@ -26,7 +28,7 @@ public class ReleaseEffect : MonoBehaviour {
         this.alpha = 2f;
         this.sprite.transform.localPosition = Vector3.zero;
         this.sprite.transform.localEulerAngles = Vector3.zero;
-        this.sprite.transform.localScale = new Vector3(1f, 1f, 1f);
+        this.sprite.transform.localScale = this.startScale;
 
         if (this.flower)
         {
@@ -157,6 +159,7 @@ public class ReleaseEffect : MonoBehaviour {
         effect.transform.localPosition += Vector3.back * 3f;
         effect.sprite.spriteName = block.sprite.spriteName;
         effect.sprite.transform.localScale = block.sprite.transform.localScale;
+        effect.startScale = block.sprite.transform.localScale;
         effect.particle.GetComponent<Renderer>().material = block.particle.GetComponent<Renderer>().material; 
         effect.gameObject.SetActive(true);
     }
