@@ -14,6 +14,8 @@ public class ResourcesBytesLoader : MonoBehaviour
     [SerializeField]
     private Renderer _renderer;
 
+    private Material _instancedMaterial;
+
     void Start()
     {
         if( init )
@@ -48,7 +50,8 @@ public class ResourcesBytesLoader : MonoBehaviour
                 //初回ロード
                 if( r.sharedMaterial == null )
                 {
-                    r.sharedMaterial = GameObject.Instantiate( material );
+                    _instancedMaterial = GameObject.Instantiate( material );
+                    r.sharedMaterial = _instancedMaterial;
                 }
                 r.sharedMaterial.mainTexture = text.ToTexture2D(FilterMode.Bilinear);
                 gameObject.SetActive( true );
@@ -63,8 +66,18 @@ public class ResourcesBytesLoader : MonoBehaviour
     void UpdateQueue()
     {
         if( _renderer == null ) _renderer = GetComponent<Renderer>();
-        if( _renderer == null || _renderer.material == null || uiPanel == null || uiPanel.startingRenderQueue == 3000 ) return;
-        _renderer.material.renderQueue = uiPanel.startingRenderQueue - 1;
+        if( _renderer == null || _renderer.sharedMaterial == null || uiPanel == null || uiPanel.startingRenderQueue == 3000 ) return;
+        _renderer.sharedMaterial.renderQueue = uiPanel.startingRenderQueue - 1;
+    }
+
+    void OnDestroy()
+    {
+        if( _instancedMaterial != null )
+        {
+            if( _instancedMaterial.mainTexture != null ) Destroy( _instancedMaterial.mainTexture );
+            Destroy( _instancedMaterial );
+            _instancedMaterial = null;
+        }
     }
 
 }
