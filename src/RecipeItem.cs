@@ -87,7 +87,7 @@ public class RecipeItem : MonoBehaviour
         this.recipe = recipe;
         isRelease = !lockFlag;
 
-        string[] foodLevels = recipe.need_level.Split('_');
+        string[] foodLevels = recipe.need_level.Split(',')[0].Split('_');
         int foodType = 0, foodLevel = 0;
 
         int.TryParse(foodLevels[0], out foodType);

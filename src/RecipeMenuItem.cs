@@ -55,7 +55,7 @@ public class RecipeMenuItem : MonoBehaviour {
 
 			// need_level holds a type and a level separated by an underscore; a part that fails to
 			// parse stays 0.
-			string[] foodNeedLevel = mstRecipe.need_level.Split ('_');
+			string[] foodNeedLevel = mstRecipe.need_level.Split (',')[0].Split ('_');
 
 			int foodType = 0;
 			int foodLevel = 0;

@@ -211,12 +211,12 @@ public class RestaurantManager : MonoBehaviour
                     return;
                 }
             }
-
-            // レシピ対応の厨房がなければショップで購入誘導
-            CageWindowManager.Instance.shopWindow.baseCategory = BuyDiamondWindow.Category.Kitchen;
-            CageWindowManager.Instance.shopWindow.selectTab = 1;
-            CageWindowManager.Instance.OpenShopWindow();
         }
+
+        // レシピ対応の厨房がなければショップで購入誘導
+        CageWindowManager.Instance.shopWindow.baseCategory = BuyDiamondWindow.Category.Kitchen;
+        CageWindowManager.Instance.shopWindow.selectTab = 1;
+        CageWindowManager.Instance.OpenShopWindow();
     }
 
 
@@ -321,7 +321,7 @@ public class RestaurantManager : MonoBehaviour
             // 料理運勢でかつレベルがあれば、報酬追加
             if (SaveData.instance.GetFortuneTellingType() == FortuneTellingManager.Type.Study && !string.IsNullOrEmpty(recipe.need_level))
             {
-                var split = recipe.need_level.Split('_');
+                var split = recipe.need_level.Split(',')[0].Split('_');
                 if (split != null && split.Length >= 2)
                 {
                     int level = 0;

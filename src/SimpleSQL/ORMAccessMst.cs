@@ -928,7 +928,7 @@ public class Mst_Recipe
 	{
 		get
 		{
-			string[] levels = need_level.Split('_');
+			string[] levels = need_level.Split(',')[0].Split('_');
 			if( levels == null || levels.Length < 2)
 			{
 				return 0;
