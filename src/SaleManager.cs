@@ -260,9 +260,9 @@ public class SaleManager : MonoBehaviour {
 				if(arys2 != null && arys2.Length >= 3 &&
 					!string.IsNullOrEmpty(arys2[0]) && !string.IsNullOrEmpty(arys2[1]) && !string.IsNullOrEmpty(arys2[2]))
 				{
-					changeFlag |= TryPerceInt(arys2[0], out t1);
-					changeFlag |= TryPerceInt(arys2[1], out t2);
-					changeFlag |= TryPerceInt(arys2[2], out t3);
+					changeFlag = TryPerceInt(arys2[0], out t1);
+					changeFlag &= TryPerceInt(arys2[1], out t2);
+					changeFlag &= TryPerceInt(arys2[2], out t3);
 					if(changeFlag)
 					{
 						itemInfoList.Add(new ItemInfo((BuyDiamondWindow.Category)t1, t2, t3));
