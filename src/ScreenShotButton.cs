@@ -83,6 +83,10 @@ public class ScreenShotButton : MonoBehaviour
 		{
 			// The existence checks, the deletion, the read and the shared texture path all go
 			// through this absolute path, while CaptureScreenshot receives path.
+			if(Application.platform != RuntimePlatform.Android)
+			{
+				return Application.persistentDataPath;
+			}
 			return Cross.Android.UserData.ExternalStorageDirectory + folderPath;
 		}
 	}
@@ -146,6 +150,8 @@ public class ScreenShotButton : MonoBehaviour
 					catch(System.Exception)
 					{
 						// 保存先フォルダ作成失敗
+						click = false;
+						return;
 					}
 				}
 
@@ -222,7 +228,10 @@ public class ScreenShotButton : MonoBehaviour
 		}
 
 		// パスを登録
-		ScanMedia(folderPath + "/" + fileName);
+		if(Application.platform == RuntimePlatform.Android)
+		{
+			ScanMedia(folderPath + "/" + fileName);
+		}
 
 		// パスからデータを取ってきてTexutreにする
 		var imageData = File.ReadAllBytes(AbsolutePath);
