@@ -176,22 +176,28 @@ public class SelectVegetables : MonoBehaviour {
 
                 selectVegetablesButton.selectVegetables = this;
 
-                this.pos = this.selectVegetablesButtonBase.transform.localPosition;
-                this.pos.y = 0.0f;
-                if(categoryMstItemList.Count == 1) {
-                    this.pos.x = 0.0f;
-                } else {
-                    this.pos.x = -(35.0f * (categoryMstItemList.Count - 1)) + (SelectVegetables.DistanceX * i);
-                }
-                selectVegetablesButton.transform.localPosition = this.pos;
                 this.selectVegetablesButtonList.Add(selectVegetablesButton);
             }
+
+            this.pos = this.selectVegetablesButtonBase.transform.localPosition;
+            this.pos.y = 0.0f;
+            if(categoryMstItemList.Count == 1) {
+                this.pos.x = 0.0f;
+            } else {
+                this.pos.x = -(35.0f * (categoryMstItemList.Count - 1)) + (SelectVegetables.DistanceX * i);
+            }
+            this.selectVegetablesButtonList[i].transform.localPosition = this.pos;
+            this.selectVegetablesButtonList[i].gameObject.SetActive(true);
 
             this.selectVegetablesButtonList[i].Init(categoryMstItemList[i]);
 
             if(i >= 1) {
                 this.background.SetDimensions(this.background.width + (int)SelectVegetables.DistanceX, (int)this.defaultSize.y);
             }
+        }
+
+        for(int i = categoryMstItemList.Count; i < this.selectVegetablesButtonList.Count; i++) {
+            this.selectVegetablesButtonList[i].gameObject.SetActive(false);
         }
 
         this.selectVegetablesButtonBase.gameObject.SetActive(false);
