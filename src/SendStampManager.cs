@@ -17,6 +17,7 @@ public class SendStampManager : MonoBehaviour {
 
 	public void ClickHeaderStampButton() {
 		replyUserId = PostManager.UserId;
+		this.finishSendAction = null;
 		receiveUserLabel.text = "To " + PostManager.FriendCityData.GetUserName();
 		OpenStampSend();
 	}
@@ -100,7 +101,10 @@ public class SendStampManager : MonoBehaviour {
 				this.stampItemList.Add(stampItem);
 			}
 
-			if (!this.stampItemList[i].InitializeList(list[i])) continue;
+			if (!this.stampItemList[i].InitializeList(list[i])) {
+				this.stampItemList[i].gameObject.SetActive(false);
+				continue;
+			}
 
 			if (this.currentStamp == 0) this.currentStamp = this.stampItemList[i].id;
 
@@ -111,7 +115,7 @@ public class SendStampManager : MonoBehaviour {
 		}
 
 		//リストに余りがあれば非表示にする
-		for (int i = count, iMax = this.stampItemList.Count; i < iMax; i++) {
+		for (int i = list.Count, iMax = this.stampItemList.Count; i < iMax; i++) {
 			this.stampItemList[i].gameObject.SetActive(false);
 		}
 		this.stampItemBase.gameObject.SetActive(false);
