@@ -114,7 +114,9 @@ public class Setting : MonoBehaviour {
 				} else {
 					if(firstFlag) {
 						firstFlag = false;
-						contentsList[i].col.transform.localPosition = contentsList[beforeIndex].col.transform.localPosition;
+						if(contentsList[beforeIndex] != null) {
+							contentsList[i].col.transform.localPosition = contentsList[beforeIndex].col.transform.localPosition;
+						}
 					} else if(i != beforeIndex) {
 						if(contentsList[beforeIndex] != null) {
 							contentsList[i].col.transform.localPosition = contentsList[beforeIndex].col.transform.localPosition + contentsList[i].distance;
@@ -347,8 +349,10 @@ public class Setting : MonoBehaviour {
 			return;
 		int bit = 1;
 		for(int i = 0; i < NotificationMax; i++) {
-			if(harvestNotificationCheckSpriteList[i] == null)
+			if(harvestNotificationCheckSpriteList[i] == null) {
+				bit = bit * 2;
 				continue;
+			}
 			var flag = SaveData.instance.GetHarvestNotification((SaveData.HarvestNotificationType)bit);
 			harvestNotificationCheckSpriteList[i].gameObject.SetActive(flag);
 			bit = bit * 2;
