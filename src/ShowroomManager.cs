@@ -78,7 +78,12 @@ public class ShowroomManager : MonoBehaviour
         get
         {
             string s = PlayerPrefs.GetString(ShowroomDatetimeKey, string.Empty);
-            return string.IsNullOrEmpty(s) ? new DateTime() : DateTime.Parse(s);
+            DateTime d;
+            if (!string.IsNullOrEmpty(s) && DateTime.TryParse(s, out d))
+            {
+                return d;
+            }
+            return new DateTime();
         }
         set
         {
