@@ -493,6 +493,7 @@ public class ORMAccessMst : MonoBehaviour
 		}catch (System.Exception e){
 			Debug.Log(e);
 			Debug.Log("データベース読み込み失敗");
+			PlayerPrefs.DeleteKey("DBVer");
 		}
 	}//FileCopy.
     
