@@ -25,6 +25,7 @@ namespace SimpleSQL
                         if (stream != null)
                             stream.Close();
                         Debug.LogError("Could not write resource to path: " + filePath + " " + ex.Message);
+                        return false;
                     }
                         
                 }
