@@ -205,7 +205,7 @@ public class StageIcon : MonoBehaviour
 			if (catFlag == true)
 			{
 				BuyDiamondWindow.SetSpriteName(sprite, BuyDiamondWindow.Category.Cat, catNo, false);
-				sprite.transform.localPosition += Vector3.forward * 100;
+				sprite.transform.localPosition = new Vector3(sprite.transform.localPosition.x, sprite.transform.localPosition.y, 100f);
 				sprite.SetDimensions((int)sprite.height, (int)sprite.height);
 			}
 			//異次元ステージの場合はナゾのアイコン
