@@ -109,11 +109,11 @@ public class StageMapManager : MonoBehaviour
 		{
 			this.cloudSprite.transform.localPosition = new Vector3(0f, (float)this.limitStageNo * 800f + 400f + -30f, 0f);
 		}
+		this.mapNo = WorldManager.GetWorldNumber() + 1;
 		this.InitStageIcon();
 		this.InitTouchMovePos();
 		this.InitNextStageMotion();
 		this.InitCatIcon();
-		this.mapNo = WorldManager.GetWorldNumber() + 1;
 		int num = (WorldManager.GetStageNumber() - 1) / ((WorldManager.worldMode != WorldManager.WorldMode.Normal) ? 21 : 25);
 		if (WorldManager.worldMode == WorldManager.WorldMode.Normal)
 		{
