@@ -35,13 +35,14 @@ public class StampListItem : MonoBehaviour {
 			stampId = stampDataDto.GetStampId();
 			GameObject stampObject = StampShopWindow.LoadStampObject(stampId);
 			if (stampObject == null) {
-				// If no stamp object loads, Initialize returns here and the icon, buttons, time
-				// text and reply state below are not set.
-				return;
+				// If no stamp object loads, the id is cleared so a later Initialize tries again,
+				// and the icon, buttons, time text and reply state below are still set.
+				stampId = 0;
 			}
-
-			GameObject addObject = Instantiate(stampObject);
-			addObject.transform.SetParent(stampParent.transform, false);
+			else {
+				GameObject addObject = Instantiate(stampObject);
+				addObject.transform.SetParent(stampParent.transform, false);
+			}
 		}
 
 		// An icon id of 12 gives "chara_12_1"; if the atlas has no such sprite, "chara_1_1" is
