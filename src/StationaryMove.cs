@@ -671,7 +671,7 @@ public class StationaryMove : MonoBehaviour
     /// </summary>
     public void TileCheck(bool tileCheckFlag)
     {        
-        TileCheck(gameObject, spriteRendererList, null, tileList, furnitureManager.sizeOffset, catchFlag, tileCheckFlag, moveParent, bottom);
+        TileCheck(gameObject, spriteRendererList, null, tileList, furnitureManager != null ? (Vector2)furnitureManager.sizeOffset : Vector2.zero, catchFlag, tileCheckFlag, moveParent, bottom);
 
         if (spriteRendererList != null && spriteRendererList.Count > 0)
         {
