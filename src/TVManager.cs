@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using UnityEngine.Events;
 using Cross.Android.Ad;
 using static Cross.AdTable;
@@ -119,8 +120,8 @@ public class TVManager : MonoBehaviour
         int level = 0;
         try {
             initializeSwitch = int.Parse(strs[0]);
-            on = float.Parse(strs[1]);
-            off = float.Parse(strs[2]);
+            on = float.Parse(strs[1], CultureInfo.InvariantCulture);
+            off = float.Parse(strs[2], CultureInfo.InvariantCulture);
             level = int.Parse(strs[3]);
         } catch {
             _adStatus = null;
