@@ -37,6 +37,8 @@ public class TapjoyPlacement : MonoBehaviour
 
 	void OnDisable()
 	{
+		TapjoyUnity.Tapjoy.OnConnectSuccess -= HandleOnConnectSuccess;
+		TapjoyUnity.Tapjoy.OnConnectFailure -= HandleOnConnectFailure;
 		TapjoyUnity.Tapjoy.OnGetCurrencyBalanceResponse -= HandleGetCurrencyBalanceResponse;
 		TapjoyUnity.Tapjoy.OnGetCurrencyBalanceResponseFailure -= HandleGetCurrencyBalanceResponseFailure;
 		TapjoyUnity.Tapjoy.OnSpendCurrencyResponse -= HandleSpendCurrencyResponse;
@@ -173,7 +175,7 @@ public class TapjoyPlacement : MonoBehaviour
 	public void HandleSpendCurrencyResponse(string currencyName, int balance)
 	{
 		Debug.Log("C#: HandleSpendCurrencyResponse: currencyName: " + currencyName + ", balance: " + balance);
-		TapjoyPlacement.Exchange = true;
+		TapjoyPlacement.Exchange = false;
 	}
 
 	public void HandleSpendCurrencyResponseFailure(string error)
