@@ -45,7 +45,7 @@ public class _Cytevel : MonoBehaviour
 	public void GetImagePath()
 	{
 		CreateFolderPath();
-		string[] files = Directory.GetFiles(AbsoluteFolderPath, "*", SearchOption.TopDirectoryOnly);
+		string[] files = Directory.Exists(AbsoluteFolderPath) ? Directory.GetFiles(AbsoluteFolderPath, "*", SearchOption.TopDirectoryOnly) : new string[0];
 		pathList.Clear();
 		for (int i = 0, max = files.Length; i < max; ++i)
 		{
@@ -163,6 +163,7 @@ public class _Cytevel : MonoBehaviour
 		
 		byte[] bytes = tex.EncodeToPNG();
 		Destroy(tex);
+		Directory.CreateDirectory(AbsoluteFolderPath);
 		File.WriteAllBytes(AbsoluteFilePath, bytes);
 		
 		Debug.Log("path:" + path);
@@ -242,7 +243,10 @@ public class _Cytevel : MonoBehaviour
 	
 	private void CaptureEnd()
 	{
-        ScanMedia(folderPath + "/" + fileName); //不明だがFullパスにしてもダメだった。
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            ScanMedia(folderPath + "/" + fileName); //不明だがFullパスにしてもダメだった。
+        }
 
 		byte[] fileData = File.ReadAllBytes(AbsoluteFilePath);
 		
