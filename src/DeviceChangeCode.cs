@@ -88,6 +88,13 @@ public class DeviceChangeCode : MonoBehaviour {
 			return;
 		}
 
+		// ユーザー登録前は SaveUserStatus が通信せず、成功も失敗も返さない
+		if (MainManager.instance.LoadUserStatusFirst) {
+
+			DeviceLoadChangeCodeFailure (null);
+			return;
+		}
+
 		load = true;
 
 		Init ();

@@ -106,11 +106,13 @@ namespace Tests
 		{
 			string data = Run.NewFolder(), store = Path.Combine(Run.NewFolder(), "server.json");
 			string change = "type DeviceChangeCode.uiInputInvitationCode 100007919\ntype DeviceChangeCode.uiInputChangeCode 123456789\n"
-				+ "tap DeviceChangeCode.DeviceExecuteDeviceChange\nframes 10\ntap DeviceChangeCode.DeviceExecuteDeviceChange\nframes 10\n";
+				+ "tap DeviceChangeCode.DeviceExecuteDeviceChange\nframes 10\ntap DeviceChangeCode.DeviceExecuteDeviceChange\nframes 10\n"
+				+ "tap DeviceChangeCode.DeviceLoadChangeCode\nframes 10\ntap DeviceChangeCode.DeviceLoadChangeCode\nframes 10\n";
 			string first = Run.WithEnvironment(ToTown + change + "show MainManager.instance.LoadUserStatusFirst\n", data, "GAME_SERVER_URL", "none");
 			Assert.Contains("ロード失敗", first);
 			Assert.Contains("scene Cage", first);
 			Assert.Equal(2, Regex.Matches(first, "引き継ぎ失敗").Count);
+			Assert.Equal(2, Regex.Matches(first, "引き継ぎコード取得失敗").Count);   // not yet registered: each asking for a change code fails, none is left waiting
 			Assert.Contains("MainManager.instance.LoadUserStatusFirst = True", first);
 
 			// Registered when the server answers again, then without it: the status can't be sent, and the game goes on.
