@@ -493,6 +493,7 @@ public class ORMAccessMst : MonoBehaviour
 		}catch (System.Exception e){
 			Debug.Log(e);
 			Debug.Log("データベース読み込み失敗");
+			PlayerPrefs.DeleteKey("DBVer");
 		}
 	}//FileCopy.
     
@@ -928,7 +929,7 @@ public class Mst_Recipe
 	{
 		get
 		{
-			string[] levels = need_level.Split('_');
+			string[] levels = need_level.Split(',')[0].Split('_');
 			if( levels == null || levels.Length < 2)
 			{
 				return 0;
