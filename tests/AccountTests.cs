@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 11: the account with the server stand-in: registration, status, pause, device change, account linking, no network.</summary>
+	/// <summary>The account with the server stand-in: registration, status, pause, device change, account linking, no network.</summary>
 	public class AccountTests
 	{
 		const string ToTitle = "until Title\nframes 30\n";
@@ -123,7 +123,7 @@ namespace Tests
 			Assert.Contains("scene Cage\nSaveData.instance.data.user_id = 1", later.Replace("\r", ""));
 		}
 
-		/// <summary>Issue 22 item 7: a request that fails with no network says so (key 350, as its callers mean it), not that a link was removed.</summary>
+		/// <summary>A request that fails with no network says so (key 350, as its callers mean it), not that a link was removed.</summary>
 		[Fact]
 		public void WithNoServerTheVisitListSaysTheConnectionFailed()
 		{

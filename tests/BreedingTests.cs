@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 14: breeding and the nursery (the Babyroom scene).</summary>
+	/// <summary>Breeding and the nursery (the Babyroom scene).</summary>
 	public class BreedingTests
 	{
 		const string ToTown = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n";
@@ -56,7 +56,7 @@ namespace Tests
 			+ "tap CatSelectWindow.OpenCoupling\nframes 30\ntap CouplingCheckWindow.buyShortButton.OpenBuyWindow\nframes 5\ntap BuyDiamondWindow.BuyStart\nframes 3\n"
 			+ "tap CatSelectWindow.BornBaby\nframes 300\ntap CatSelectWindow.ReloadScene\nuntil Cage\nframes 30\n";
 
-		/// <summary>Issue 22 item 6: Choco × Choco (the first hamster and the one the nursery raised from it) has a baby, from
+		/// <summary>Choco × Choco (the first hamster and the one the nursery raised from it) has a baby, from
 		/// Choco's mst_mix row.</summary>
 		[Fact]
 		public void PairingWaitIsKeptShortenedAndEndsInABirthThatFreesTheParents()
@@ -120,7 +120,7 @@ namespace Tests
 			Assert.Contains("CouplingCheckWindow.nextObject.activeSelf = True", again);
 		}
 
-		/// <summary>Issue 21 item 10: the pairing window offers the server's second time, 24 hours at 150 %, and the pairing takes it.</summary>
+		/// <summary>The pairing window offers the server's second time, 24 hours at 150 %, and the pairing takes it.</summary>
 		[Fact]
 		public void TheLongerPairingTimeCanBeChosen()
 		{
@@ -153,7 +153,7 @@ namespace Tests
 			Assert.Contains("CatSelectWindow.couplingFlag = True", output);   // room again: the pairing list opens
 		}
 
-		/// <summary>Issue 22 item 6: the seeds dragged onto the baby as a finger does, three, then their wait.</summary>
+		/// <summary>The seeds dragged onto the baby as a finger does, three, then their wait.</summary>
 		[Fact]
 		public void NurseryRaisesABabyThatJoinsTheHamstersAndIsSaved()
 		{

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 4: the town (Cage) with its hamsters, header and footer, windows and tutorial, as a new player meets it.</summary>
+	/// <summary>The town (Cage) with its hamsters, header and footer, windows and tutorial, as a new player meets it.</summary>
 	public class CageTests
 	{
 		/// <summary>A new player: the town's name in the tutorial's first window, then the first hamster (the first candidate).</summary>
@@ -69,7 +69,7 @@ namespace Tests
 			Assert.Contains("CatSelectWindow.babyButton.activeSelf = True", output);
 		}
 
-		/// <summary>The tutorial played through; issue 22 item 3: its stage step shows the puzzle's paper and the first clear ends it (CityTutorial.End) in the stage.</summary>
+		/// <summary>The tutorial played through; its stage step shows the puzzle's paper and the first clear ends it (CityTutorial.End) in the stage.</summary>
 		[Fact]
 		public void TutorialRunsStepByStepFromTheKitchenThroughTheShopToThePuzzleAndEnds()
 		{
@@ -149,7 +149,7 @@ namespace Tests
 			Assert.Contains("NameInputWindow.window.openFlag = True", output);
 			Assert.Contains("SaveData.instance.data.userName = Hamtown", output);
 			Assert.Contains("InitialAnimalWindow.window.openFlag = True", output);
-			Assert.Contains("InitialAnimalWindow.candidateList = [1, 2]", output);   // issue 22 item 4: the free ones only, not King (paid) nor Baby Ham
+			Assert.Contains("InitialAnimalWindow.candidateList = [1, 2]", output);   // the free ones only, not King (paid) nor Baby Ham
 			Assert.Contains("SaveData.instance.data.tutorial = 1\nCityTutorial.messageLabel.text = ようこそ！", output.Replace("\r", ""));
 			Assert.Contains("SaveData.instance.data.tutorial = 2\nCityTutorial.messageLabel.text = まずはキッチンをタップしてみよう！", output.Replace("\r", ""));
 		}
@@ -197,7 +197,7 @@ namespace Tests
 			}
 		}
 
-		/// <summary>Issue 20 item 8: a tap, like a touch, reaches no hamster that is not in the town (its object hidden).</summary>
+		/// <summary>A tap, like a touch, reaches no hamster that is not in the town (its object hidden).</summary>
 		[Fact]
 		public void AHiddenHamsterTakesNoStroke()
 		{

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 12: friends and visits, driven by two players on one server stand-in.</summary>
+	/// <summary>Friends and visits, driven by two players on one server stand-in.</summary>
 	public class FriendTests
 	{
 		const string ToTown = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n";
@@ -246,7 +246,7 @@ namespace Tests
 			Assert.Contains("ShowroomManager.ShowroomMode = False", output);
 		}
 
-		/// <summary>Issue 21 item 5: two other towns stand on two floors of the showroom (their furniture and hamsters built, the
+		/// <summary>Two other towns stand on two floors of the showroom (their furniture and hamsters built, the
 		/// unused floors hidden), and the second floor's town is visited.</summary>
 		[Fact]
 		public void ShowroomBuildsTwoTownsOnTwoFloorsAndVisitsTheSecond()

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issues 5 and 6: the town's furniture (shop, box, kitchen) as a player uses it.</summary>
+	/// <summary>The town's furniture (shop, box, kitchen) as a player uses it.</summary>
 	public class FurnitureTests
 	{
 		const string Start = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n";
@@ -50,7 +50,7 @@ namespace Tests
 			Assert.Contains("CreateFurniture.decorationList.0.useItem.use_flag = 0", output);
 		}
 
-		/// <summary>Issue 22 item 1: the furniture seed (first in the Decoration tab, 2000 coins) is placed as a seed, grows for its
+		/// <summary>The furniture seed (first in the Decoration tab, 2000 coins) is placed as a seed, grows for its
 		/// hours and, tapped, turns into its decoration, saved. The hours pass as the device's clock moves on: the first run keeps
 		/// the time of UTC−12, the next that of UTC+12 (a day later).</summary>
 		[Fact]
@@ -127,7 +127,7 @@ namespace Tests
 				+ "show SaveData.instance.data.coinNum\nshow SaveData.instance.expandList\npause\nframes 2\n", data);
 			Assert.Contains("CageManager.moveItemList.7.name = obstacle21_0", output);
 			Assert.Contains("ObstacleRemovalWindow.needNumLabel.text = 1/3", output);
-			Assert.Contains("ObstacleRemovalWindow.needCheseLabels.0.text = 20", output);   // issue 21 item 8: or 20 diamonds
+			Assert.Contains("ObstacleRemovalWindow.needCheseLabels.0.text = 20", output);   // or 20 diamonds
 			Assert.Contains("ObstacleRemovalWindow.messageWindow.openFlag = False", output);
 			Assert.Contains("SaveData.instance.data.coinNum = 6000", output);
 			Assert.Contains("SaveData.instance.expandList = [2, 1]", output);
@@ -161,7 +161,7 @@ namespace Tests
 			Assert.Contains("SaveData.instance.data.coinNum = 4700", output);
 		}
 
-		/// <summary>Issue 20 item 2: a second flower pot bought onto the first one's place overlaps it and is not placed.</summary>
+		/// <summary>A second flower pot bought onto the first one's place overlaps it and is not placed.</summary>
 		[Fact]
 		public void FurnitureOverlappingAnotherIsRefused()
 		{

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 16: MainManager's own jobs — sound, the information dialog, notifications, chance points, logs, quit.</summary>
+	/// <summary>MainManager's own jobs — sound, the information dialog, notifications, chance points, logs, quit.</summary>
 	public class MainManagerTests
 	{
 		const string ToTitle = "until Title\nframes 30\n";
@@ -74,7 +74,7 @@ namespace Tests
 			Assert.Contains("SaveData.instance.data.diamondPoint = " + diamonds[1], next);
 		}
 
-		/// <summary>Issue 21 item 4: the town's information dialog closes on its buttons, Take (which grants) and Later (which does not).</summary>
+		/// <summary>The town's information dialog closes on its buttons, Take (which grants) and Later (which does not).</summary>
 		[Fact]
 		public void InformationDialogClosesOnTakeAndOnLater()
 		{

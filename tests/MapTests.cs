@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 9: the stage map (StageSelect000) — icons, worlds, the ready window, lives, the play lock and unlocks.</summary>
+	/// <summary>The stage map (StageSelect000) — icons, worlds, the ready window, lives, the play lock and unlocks.</summary>
 	public class MapTests
 	{
 		const string ToTown = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n";
@@ -68,7 +68,7 @@ namespace Tests
 			Assert.Contains("WorldManager.worldMode = Monday\nStageModeManager.touchTotal = 0\nStageModeManager.timeTotal = 60\n", output);
 		}
 
-		/// <summary>Issue 23 item 3: each world button sets its world and the map loads again with that world's map (its clouds); the hard
+		/// <summary>Each world button sets its world and the map loads again with that world's map (its clouds); the hard
 		/// world's button takes any other world back to the normal one.</summary>
 		[Fact]
 		public void EachWorldButtonLoadsItsWorldsMap()
@@ -188,7 +188,7 @@ namespace Tests
 			Assert.Contains("scene Cage", output.Substring(output.IndexOf("UnlockManager.strokeButton.activeSelf")));
 		}
 
-		/// <summary>Issue 21 item 7: with a cleared stage and a hamster other than the first in the town (its art still loading), the map
+		/// <summary>With a cleared stage and a hamster other than the first in the town (its art still loading), the map
 		/// places the hamster's icon near the next stage.</summary>
 		[Fact]
 		public void TheMapShowsTheTownsHamsterAfterAClearedStage()

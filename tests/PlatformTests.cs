@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 15: the platform's services (ads, Tapjoy, analytics, sharing, pictures, settings, the Back key, review, asset bundles).</summary>
+	/// <summary>The platform's services (ads, Tapjoy, analytics, sharing, pictures, settings, the Back key, review, asset bundles).</summary>
 	public class PlatformTests
 	{
 		const string ToTitle = "until Title\nframes 30\n";
@@ -32,7 +32,7 @@ namespace Tests
 			Assert.Contains("TVManager.IsActive = True", first);
 			Assert.Contains("TVManager._adController.adCompany = 1", first);
 			Assert.Contains("TVManager.Switch = False\nscene Cage", first.Replace("\r", ""));
-			// Issue 20 item 5: the network answers "no ad", and the TV loads again.
+			// The network answers "no ad", and the TV loads again.
 			Assert.True(Regex.Matches(first, "Interstitial : GameFeat : OnLoadFailure").Count > 1);
 
 			// With no network the table kept from the last answer is used (the default table has an entry for every setting).
@@ -44,7 +44,7 @@ namespace Tests
 			Assert.Contains("AdManager.AdTable.List.0.id = 30\n", again.Replace("\r", ""));
 		}
 
-		/// <summary>Issue 20 item 5: the reward video's network answers "no ad", so a tap with none (which loads again) does not leave the video loading.</summary>
+		/// <summary>The reward video's network answers "no ad", so a tap with none (which loads again) does not leave the video loading.</summary>
 		[Fact]
 		public void RewardVideoWithNoAdIsNotLeftLoading()
 		{
@@ -96,7 +96,7 @@ namespace Tests
 			}
 		}
 
-		/// <summary>Issue 20 item 7: the pictures folder is in the data folder (two folders deep here), never above it.</summary>
+		/// <summary>The pictures folder is in the data folder (two folders deep here), never above it.</summary>
 		[Fact]
 		public void ScreenshotIsWrittenToThePicturesFolderAndTheAlbumPagesThroughIt()
 		{
@@ -169,7 +169,7 @@ namespace Tests
 			Assert.Contains("AndroidDevice.dialog = \n", output.Replace("\r", ""));
 			// "No" leaves the game in the town; after "Yes" the last "scene" is not answered: the program ended.
 			Assert.Equal(2, Regex.Matches(output, "scene Cage").Count);
-			// Issue 20 item 6: "No" sends nothing that the quit button has no receiver for.
+			// "No" sends nothing that the quit button has no receiver for.
 			Assert.DoesNotContain("has no receiver", output);
 		}
 
@@ -232,7 +232,7 @@ namespace Tests
 			Assert.Contains("scene Title", failed);
 		}
 
-		/// <summary>Issue 20 item 1: an exception in a tapped handler is logged with its text, as in Unity (the shop opened, its buy with nothing chosen).</summary>
+		/// <summary>An exception in a tapped handler is logged with its text, as in Unity (the shop opened, its buy with nothing chosen).</summary>
 		[Fact]
 		public void AnExceptionInATappedHandlerIsLogged()
 		{

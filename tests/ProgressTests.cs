@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 7: level-up, city and daily missions, achievements, the collection book and the food roulette, in the town.</summary>
+	/// <summary>Level-up, city and daily missions, achievements, the collection book and the food roulette, in the town.</summary>
 	public class ProgressTests
 	{
 		/// <summary>A new player who named the town, took the first hamster and ended the tutorial, back in the town.</summary>
@@ -53,7 +53,7 @@ namespace Tests
 			Assert.DoesNotContain("countLabel: 2/1", output);
 		}
 
-		/// <summary>Issue 21 item 9: the roulette's wheel shows its eight prizes (foods, one to three of each).</summary>
+		/// <summary>The roulette's wheel shows its eight prizes (foods, one to three of each).</summary>
 		[Fact]
 		public void FoodRouletteWheelShowsItsPrizes()
 		{
@@ -64,7 +64,7 @@ namespace Tests
 			Assert.Contains("label RouletteManager/targetList7/itemNum: x2", output);
 		}
 
-		/// <summary>Today's three, of a level-1 player (the salad counter, no friends yet); issue 22 item 5: only what they can do (salads, coins, EXP, orders, the fortune).</summary>
+		/// <summary>Today's three, of a level-1 player (the salad counter, no friends yet); only what they can do (salads, coins, EXP, orders, the fortune).</summary>
 		[Fact]
 		public void DailyMissionsOpenWithTodaysThree()
 		{

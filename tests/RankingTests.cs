@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 13: the star ranking and the event, battle and guild rankings, with several players' scores on one server.</summary>
+	/// <summary>The star ranking and the event, battle and guild rankings, with several players' scores on one server.</summary>
 	public class RankingTests : IClassFixture<RankingTests.StarPlayers>
 	{
 		const string ToTown = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n";

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 3: the player's state kept in the user database across leaving a scene, pausing and restarting; the master data the screens show.</summary>
+	/// <summary>The player's state kept in the user database across leaving a scene, pausing and restarting; the master data the screens show.</summary>
 	public class SaveTests
 	{
 		const string ToTown = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n";

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 5: coins, diamonds and billing, driven in the town as a player does.</summary>
+	/// <summary>Coins, diamonds and billing, driven in the town as a player does.</summary>
 	public class ShopTests
 	{
 		const string ToTown = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\n";
@@ -70,7 +70,7 @@ namespace Tests
 				+ "tap SaleManager.Buy\nframes 5\nshow SaveData.instance.data.diamondPoint\nshow SaveData.instance.data.bombPoint\nshow SaleManager.successWindow.openFlag\n");
 			Assert.Contains("SaleManager.saleButton.activeSelf = True", output);
 			Assert.Contains("label SaleManager/offLabel: 50%OFF", output);
-			// Issue 21 item 2: the sale's title and its item
+			// The sale's title and its item
 			Assert.Contains("label SaleManager/titleLabels0: はじめてセール", output);
 			Assert.Contains("label SaleManager/nameList0: ボム", output);
 			Assert.Contains("label SaleManager/numList0: x3", output);
@@ -91,7 +91,7 @@ namespace Tests
 			Assert.Contains("SaveData.instance.data.bombPoint = 3", output);
 		}
 
-		/// <summary>Issue 21 item 1: the header's coin button opens the CoinShop's own window with its six packs.</summary>
+		/// <summary>The header's coin button opens the CoinShop's own window with its six packs.</summary>
 		[Fact]
 		public void CoinShopTurnsDiamondsIntoCoins()
 		{
@@ -105,7 +105,7 @@ namespace Tests
 			Assert.Contains("label CityHeader/diamondNum: 25252500", output);
 		}
 
-		/// <summary>Issue 21 item 1: the header's diamond button opens the DiamondShop's window, which lays out the server's packs.</summary>
+		/// <summary>The header's diamond button opens the DiamondShop's window, which lays out the server's packs.</summary>
 		[Fact]
 		public void DiamondButtonOpensTheDiamondShopWithItsPacks()
 		{

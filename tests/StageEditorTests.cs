@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 10: the stage editor (scene CreateStage) and players' posted stages, from a new player's start.</summary>
+	/// <summary>The stage editor (scene CreateStage) and players' posted stages, from a new player's start.</summary>
 	public class StageEditorTests
 	{
 		// The map's button to the editor; the editor's blocks are the children of its board, its palettes Palette0…23 (a block mode each).
@@ -34,7 +34,7 @@ namespace Tests
 			}
 		}
 
-		/// <summary>Issue 23 item 4: the palettes of the blocks the editor writes; a stone and a lock, with a mouse to clear, tried from the try
+		/// <summary>The palettes of the blocks the editor writes; a stone and a lock, with a mouse to clear, tried from the try
 		/// window's button; then back to the map.</summary>
 		[Fact]
 		public void AStoneAndALockFromThePalettesAreTriedOnTheBoard()

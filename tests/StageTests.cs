@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issues 8 and 9: the stage map, the ready window, the puzzle stage and its result, from a new player's start.</summary>
+	/// <summary>The stage map, the ready window, the puzzle stage and its result, from a new player's start.</summary>
 	public class StageTests
 	{
 		// Town → the map (the footer's map button: SceneManager2.Load) → the first icon's ready window → Play → the stage's talk → the game.
@@ -35,8 +35,8 @@ namespace Tests
 				Assert.True(int.Parse(result.Groups[1].Value) >= 2200);
 				Assert.Contains("StageModeManager.gameMode = Result", log);
 				string stars = result.Groups[2].Value;
-				// the result window shows the score (issue 23 item 1); Next, after a first clear, goes by the map, where the new stage opens
-				// and then its ready window (item 2)
+				// the result window shows the score; Next, after a first clear, goes by the map, where the new stage opens
+				// and then its ready window
 				string window = game.Do("show ResultWindow.gameObject.activeSelf\nlabels");
 				Assert.Contains("ResultWindow.gameObject.activeSelf = True\n", window);
 				Assert.Contains("label ResultWindow/scoreLabel: " + result.Groups[1].Value + "\n", window);
@@ -49,7 +49,7 @@ namespace Tests
 			}
 		}
 
-		/// <summary>Issue 23 items 1 and 2: a stage lost (stage 9's time runs out) shows the result window with the score and its Retry button,
+		/// <summary>A stage lost (stage 9's time runs out) shows the result window with the score and its Retry button,
 		/// which opens the stage's ready window on the map again.</summary>
 		[Fact]
 		public void ALostStageShowsItsResultAndRetryOpensItsReadyWindowAgain()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 6: the town's work, driven as a player does.</summary>
+	/// <summary>The town's work, driven as a player does.</summary>
 	public class TownWorkTests
 	{
 		const string ToTown = "until Title\nframes 30\ntap TitleManager.TouchToStart\nuntil Cage\nframes 30\n";
@@ -43,7 +43,7 @@ namespace Tests
 			Assert.Contains("SaveData.instance.data.trainingExp = 1\n", output.Replace("\r", ""));
 		}
 
-		/// <summary>Issue 20 item 4: the reward window closed, the hamster takes its next order: the one paid is not offered again.</summary>
+		/// <summary>The reward window closed, the hamster takes its next order: the one paid is not offered again.</summary>
 		[Fact]
 		public void PaidOrderIsNotOfferedAgain()
 		{
@@ -67,7 +67,7 @@ namespace Tests
 			Assert.Contains("CageManager.catList.0.careFlag = False\nCageManager.catList.0.motionType = FinishCare", output.Replace("\r", ""));
 		}
 
-		/// <summary>Issue 22 item 2: the planter (the table) offers the expand item of its category, the carrot; StartPlant plants it
+		/// <summary>The planter (the table) offers the expand item of its category, the carrot; StartPlant plants it
 		/// (createNo, restTime, maxTime of the planter, saved). No code of the game harvests a planter.</summary>
 		[Fact]
 		public void CropIsPlantedInThePlanterAndSaved()
@@ -129,7 +129,7 @@ namespace Tests
 			Assert.Contains("\"item_category\":\"93\",\"item_id\":\"1\",\"coin_type\":\"1\",\"coin_usage\":\"500\"", File.ReadAllText(Path.Combine(data, "server.json")));
 		}
 
-		/// <summary>Issue 21 item 6: each floor is its own area; opening floor 1 frees the obstacles on it (their taps), and only those.</summary>
+		/// <summary>Each floor is its own area; opening floor 1 frees the obstacles on it (their taps), and only those.</summary>
 		[Fact]
 		public void OpeningAFloorFreesItsObstacles()
 		{
@@ -154,11 +154,11 @@ namespace Tests
 			Assert.Contains("SaveData.instance.data.coinNum = 1500", output);
 			Assert.Contains("SaveData.instance.data.extensionFloor = 2_1_3_4\n", output.Replace("\r", ""));
 			Assert.Contains("BuyDiamondWindow.checkWindow.messageWindow.openFlag = True", output);
-			// Issue 21 item 1: its "Yes" opens the coin shop
+			// Its "Yes" opens the coin shop
 			Assert.Contains("CageWindowManager.coinShopWindow.openFlag = True", output);
 		}
 
-		/// <summary>Issue 21 item 3: in the town entered again (six cooking levels saved) the list opens with them, and a pick closes the picker.</summary>
+		/// <summary>In the town entered again (six cooking levels saved) the list opens with them, and a pick closes the picker.</summary>
 		[Fact]
 		public void MenuEditorSetsTheDishTheRestaurantServes()
 		{
