@@ -22,7 +22,7 @@ public partial class SaveData : MonoBehaviour
 	/// 開発用機能-無限所持金,無限レシピ-が有効か
 	public static bool StageFreePlay = false;
 
-	// Obstacleの初期配置 (ObstacleData は SaveData.6.cs: itemNo, identityNo, pos, r)
+	// Obstacleの初期配置 (ObstacleData は SaveData.Types.cs: itemNo, identityNo, pos, r)
 
 	/// <summary>
 	/// Entries are not contiguous per stage: stages 21 to 24 first list ids from 0 upward, then
