@@ -18,7 +18,6 @@ public class PlaySound : MonoBehaviour
 	{
 		if(!exist && !string.IsNullOrEmpty(soundName))
 		{
-			var beforeSoundType = soundType;
 			soundType = (MainManager.SoundType)System.Enum.Parse(typeof(MainManager.SoundType), soundName);
 			// exist becomes true once the name has parsed, and until then Update ignores the play tick.
 			exist = true;
