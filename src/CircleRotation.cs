@@ -92,86 +92,86 @@ public class CircleRotation : MonoBehaviour
         {
             return;
         }
-        int num = 0;
-        int num2 = -1;
-        for (int i = 0; i < this.itemList.Count; i++)
+        int activeCount = 0;
+        int lastActiveIndex = -1;
+        for (int itemIndex = 0; itemIndex < this.itemList.Count; itemIndex++)
         {
-            if (!(this.itemList[i].sprite == null) && ((Component)this.itemList[i].sprite).gameObject.activeSelf && !(this.itemList[i].panel == null))
+            if (!(this.itemList[itemIndex].sprite == null) && ((Component)this.itemList[itemIndex].sprite).gameObject.activeSelf && !(this.itemList[itemIndex].panel == null))
             {
-                num++;
-                num2 = i;
+                activeCount++;
+                lastActiveIndex = itemIndex;
             }
         }
-        if (num <= 0)
+        if (activeCount <= 0)
         {
             return;
         }
-        if (num == 1)
+        if (activeCount == 1)
         {
             this.onlyMode = true;
-            this.onlyIndex = num2;
+            this.onlyIndex = lastActiveIndex;
         }
         if (this.setAngleFromIndex != -1)
         {
-            for (int j = this.itemList.Count - 1; j >= 0; j--)
+            for (int itemIndex = this.itemList.Count - 1; itemIndex >= 0; itemIndex--)
             {
-                if (this.itemList[j].sprite == null || !((Component)this.itemList[j].sprite).gameObject.activeSelf || this.itemList[j].panel == null)
+                if (this.itemList[itemIndex].sprite == null || !((Component)this.itemList[itemIndex].sprite).gameObject.activeSelf || this.itemList[itemIndex].panel == null)
                 {
-                    if (this.setAngleFromIndex > j)
+                    if (this.setAngleFromIndex > itemIndex)
                     {
                         this.setAngleFromIndex--;
                     }
-                    else if (this.setAngleFromIndex == j)
+                    else if (this.setAngleFromIndex == itemIndex)
                     {
                         this.setAngleFromIndex = -1;
                     }
                 }
             }
-            this.SetAngleFromIndex(num);
+            this.SetAngleFromIndex(activeCount);
             this.setAngleFromIndex = -1;
         }
         if (this.onlyMode && this.onlyIndex >= 0 && this.itemList != null && this.itemList.Count > this.onlyIndex)
         {
-            for (int k = 0; k < this.itemList.Count; k++)
+            for (int itemIndex = 0; itemIndex < this.itemList.Count; itemIndex++)
             {
-                if (!(this.itemList[k].sprite == null) && !(this.itemList[k].panel == null) && !(this.itemList[k].scaleObject == null))
+                if (!(this.itemList[itemIndex].sprite == null) && !(this.itemList[itemIndex].panel == null) && !(this.itemList[itemIndex].scaleObject == null))
                 {
-                    if (this.onlyIndex != k)
+                    if (this.onlyIndex != itemIndex)
                     {
-                        ((Component)this.itemList[k].panel).gameObject.SetActive(false);
+                        ((Component)this.itemList[itemIndex].panel).gameObject.SetActive(false);
                     }
                     else
                     {
-                        ((Component)this.itemList[k].panel).gameObject.SetActive(true);
+                        ((Component)this.itemList[itemIndex].panel).gameObject.SetActive(true);
                         this.sin = Mathf.Sin(0f);
                         this.cos = Mathf.Cos(0f);
-                        this.Calc(k, this.sin, this.cos);
+                        this.Calc(itemIndex, this.sin, this.cos);
                     }
-                    this.itemList[k].index = k;
+                    this.itemList[itemIndex].index = itemIndex;
                 }
             }
             return;
         }
         this.itemSotrList.Clear();
-        int num3 = 0;
-        for (int l = 0; l < this.itemList.Count; l++)
+        int slotIndex = 0;
+        for (int itemIndex = 0; itemIndex < this.itemList.Count; itemIndex++)
         {
-            if (!(this.itemList[l].sprite == null) && !(this.itemList[l].panel == null))
+            if (!(this.itemList[itemIndex].sprite == null) && !(this.itemList[itemIndex].panel == null))
             {
-                if (((Component)this.itemList[l].sprite).gameObject.activeSelf)
+                if (((Component)this.itemList[itemIndex].sprite).gameObject.activeSelf)
                 {
-                    ((Component)this.itemList[l].panel).gameObject.SetActive(true);
+                    ((Component)this.itemList[itemIndex].panel).gameObject.SetActive(true);
                 }
                 else
                 {
                     continue;
                 }
-                this.sin = Mathf.Sin(6.2831855f * ((float)num3 / (float)num) + this.angle);
-                this.cos = Mathf.Cos(6.2831855f * ((float)num3 / (float)num) + this.angle);
-                this.Calc(l, this.sin, this.cos);
-                this.itemList[l].index = l;
-                this.itemSotrList.Add(this.itemList[l]);
-                num3++;
+                this.sin = Mathf.Sin(6.2831855f * ((float)slotIndex / (float)activeCount) + this.angle);
+                this.cos = Mathf.Cos(6.2831855f * ((float)slotIndex / (float)activeCount) + this.angle);
+                this.Calc(itemIndex, this.sin, this.cos);
+                this.itemList[itemIndex].index = itemIndex;
+                this.itemSotrList.Add(this.itemList[itemIndex]);
+                slotIndex++;
             }
         }
         if (depthComparison == null)
@@ -183,11 +183,11 @@ public class CircleRotation : MonoBehaviour
             };
         }
         this.itemSotrList.Sort(depthComparison);
-        for (int m = 0; m < this.itemSotrList.Count; m++)
+        for (int sortedIndex = 0; sortedIndex < this.itemSotrList.Count; sortedIndex++)
         {
-            if (!(this.itemSotrList[m].panel == null))
+            if (!(this.itemSotrList[sortedIndex].panel == null))
             {
-                this.itemSotrList[m].panel.depth = m - this.itemSotrList.Count;
+                this.itemSotrList[sortedIndex].panel.depth = sortedIndex - this.itemSotrList.Count;
             }
         }
         if (!this.drag && this.autoMove && !this.autoComplete)
@@ -195,34 +195,34 @@ public class CircleRotation : MonoBehaviour
             if (!this.targetCheck)
             {
                 this.targetCheck = true;
-                float num4 = 6.2831855f / (float)num;
-                float num5 = 99999f;
-                float num6 = 99999f;
-                int num7 = 0;
+                float stepAngle = 6.2831855f / (float)activeCount;
+                float nearestDistance = 99999f;
+                float distance = 99999f;
+                int nearestIndex = 0;
                 this.targetList.Clear();
-                for (int n = 0; n < num * 2 + 1; n++)
+                for (int targetIndex = 0; targetIndex < activeCount * 2 + 1; targetIndex++)
                 {
-                    this.targetList.Add(num4 * (float)(n - num));
+                    this.targetList.Add(stepAngle * (float)(targetIndex - activeCount));
                 }
-                for (int num8 = 0; num8 < this.targetList.Count; num8++)
+                for (int targetIndex = 0; targetIndex < this.targetList.Count; targetIndex++)
                 {
-                    num6 = Mathf.Abs(this.angle - this.targetList[num8]);
-                    if (num5 > num6)
+                    distance = Mathf.Abs(this.angle - this.targetList[targetIndex]);
+                    if (nearestDistance > distance)
                     {
-                        num5 = num6;
-                        num7 = num8;
-                        this.targetAngle = this.targetList[num8];
+                        nearestDistance = distance;
+                        nearestIndex = targetIndex;
+                        this.targetAngle = this.targetList[targetIndex];
                     }
                 }
-                if (Mathf.Abs(num5) > num4 * this.forgiveAngle)
+                if (Mathf.Abs(nearestDistance) > stepAngle * this.forgiveAngle)
                 {
                     if (this.angle - this.targetAngle > 0f && this.movePower > 0f)
                     {
-                        this.targetAngle = this.targetList[(num7 + 1) % this.targetList.Count];
+                        this.targetAngle = this.targetList[(nearestIndex + 1) % this.targetList.Count];
                     }
                     else if (this.angle - this.targetAngle < 0f && this.movePower < 0f)
                     {
-                        this.targetAngle = this.targetList[(num7 - 1 + this.targetList.Count) % this.targetList.Count];
+                        this.targetAngle = this.targetList[(nearestIndex - 1 + this.targetList.Count) % this.targetList.Count];
                     }
                 }
             }
@@ -257,43 +257,43 @@ public class CircleRotation : MonoBehaviour
         ((Component)this.itemList[i].panel).transform.localPosition = this.pos;
         if (this.scale)
         {
-            float num = this.value * this.scaleScale;
-            if (num > 1f)
+            float itemScale = this.value * this.scaleScale;
+            if (itemScale > 1f)
             {
-                num = 1f;
+                itemScale = 1f;
             }
-            else if (num < this.scaleMin)
+            else if (itemScale < this.scaleMin)
             {
-                num = this.scaleMin;
+                itemScale = this.scaleMin;
             }
-            this.itemList[i].scaleObject.transform.localScale = Vector3.one * num;
+            this.itemList[i].scaleObject.transform.localScale = Vector3.one * itemScale;
         }
         if (this.gray)
         {
-            float num2 = this.value * this.grayScale;
-            if (num2 < this.grayMin)
+            float grayLevel = this.value * this.grayScale;
+            if (grayLevel < this.grayMin)
             {
-                num2 = this.grayMin;
+                grayLevel = this.grayMin;
             }
-            this.itemList[i].sprite.color = new Color(num2, num2, num2);
+            this.itemList[i].sprite.color = new Color(grayLevel, grayLevel, grayLevel);
         }
         if (this.alpha)
         {
-            float num3 = this.value * this.alphaScale;
-            if (num3 < this.alphaMin)
+            float itemAlpha = this.value * this.alphaScale;
+            if (itemAlpha < this.alphaMin)
             {
-                num3 = this.alphaMin;
+                itemAlpha = this.alphaMin;
             }
-            this.itemList[i].sprite.alpha = num3;
+            this.itemList[i].sprite.alpha = itemAlpha;
         }
         if (this.frontDisp && this.itemList[i].frontDisp != null)
         {
-            float num4 = this.value * this.frontAlphaScale - this.frontAlphaMinus;
-            if (num4 < this.frontAlphaMin)
+            float frontAlpha = this.value * this.frontAlphaScale - this.frontAlphaMinus;
+            if (frontAlpha < this.frontAlphaMin)
             {
-                num4 = this.frontAlphaMin;
+                frontAlpha = this.frontAlphaMin;
             }
-            this.itemList[i].frontDisp.alpha = num4;
+            this.itemList[i].frontDisp.alpha = frontAlpha;
         }
     }
 
@@ -354,8 +354,8 @@ public class CircleRotation : MonoBehaviour
         {
             return;
         }
-        float num = 6.2831855f / (float)itemCount;
-        this.angle = num * (float)(-(float)this.setAngleFromIndex);
+        float stepAngle = 6.2831855f / (float)itemCount;
+        this.angle = stepAngle * (float)(-(float)this.setAngleFromIndex);
     }
 
     private static Comparison<CircleRotationItem> depthComparison;
