@@ -138,26 +138,26 @@ public class StageIcon : MonoBehaviour
 			num1.transform.localPosition = new Vector3(36f, num1.transform.localPosition.y, num1.transform.localPosition.z);
 		}
 
-		int num = stageIndex;
-		if (num > 0)
+		int remainingDigits = stageIndex;
+		if (remainingDigits > 0)
 		{
-			num1.spriteName = "num_" + (num % 10);
-			num /= 10;
+			num1.spriteName = "num_" + (remainingDigits % 10);
+			remainingDigits /= 10;
 		}
-		if (num > 0)
+		if (remainingDigits > 0)
 		{
-			num2.spriteName = "num_" + (num % 10);
-			num /= 10;
+			num2.spriteName = "num_" + (remainingDigits % 10);
+			remainingDigits /= 10;
 		}
-		if (num > 0)
+		if (remainingDigits > 0)
 		{
-			num3.spriteName = "num_" + (num % 10);
-			num /= 10;
+			num3.spriteName = "num_" + (remainingDigits % 10);
+			remainingDigits /= 10;
 		}
-		if (num4 != null && num > 0)
+		if (num4 != null && remainingDigits > 0)
 		{
-			num4.spriteName = "num_" + (num % 10);
-			num /= 10;
+			num4.spriteName = "num_" + (remainingDigits % 10);
+			remainingDigits /= 10;
 		}
 
 		//--通常ステージのとき
@@ -180,7 +180,7 @@ public class StageIcon : MonoBehaviour
 						catFlag = true;
 						catNo = SaveData.instance.mst_catList[i].image_id;
 						descriptionTextId = SaveData.instance.mst_catList[i].description;
-						for (int j = 0, max2 = SaveData.instance.tbl_user_catList.Count; j < max2; j++)
+						for (int j = 0, userCatCount = SaveData.instance.tbl_user_catList.Count; j < userCatCount; j++)
 						{
 							if (SaveData.instance.tbl_user_catList[j] == null)
 							{
@@ -256,7 +256,7 @@ public class StageIcon : MonoBehaviour
 						catNo = EventRankingManager.eventReward.EventRewardBeanList[i].presentId;
 						descriptionTextId = "396";
 						//所持しているネコか
-						for (int j = 0, max2 = SaveData.instance.tbl_user_catList.Count; j < max2; j++)
+						for (int j = 0, userCatCount = SaveData.instance.tbl_user_catList.Count; j < userCatCount; j++)
 						{
 							if (SaveData.instance.tbl_user_catList[j] == null)
 							{
@@ -292,7 +292,7 @@ public class StageIcon : MonoBehaviour
 						catFlag = true;
 						catNo = SaveData.instance.mst_catList[i].image_id;
 						descriptionTextId = SaveData.instance.mst_catList[i].description;
-						for (int j = 0, max2 = SaveData.instance.tbl_user_catList.Count; j < max2; j++)
+						for (int j = 0, userCatCount = SaveData.instance.tbl_user_catList.Count; j < userCatCount; j++)
 						{
 							if (SaveData.instance.tbl_user_catList[j] == null)
 							{
