@@ -114,41 +114,41 @@ public class StageMapManager : MonoBehaviour
 		this.InitTouchMovePos();
 		this.InitNextStageMotion();
 		this.InitCatIcon();
-		int num = (WorldManager.GetStageNumber() - 1) / ((WorldManager.worldMode != WorldManager.WorldMode.Normal) ? 21 : 25);
+		int currentMapIndex = (WorldManager.GetStageNumber() - 1) / ((WorldManager.worldMode != WorldManager.WorldMode.Normal) ? 21 : 25);
 		if (WorldManager.worldMode == WorldManager.WorldMode.Normal)
 		{
-			Vector3 localPosition = this.bgCamera.transform.localPosition;
-			int num2 = (int)(localPosition.y / 800f);
-			if (num2 <= 0)
+			Vector3 cameraPosition = this.bgCamera.transform.localPosition;
+			int cameraBgIndex = (int)(cameraPosition.y / 800f);
+			if (cameraBgIndex <= 0)
 			{
-				num2 = 0;
+				cameraBgIndex = 0;
 			}
-			for (int i = 0; i < this.stageSelectMapBgList.Count; i++)
+			for (int bgListIndex = 0; bgListIndex < this.stageSelectMapBgList.Count; bgListIndex++)
 			{
-				if (!(this.stageSelectMapBgList[i] == null))
+				if (!(this.stageSelectMapBgList[bgListIndex] == null))
 				{
-					this.stageSelectMapBgList[i].bgNo = (num2 + i) % this.mapNum + 1;
-					this.stageSelectMapBgList[i].stageNo = num2 + i;
-					this.stageSelectMapBgList[i].bgName = StageMapManager.CurrentStageMap.bgName;
-					Vector3 localPosition2 = this.stageSelectMapBgList[i].transform.localPosition;
-					localPosition2.y = (float)(i + num2) * 800f;
-					this.stageSelectMapBgList[i].transform.localPosition = localPosition2;
-					this.stageSelectMapBgList[i].SetSprite();
+					this.stageSelectMapBgList[bgListIndex].bgNo = (cameraBgIndex + bgListIndex) % this.mapNum + 1;
+					this.stageSelectMapBgList[bgListIndex].stageNo = cameraBgIndex + bgListIndex;
+					this.stageSelectMapBgList[bgListIndex].bgName = StageMapManager.CurrentStageMap.bgName;
+					Vector3 bgPosition = this.stageSelectMapBgList[bgListIndex].transform.localPosition;
+					bgPosition.y = (float)(bgListIndex + cameraBgIndex) * 800f;
+					this.stageSelectMapBgList[bgListIndex].transform.localPosition = bgPosition;
+					this.stageSelectMapBgList[bgListIndex].SetSprite();
 				}
 			}
 		}
 		else
 		{
-			float num3 = 800f;
-			for (int j = 0; j < this.mapNum; j++)
+			float bgHeight = 800f;
+			for (int mapIndex = 0; mapIndex < this.mapNum; mapIndex++)
 			{
 				StageSelectMapBg stageSelectMapBg = UnityEngine.Object.Instantiate<StageSelectMapBg>(this.stageSelectMapBgList[0]);
 				stageSelectMapBg.transform.parent = this.stageSelectMapBgList[0].transform.parent;
 				stageSelectMapBg.transform.localScale = this.stageSelectMapBgList[0].transform.localScale;
-				Vector3 localPosition3 = this.stageSelectMapBgList[0].transform.localPosition;
-				localPosition3.y = (float)j * num3;
-				stageSelectMapBg.transform.localPosition = localPosition3;
-				stageSelectMapBg.bgNo = num + j + 1;
+				Vector3 bgPosition = this.stageSelectMapBgList[0].transform.localPosition;
+				bgPosition.y = (float)mapIndex * bgHeight;
+				stageSelectMapBg.transform.localPosition = bgPosition;
+				stageSelectMapBg.bgNo = currentMapIndex + mapIndex + 1;
 				stageSelectMapBg.bgName = StageMapManager.CurrentStageMap.bgName;
 			}
 		}
@@ -162,55 +162,55 @@ public class StageMapManager : MonoBehaviour
 	private void Update()
 	{
 		this.curBgIndexOld = this.curBgIndex;
-		float num = 800f;
-		this.curBgIndex = (int)(this.bgCamera.transform.localPosition.y / num);
+		float bgHeight = 800f;
+		this.curBgIndex = (int)(this.bgCamera.transform.localPosition.y / bgHeight);
 		if (WorldManager.worldMode != WorldManager.WorldMode.Normal)
 		{
 			return;
 		}
-		int num2 = this.stageSelectMapBgList.Count - 1;
+		int lastBgOffset = this.stageSelectMapBgList.Count - 1;
 		if (0 <= this.curBgIndex)
 		{
 			if (this.curBgIndex > this.curBgIndexOld)
 			{
-				int num3 = 0;
-				int num4 = 0;
-				int num5 = this.curBgIndex % this.mapNum;
-				for (int i = 0; i < this.stageSelectMapBgList.Count - 1; i++)
+				int loopNum = 0;
+				int lowestBgIndex = 0;
+				int curMapIndex = this.curBgIndex % this.mapNum;
+				for (int bgListIndex = 0; bgListIndex < this.stageSelectMapBgList.Count - 1; bgListIndex++)
 				{
-					if (!(this.stageSelectMapBgList[i] == null))
+					if (!(this.stageSelectMapBgList[bgListIndex] == null))
 					{
-						Vector3 localPosition = this.stageSelectMapBgList[num4].transform.localPosition;
-						if (localPosition.y > this.stageSelectMapBgList[i + 1].transform.localPosition.y)
+						Vector3 lowestBgPosition = this.stageSelectMapBgList[lowestBgIndex].transform.localPosition;
+						if (lowestBgPosition.y > this.stageSelectMapBgList[bgListIndex + 1].transform.localPosition.y)
 						{
-							num4 = i + 1;
+							lowestBgIndex = bgListIndex + 1;
 						}
 					}
 				}
-				this.stageSelectMapBgList[num4].bgNo = (this.curBgIndex + num2) % this.mapNum + 1;
-				this.stageSelectMapBgList[num4].stageNo = this.curBgIndex + num2;
-				Vector3 localPosition2 = this.stageSelectMapBgList[num4].transform.localPosition;
-				localPosition2.y = (float)(this.curBgIndex + num2) * num;
-				this.stageSelectMapBgList[num4].transform.localPosition = localPosition2;
-				this.stageSelectMapBgList[num4].SetSprite();
-				for (int j = 0; j < 2; j++)
+				this.stageSelectMapBgList[lowestBgIndex].bgNo = (this.curBgIndex + lastBgOffset) % this.mapNum + 1;
+				this.stageSelectMapBgList[lowestBgIndex].stageNo = this.curBgIndex + lastBgOffset;
+				Vector3 bgPosition = this.stageSelectMapBgList[lowestBgIndex].transform.localPosition;
+				bgPosition.y = (float)(this.curBgIndex + lastBgOffset) * bgHeight;
+				this.stageSelectMapBgList[lowestBgIndex].transform.localPosition = bgPosition;
+				this.stageSelectMapBgList[lowestBgIndex].SetSprite();
+				for (int offset = 0; offset < 2; offset++)
 				{
-					int num6 = (num5 + j + 1) % this.mapNum;
-					num3 = (this.curBgIndex + j + 1) / this.mapNum;
-					if (num6 <= this.mapNum && num6 < this.stageIconCreatedArray.Length && num5 + j <= this.limitStageNo)
+					int mapIndex = (curMapIndex + offset + 1) % this.mapNum;
+					loopNum = (this.curBgIndex + offset + 1) / this.mapNum;
+					if (mapIndex <= this.mapNum && mapIndex < this.stageIconCreatedArray.Length && curMapIndex + offset <= this.limitStageNo)
 					{
-						if (!this.stageIconCreatedArray[num6])
+						if (!this.stageIconCreatedArray[mapIndex])
 						{
 							StageIconPack stageIconPack = UnityEngine.Object.Instantiate<StageIconPack>(this.stageIconCreaterBase);
-							this.StageIconPrefabLoad(num6 + 1);
-							stageIconPack.stageIconPack = this.stageIconPrefabList[num6];
+							this.StageIconPrefabLoad(mapIndex + 1);
+							stageIconPack.stageIconPack = this.stageIconPrefabList[mapIndex];
 							stageIconPack.transform.parent = this.stageIconManager.transform;
 							stageIconPack.transform.localScale = Vector3.one;
 							stageIconPack.transform.localPosition = Vector3.zero;
 							stageIconPack.gameObject.SetActive(true);
-							this.stageIconParentList[num6] = stageIconPack;
-							this.StageIconPosSet(num6, num3);
-							this.stageIconCreatedArray[num6] = true;
+							this.stageIconParentList[mapIndex] = stageIconPack;
+							this.StageIconPosSet(mapIndex, loopNum);
+							this.stageIconCreatedArray[mapIndex] = true;
 						}
 					}
 				}
@@ -218,73 +218,73 @@ public class StageMapManager : MonoBehaviour
 				{
 					this.stageIconParentList[this.curBgIndexOld % this.mapNum].gameObject.SetActive(false);
 				}
-				int num7 = (this.curBgIndex + 2) % this.mapNum;
-				if (num7 < this.mapNum && this.stageIconParentList[num7] != null)
+				int aheadMapIndex = (this.curBgIndex + 2) % this.mapNum;
+				if (aheadMapIndex < this.mapNum && this.stageIconParentList[aheadMapIndex] != null)
 				{
-					num3 = (this.curBgIndex + 2) / this.mapNum;
-					this.StageIconPosSet(num7, num3);
+					loopNum = (this.curBgIndex + 2) / this.mapNum;
+					this.StageIconPosSet(aheadMapIndex, loopNum);
 				}
 			}
 			else if (this.curBgIndex < this.curBgIndexOld)
 			{
-				int num8 = 0;
-				int num9 = 0;
-				int num10 = this.curBgIndex % this.mapNum;
-				for (int k = 0; k < this.stageSelectMapBgList.Count - 1; k++)
+				int loopNum = 0;
+				int highestBgIndex = 0;
+				int curMapIndex = this.curBgIndex % this.mapNum;
+				for (int bgListIndex = 0; bgListIndex < this.stageSelectMapBgList.Count - 1; bgListIndex++)
 				{
-					if (!(this.stageSelectMapBgList[k] == null))
+					if (!(this.stageSelectMapBgList[bgListIndex] == null))
 					{
-						Vector3 localPosition3 = this.stageSelectMapBgList[num9].transform.localPosition;
-						if (localPosition3.y < this.stageSelectMapBgList[k + 1].transform.localPosition.y)
+						Vector3 highestBgPosition = this.stageSelectMapBgList[highestBgIndex].transform.localPosition;
+						if (highestBgPosition.y < this.stageSelectMapBgList[bgListIndex + 1].transform.localPosition.y)
 						{
-							num9 = k + 1;
+							highestBgIndex = bgListIndex + 1;
 						}
 					}
 				}
-				this.stageSelectMapBgList[num9].bgNo = num10 + 1;
-				this.stageSelectMapBgList[num9].stageNo = this.curBgIndex;
-				Vector3 localPosition4 = this.stageSelectMapBgList[num9].transform.localPosition;
-				localPosition4.y = (float)this.curBgIndex * num;
-				this.stageSelectMapBgList[num9].transform.localPosition = localPosition4;
-				this.stageSelectMapBgList[num9].SetSprite();
-				for (int l = 0; l < 2; l++)
+				this.stageSelectMapBgList[highestBgIndex].bgNo = curMapIndex + 1;
+				this.stageSelectMapBgList[highestBgIndex].stageNo = this.curBgIndex;
+				Vector3 bgPosition = this.stageSelectMapBgList[highestBgIndex].transform.localPosition;
+				bgPosition.y = (float)this.curBgIndex * bgHeight;
+				this.stageSelectMapBgList[highestBgIndex].transform.localPosition = bgPosition;
+				this.stageSelectMapBgList[highestBgIndex].SetSprite();
+				for (int offset = 0; offset < 2; offset++)
 				{
-					int num11 = num10 - l;
-					num8 = (this.curBgIndex - l) / this.mapNum;
-					if (0 <= num11 && this.curBgIndex - l <= this.limitStageNo)
+					int mapIndex = curMapIndex - offset;
+					loopNum = (this.curBgIndex - offset) / this.mapNum;
+					if (0 <= mapIndex && this.curBgIndex - offset <= this.limitStageNo)
 					{
-						if (!this.stageIconCreatedArray[num11])
+						if (!this.stageIconCreatedArray[mapIndex])
 						{
-							StageIconPack stageIconPack2 = UnityEngine.Object.Instantiate<StageIconPack>(this.stageIconCreaterBase);
-							this.StageIconPrefabLoad(num11 + 1);
-							stageIconPack2.stageIconPack = this.stageIconPrefabList[num11];
-							stageIconPack2.transform.parent = this.stageIconManager.transform;
-							stageIconPack2.transform.localScale = Vector3.one;
-							stageIconPack2.transform.localPosition = Vector3.zero;
-							stageIconPack2.backFlag = true;
-							this.stageIconParentList[num11] = stageIconPack2;
-							this.StageIconPosSet(num11, num8);
-							this.stageIconCreatedArray[num11] = true;
+							StageIconPack stageIconPack = UnityEngine.Object.Instantiate<StageIconPack>(this.stageIconCreaterBase);
+							this.StageIconPrefabLoad(mapIndex + 1);
+							stageIconPack.stageIconPack = this.stageIconPrefabList[mapIndex];
+							stageIconPack.transform.parent = this.stageIconManager.transform;
+							stageIconPack.transform.localScale = Vector3.one;
+							stageIconPack.transform.localPosition = Vector3.zero;
+							stageIconPack.backFlag = true;
+							this.stageIconParentList[mapIndex] = stageIconPack;
+							this.StageIconPosSet(mapIndex, loopNum);
+							this.stageIconCreatedArray[mapIndex] = true;
 						}
 					}
 				}
-				int num12 = (this.curBgIndexOld + 2) % this.mapNum;
-				if (num12 < this.mapNum && this.stageIconParentList[num12] != null)
+				int oldAheadMapIndex = (this.curBgIndexOld + 2) % this.mapNum;
+				if (oldAheadMapIndex < this.mapNum && this.stageIconParentList[oldAheadMapIndex] != null)
 				{
-					this.stageIconParentList[num12].gameObject.SetActive(false);
+					this.stageIconParentList[oldAheadMapIndex].gameObject.SetActive(false);
 				}
-				if (0 <= this.curBgIndex && this.stageIconParentList[num10] != null)
+				if (0 <= this.curBgIndex && this.stageIconParentList[curMapIndex] != null)
 				{
-					num8 = this.curBgIndex / this.mapNum;
-					this.StageIconPosSet(num10, num8);
+					loopNum = this.curBgIndex / this.mapNum;
+					this.StageIconPosSet(curMapIndex, loopNum);
 				}
 			}
 		}
-		for (int m = 0; m < this.stageSelectMapBgList.Count; m++)
+		for (int bgListIndex = 0; bgListIndex < this.stageSelectMapBgList.Count; bgListIndex++)
 		{
-			if (!(this.stageSelectMapBgList[m] == null))
+			if (!(this.stageSelectMapBgList[bgListIndex] == null))
 			{
-				this.stageSelectMapBgList[m].gameObject.SetActive(this.stageSelectMapBgList[m].stageNo <= this.limitStageNo);
+				this.stageSelectMapBgList[bgListIndex].gameObject.SetActive(this.stageSelectMapBgList[bgListIndex].stageNo <= this.limitStageNo);
 			}
 		}
 	}
@@ -293,16 +293,16 @@ public class StageMapManager : MonoBehaviour
 	{
 		if (!this.stageIconCreatedArray[stageNo - 1])
 		{
-			GameObject gameObject = (GameObject)Resources.Load("Stage" + stageNo, true);
-			StageIconPack component = gameObject.GetComponent<StageIconPack>();
-			this.stageIconPrefabList[stageNo - 1] = component;
+			GameObject prefabObject = (GameObject)Resources.Load("Stage" + stageNo, true);
+			StageIconPack iconPackPrefab = prefabObject.GetComponent<StageIconPack>();
+			this.stageIconPrefabList[stageNo - 1] = iconPackPrefab;
 		}
 	}
 
 	private void InitStageIcon()
 	{
-		int num = StageMapManager.CurrentStageMap.stageMax * WorldManager.GetWorldNumber();
-		int num2 = 0;
+		int worldStageOffset = StageMapManager.CurrentStageMap.stageMax * WorldManager.GetWorldNumber();
+		int startStageNo = 0;
 		if (WorldManager.worldMode != WorldManager.WorldMode.Normal)
 		{
 			if (this.difficultIconPack == null)
@@ -310,15 +310,15 @@ public class StageMapManager : MonoBehaviour
 				return;
 			}
 			int count = StageMapManager.CurrentStageMap.stageMax;
-			int num3 = count / this.difficultIconPack.stageIconList.Count;
+			int packCount = count / this.difficultIconPack.stageIconList.Count;
 			if (count % this.difficultIconPack.stageIconList.Count != 0)
 			{
-				num3++;
+				packCount++;
 			}
-			for (int i = 0; i < this.mapNum; i++)
+			for (int mapIndex = 0; mapIndex < this.mapNum; mapIndex++)
 			{
 				StageIconPack stageIconPack = UnityEngine.Object.Instantiate<StageIconPack>(this.difficultIconPack);
-				if (num2 == 0)
+				if (startStageNo == 0)
 				{
 					UnityEngine.Object.Destroy(stageIconPack.stageIconList[0].gameObject);
 					stageIconPack.stageIconList.RemoveAt(0);
@@ -327,55 +327,55 @@ public class StageMapManager : MonoBehaviour
 				}
 				stageIconPack.transform.parent = this.stageIconManager.transform;
 				Vector3 localPosition = stageIconPack.transform.localPosition;
-				localPosition.y = (float)i * 800f / this.stageIconManager.transform.localScale.x;
+				localPosition.y = (float)mapIndex * 800f / this.stageIconManager.transform.localScale.x;
 				localPosition.x = 0f;
 				stageIconPack.transform.localPosition = localPosition;
 				stageIconPack.transform.localScale = Vector3.one;
-				stageIconPack.startStageNo = num2;
+				stageIconPack.startStageNo = startStageNo;
 				stageIconPack.Init();
-				num2 += stageIconPack.stageIconList.Count;
+				startStageNo += stageIconPack.stageIconList.Count;
 			}
 			this.difficultIconPack.gameObject.SetActive(false);
 		}
 		else
 		{
 			this.stageIconCreatedArray = new bool[this.mapNum];
-			int num4 = (WorldManager.GetStageNumber() - 1) / 25;
-			int num5 = 0;
-			int num6 = 0;
-			num4--;
-			if (num4 < 0)
+			int startBgIndex = (WorldManager.GetStageNumber() - 1) / 25;
+			int mapIndex = 0;
+			int loopNum = 0;
+			startBgIndex--;
+			if (startBgIndex < 0)
 			{
-				num4 = 0;
+				startBgIndex = 0;
 			}
-			if (num4 > this.limitStageNo)
+			if (startBgIndex > this.limitStageNo)
 			{
-				num4 = this.limitStageNo;
+				startBgIndex = this.limitStageNo;
 			}
-			for (int j = 0; j < this.stageSelectMapBgList.Count; j++)
+			for (int offset = 0; offset < this.stageSelectMapBgList.Count; offset++)
 			{
-				num5 = (num4 + j) % this.mapNum;
-				num6 = (num4 + j) / this.mapNum;
-				if (-1 < num5 && num4 + j <= this.limitStageNo)
+				mapIndex = (startBgIndex + offset) % this.mapNum;
+				loopNum = (startBgIndex + offset) / this.mapNum;
+				if (-1 < mapIndex && startBgIndex + offset <= this.limitStageNo)
 				{
-					this.StageIconPrefabLoad(num5 + 1);
-					StageIconPack stageIconPack2 = UnityEngine.Object.Instantiate<StageIconPack>(this.stageIconPrefabList[num5]);
-					stageIconPack2.transform.parent = this.stageIconManager.transform;
-					stageIconPack2.transform.localScale = Vector3.one;
-					stageIconPack2.transform.localPosition = Vector3.zero;
-					stageIconPack2.stageMapManager = this;
-					stageIconPack2.Init();
-					this.stageIconParentList[num5] = stageIconPack2;
-					this.StageIconPosSet(num5, num6);
-					this.stageIconCreatedArray[num5] = true;
+					this.StageIconPrefabLoad(mapIndex + 1);
+					StageIconPack stageIconPack = UnityEngine.Object.Instantiate<StageIconPack>(this.stageIconPrefabList[mapIndex]);
+					stageIconPack.transform.parent = this.stageIconManager.transform;
+					stageIconPack.transform.localScale = Vector3.one;
+					stageIconPack.transform.localPosition = Vector3.zero;
+					stageIconPack.stageMapManager = this;
+					stageIconPack.Init();
+					this.stageIconParentList[mapIndex] = stageIconPack;
+					this.StageIconPosSet(mapIndex, loopNum);
+					this.stageIconCreatedArray[mapIndex] = true;
 				}
 			}
 		}
-		for (int k = 0; k < this.fingerList.Count; k++)
+		for (int fingerIndex = 0; fingerIndex < this.fingerList.Count; fingerIndex++)
 		{
-			if (!(this.fingerList[k] == null))
+			if (!(this.fingerList[fingerIndex] == null))
 			{
-				this.fingerList[k].gameObject.SetActive(SaveData.instance.data.stageStars.Count == k);
+				this.fingerList[fingerIndex].gameObject.SetActive(SaveData.instance.data.stageStars.Count == fingerIndex);
 			}
 		}
 	}
@@ -386,13 +386,13 @@ public class StageMapManager : MonoBehaviour
 		{
 			return;
 		}
-		int num = mapIndex + this.mapNum * loopNum;
+		int bgIndex = mapIndex + this.mapNum * loopNum;
 		Vector3 localPosition = this.stageIconParentList[mapIndex].transform.localPosition;
 		localPosition.y = (float)(this.mapNum * 800) / this.stageIconManager.transform.localScale.x * (float)loopNum;
 		localPosition.x = 0f;
 		this.stageIconParentList[mapIndex].transform.localPosition = localPosition;
-		this.stageIconParentList[mapIndex].name = "Stage " + (num + 1);
-		this.stageIconParentList[mapIndex].gameObject.SetActive(this.limitStageNo >= num);
+		this.stageIconParentList[mapIndex].name = "Stage " + (bgIndex + 1);
+		this.stageIconParentList[mapIndex].gameObject.SetActive(this.limitStageNo >= bgIndex);
 		if (this.stageIconPrefabList == null || this.stageIconPrefabList.Count <= mapIndex || this.stageIconPrefabList[mapIndex] == null)
 		{
 			return;
@@ -402,26 +402,26 @@ public class StageMapManager : MonoBehaviour
 
 	private void OldInitStageIcon()
 	{
-		int num = StageMapManager.CurrentStageMap.stageMax * WorldManager.GetWorldNumber();
-		int imageIndex = num / StageMapManager.CurrentStageMap.imageMax % StageMapManager.CurrentStageMap.frameMax + 1;
+		int worldStageOffset = StageMapManager.CurrentStageMap.stageMax * WorldManager.GetWorldNumber();
+		int imageIndex = worldStageOffset / StageMapManager.CurrentStageMap.imageMax % StageMapManager.CurrentStageMap.frameMax + 1;
 		StageIcon stageIcon = null;
 		this.oldStageIconList.Clear();
 		int stageTotal = WorldManager.GetStageTotal();
-		int num2 = (stageTotal <= StageMapManager.CurrentStageMap.stageMax) ? stageTotal : StageMapManager.CurrentStageMap.stageMax;
+		int stageCount = (stageTotal <= StageMapManager.CurrentStageMap.stageMax) ? stageTotal : StageMapManager.CurrentStageMap.stageMax;
 		int stageIndex = 0;
-		for (int i = 0; i < (num2 - 1) / this.stageIconManager.stageIconList.Count + 1; i++)
+		for (int copyIndex = 0; copyIndex < (stageCount - 1) / this.stageIconManager.stageIconList.Count + 1; copyIndex++)
 		{
-			for (int j = 0; j < this.stageIconManager.stageIconList.Count; j++)
+			for (int iconIndex = 0; iconIndex < this.stageIconManager.stageIconList.Count; iconIndex++)
 			{
-				if (!(this.stageIconManager.stageIconList[j] == null))
+				if (!(this.stageIconManager.stageIconList[iconIndex] == null))
 				{
-					stageIndex = j + 1 + num + i * this.stageIconManager.stageIconList.Count;
+					stageIndex = iconIndex + 1 + worldStageOffset + copyIndex * this.stageIconManager.stageIconList.Count;
 					if (stageIndex <= stageTotal)
 					{
-						stageIcon = (UnityEngine.Object.Instantiate(this.stageIconManager.stageIconList[j]) as StageIcon);
-						stageIcon.transform.parent = this.stageIconManager.stageIconList[j].transform.parent;
-						stageIcon.transform.localScale = this.stageIconManager.stageIconList[j].transform.localScale;
-						stageIcon.transform.localPosition = this.stageIconManager.stageIconList[j].transform.localPosition + Vector3.up * (float)i * 560f;
+						stageIcon = (UnityEngine.Object.Instantiate(this.stageIconManager.stageIconList[iconIndex]) as StageIcon);
+						stageIcon.transform.parent = this.stageIconManager.stageIconList[iconIndex].transform.parent;
+						stageIcon.transform.localScale = this.stageIconManager.stageIconList[iconIndex].transform.localScale;
+						stageIcon.transform.localPosition = this.stageIconManager.stageIconList[iconIndex].transform.localPosition + Vector3.up * (float)copyIndex * 560f;
 						stageIcon.stageIndex = stageIndex;
 						stageIcon.name = stageIcon.stageIndex.ToString();
 						stageIcon.imageIndex = imageIndex;
@@ -433,11 +433,11 @@ public class StageMapManager : MonoBehaviour
 			}
 		}
 		this.oldDragUpper.transform.localPosition = new Vector3(0f, this.oldStageIconList[this.oldStageIconList.Count - 1].transform.localPosition.y + 200f, 0f);
-		for (int k = 0; k < this.stageIconManager.stageIconList.Count; k++)
+		for (int iconIndex = 0; iconIndex < this.stageIconManager.stageIconList.Count; iconIndex++)
 		{
-			if (!(this.stageIconManager.stageIconList[k] == null))
+			if (!(this.stageIconManager.stageIconList[iconIndex] == null))
 			{
-				this.stageIconManager.stageIconList[k].gameObject.SetActive(false);
+				this.stageIconManager.stageIconList[iconIndex].gameObject.SetActive(false);
 			}
 		}
 		this.stageIconManager.stageIconList.Clear();
@@ -447,22 +447,22 @@ public class StageMapManager : MonoBehaviour
 	private void InitTouchMovePos()
 	{
 		StageMapManager.stageSelectManager.targetStageIcon = null;
-		int num = WorldManager.GetStageNumber();
-		if (WorldManager.GetStageTotal() == WorldManager.GetStageStarsCount() && WorldManager.GetStageTotal() < num && WorldManager.GetWorldNumber() == (WorldManager.GetStageTotal() - 1) / StageMapManager.CurrentStageMap.stageMax)
+		int stageNo = WorldManager.GetStageNumber();
+		if (WorldManager.GetStageTotal() == WorldManager.GetStageStarsCount() && WorldManager.GetStageTotal() < stageNo && WorldManager.GetWorldNumber() == (WorldManager.GetStageTotal() - 1) / StageMapManager.CurrentStageMap.stageMax)
 		{
-			num--;
+			stageNo--;
 		}
 		if (WorldManager.worldMode == WorldManager.WorldMode.Normal)
 		{
-			StageMapManager.stageSelectManager.targetStageIcon = this.stageIconManager.stageIconList[(num - 1) % 400];
+			StageMapManager.stageSelectManager.targetStageIcon = this.stageIconManager.stageIconList[(stageNo - 1) % 400];
 		}
 		else
 		{
-			for (int i = 0; i < this.stageIconManager.stageIconList.Count; i++)
+			for (int iconIndex = 0; iconIndex < this.stageIconManager.stageIconList.Count; iconIndex++)
 			{
-				if (this.stageIconManager.stageIconList[i].stageIndex == num)
+				if (this.stageIconManager.stageIconList[iconIndex].stageIndex == stageNo)
 				{
-					StageMapManager.stageSelectManager.targetStageIcon = this.stageIconManager.stageIconList[i];
+					StageMapManager.stageSelectManager.targetStageIcon = this.stageIconManager.stageIconList[iconIndex];
 					break;
 				}
 			}
@@ -477,21 +477,21 @@ public class StageMapManager : MonoBehaviour
 		}
 		this.pos.x = 0f;
 		this.pos *= this.stageIconManager.transform.localScale.x;
-		float num2 = 0f;
+		float minY = 0f;
 		if (WorldManager.worldMode == WorldManager.WorldMode.Normal)
 		{
 			if (this.underSprite)
 			{
-				num2 = (float)(-(float)this.underSprite.height);
+				minY = (float)(-(float)this.underSprite.height);
 			}
-			int num3 = (num - 1) / 25 / this.mapNum;
-			if (num3 > 0)
+			int loopNum = (stageNo - 1) / 25 / this.mapNum;
+			if (loopNum > 0)
 			{
-				this.pos.y += (float)this.mapNum * 800f * (float)num3;
+				this.pos.y += (float)this.mapNum * 800f * (float)loopNum;
 			}
-			if (this.pos.y < num2)
+			if (this.pos.y < minY)
 			{
-				this.pos.y = num2;
+				this.pos.y = minY;
 			}
 			if (this.cloudSprite && this.pos.y > (float)this.limitStageNo * 800f + (float)this.cloudSprite.height + -30f)
 			{
@@ -500,9 +500,9 @@ public class StageMapManager : MonoBehaviour
 		}
 		else
 		{
-			if (num > 19)
+			if (stageNo > 19)
 			{
-				this.pos.y += 800f * (float)((num + 2) / 21);
+				this.pos.y += 800f * (float)((stageNo + 2) / 21);
 			}
 			if (this.pos.y < 0f)
 			{
@@ -521,13 +521,13 @@ public class StageMapManager : MonoBehaviour
 		if (this.oldDraggablePanel != null)
 		{
 			this.pos.x = 0f;
-			if (this.pos.y < num2)
+			if (this.pos.y < minY)
 			{
-				this.pos.y = num2;
+				this.pos.y = minY;
 			}
-			if (this.pos.y > num2)
+			if (this.pos.y > minY)
 			{
-				this.pos.y = num2;
+				this.pos.y = minY;
 			}
 			this.oldDraggablePanel.gameObject.transform.localPosition = this.pos;
 			Vector4 baseClipRegion = this.oldDraggablePanel.baseClipRegion;
@@ -544,8 +544,8 @@ public class StageMapManager : MonoBehaviour
 			return;
 		}
 		StageMapManager.autoNextStageOpen = false;
-		int num = WorldManager.GetStageNumber();
-		StageIcon stageIcon = this.stageIconManager.stageIconList[(num - 1) % StageMapManager.CurrentStageMap.stageMax];
+		int stageNo = WorldManager.GetStageNumber();
+		StageIcon stageIcon = this.stageIconManager.stageIconList[(stageNo - 1) % StageMapManager.CurrentStageMap.stageMax];
 		if (!stageIcon.lockIcon.gameObject.activeSelf)
 		{
 			stageIcon.lockIcon.gameObject.SetActive(true);
@@ -589,8 +589,8 @@ public class StageMapManager : MonoBehaviour
 
 	private void PlayStageParticle()
 	{
-		int num = WorldManager.GetStageNumber();
-		StageIcon stageIcon = this.stageIconManager.stageIconList[(num - 1) % StageMapManager.CurrentStageMap.stageMax];
+		int stageNo = WorldManager.GetStageNumber();
+		StageIcon stageIcon = this.stageIconManager.stageIconList[(stageNo - 1) % StageMapManager.CurrentStageMap.stageMax];
 		Vector3 localPosition = stageIcon.transform.localPosition;
 		localPosition.x *= this.stageIconManager.transform.localScale.x;
 		localPosition.y *= this.stageIconManager.transform.localScale.y;
@@ -604,7 +604,7 @@ public class StageMapManager : MonoBehaviour
 		}
 		Vector3 localScale = stageIcon.sprite.transform.localScale;
 		stageIcon.sprite.transform.localScale = Vector3.zero;
-		StageMapManager.stageSelectManager.stageIcon = this.stageIconManager.stageIconList[(num - 1) % StageMapManager.CurrentStageMap.stageMax];
+		StageMapManager.stageSelectManager.stageIcon = this.stageIconManager.stageIconList[(stageNo - 1) % StageMapManager.CurrentStageMap.stageMax];
 		iTween.ScaleTo(stageIcon.sprite.gameObject, iTween.Hash(new object[]
 		{
 			"x",
@@ -637,10 +637,10 @@ public class StageMapManager : MonoBehaviour
 		}
 		this.catIcon.ChangeCatCage();
 		this.catScale = this.catIcon.catSprite.sprite.rect.width * this.stageIconManager.transform.localScale.x;
-		float num = this.catScale * 3f;
+		float offsetRange = this.catScale * 3f;
 		this.pos = ((!(StageMapManager.stageSelectManager.targetStageIcon != null)) ? Vector3.zero : StageMapManager.stageSelectManager.targetStageIcon.transform.localPosition);
-		this.pos.x += num * 0.5f * global::UnityEngine.Random.value - num;
-		this.pos.y += num * 0.5f * global::UnityEngine.Random.value - num;
+		this.pos.x += offsetRange * 0.5f * global::UnityEngine.Random.value - offsetRange;
+		this.pos.y += offsetRange * 0.5f * global::UnityEngine.Random.value - offsetRange;
 		this.pos.z = this.catIcon.transform.localPosition.z;
 		this.catIcon.transform.localPosition = this.pos;
 		if (this.underSprite)
