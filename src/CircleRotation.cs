@@ -96,7 +96,7 @@ public class CircleRotation : MonoBehaviour
         int lastActiveIndex = -1;
         for (int itemIndex = 0; itemIndex < this.itemList.Count; itemIndex++)
         {
-            if (!(this.itemList[itemIndex].sprite == null) && ((Component)this.itemList[itemIndex].sprite).gameObject.activeSelf && !(this.itemList[itemIndex].panel == null))
+            if (!(this.itemList[itemIndex].sprite == null) && this.itemList[itemIndex].sprite.gameObject.activeSelf && !(this.itemList[itemIndex].panel == null))
             {
                 activeCount++;
                 lastActiveIndex = itemIndex;
@@ -115,7 +115,7 @@ public class CircleRotation : MonoBehaviour
         {
             for (int itemIndex = this.itemList.Count - 1; itemIndex >= 0; itemIndex--)
             {
-                if (this.itemList[itemIndex].sprite == null || !((Component)this.itemList[itemIndex].sprite).gameObject.activeSelf || this.itemList[itemIndex].panel == null)
+                if (this.itemList[itemIndex].sprite == null || !this.itemList[itemIndex].sprite.gameObject.activeSelf || this.itemList[itemIndex].panel == null)
                 {
                     if (this.setAngleFromIndex > itemIndex)
                     {
@@ -138,11 +138,11 @@ public class CircleRotation : MonoBehaviour
                 {
                     if (this.onlyIndex != itemIndex)
                     {
-                        ((Component)this.itemList[itemIndex].panel).gameObject.SetActive(false);
+                        this.itemList[itemIndex].panel.gameObject.SetActive(false);
                     }
                     else
                     {
-                        ((Component)this.itemList[itemIndex].panel).gameObject.SetActive(true);
+                        this.itemList[itemIndex].panel.gameObject.SetActive(true);
                         this.sin = Mathf.Sin(0f);
                         this.cos = Mathf.Cos(0f);
                         this.Calc(itemIndex, this.sin, this.cos);
@@ -158,9 +158,9 @@ public class CircleRotation : MonoBehaviour
         {
             if (!(this.itemList[itemIndex].sprite == null) && !(this.itemList[itemIndex].panel == null))
             {
-                if (((Component)this.itemList[itemIndex].sprite).gameObject.activeSelf)
+                if (this.itemList[itemIndex].sprite.gameObject.activeSelf)
                 {
-                    ((Component)this.itemList[itemIndex].panel).gameObject.SetActive(true);
+                    this.itemList[itemIndex].panel.gameObject.SetActive(true);
                 }
                 else
                 {
@@ -254,7 +254,7 @@ public class CircleRotation : MonoBehaviour
         this.pos.x = this.width * sin;
         this.pos.y = -this.height * cos;
         this.pos.z = -this.width * cos;
-        ((Component)this.itemList[i].panel).transform.localPosition = this.pos;
+        this.itemList[i].panel.transform.localPosition = this.pos;
         if (this.scale)
         {
             float itemScale = this.value * this.scaleScale;
