@@ -639,8 +639,8 @@ public class StageMapManager : MonoBehaviour
 		this.catScale = this.catIcon.catSprite.sprite.rect.width * this.stageIconManager.transform.localScale.x;
 		float offsetRange = this.catScale * 3f;
 		this.pos = ((!(StageMapManager.stageSelectManager.targetStageIcon != null)) ? Vector3.zero : StageMapManager.stageSelectManager.targetStageIcon.transform.localPosition);
-		this.pos.x += offsetRange * 0.5f * global::UnityEngine.Random.value - offsetRange;
-		this.pos.y += offsetRange * 0.5f * global::UnityEngine.Random.value - offsetRange;
+		this.pos.x += offsetRange * 0.5f * Random.value - offsetRange;
+		this.pos.y += offsetRange * 0.5f * Random.value - offsetRange;
 		this.pos.z = this.catIcon.transform.localPosition.z;
 		this.catIcon.transform.localPosition = this.pos;
 		if (this.underSprite)
