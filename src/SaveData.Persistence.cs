@@ -340,7 +340,7 @@ public partial class SaveData : MonoBehaviour
     {
         // Fetches every user item in the Order category. Only items whose use_flag is 0 are kept
         // below.
-        List<Tbl_User_Item> userItemList = instance.oRMAccess.GetDataItemList(global::ORMAccess.CategoryType.Order);
+        List<Tbl_User_Item> userItemList = instance.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Order);
         List<Tbl_User_Item> userItemOrderList = new List<Tbl_User_Item>();
         // A null or empty source list produces an empty result, never null, so callers can loop
         // over it without a check.
@@ -365,7 +365,7 @@ public partial class SaveData : MonoBehaviour
         // Searches the Cat category for the item whose item_id equals catId and whose state03
         // equals identityNo. Two entries with the same cat id are told apart by state03, and the
         // first match is returned.
-        List<Tbl_User_Item> userItemList = instance.oRMAccess.GetDataItemList(global::ORMAccess.CategoryType.Cat);
+        List<Tbl_User_Item> userItemList = instance.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Cat);
         if (userItemList != null && userItemList.Count > 0)
         {
             for (int i = 0, count = userItemList.Count; i < count; i++)
@@ -546,7 +546,7 @@ public partial class SaveData : MonoBehaviour
         // Builds a fresh list from the Restaurant category on every call; nothing is cached
         // between calls.
         List<RestaurantItem> itemRestaurantList = new List<RestaurantItem>();
-        List<Tbl_User_Item> itemList = instance.oRMAccess.GetDataItemList(global::ORMAccess.CategoryType.Restaurant);
+        List<Tbl_User_Item> itemList = instance.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Restaurant);
         for (int i = 0, count = itemList.Count; i < count; i++)
         {
             if (itemList[i] == null)
