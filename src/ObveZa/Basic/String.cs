@@ -36,7 +36,7 @@ namespace ObveZa.Basic
             for (int i = 0; i < text.Length; ++i)
             {
                 string addText = text[i] != null ? text[i].ToString() : null;
-                if (!string.IsNullOrEmpty(addText)) builder.Append(text[i].ToString());
+                if (!string.IsNullOrEmpty(addText)) builder.Append(addText);
             }
             return builder.ToString();
         }
