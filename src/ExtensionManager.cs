@@ -52,9 +52,14 @@ public class ExtensionManager : MonoBehaviour
     {
         VisitMode = PostManager.VisitMode;
 
-        string floorData = (SaveData.instance == null || SaveData.instance.data == null) ? null : SaveData.instance.GetExtensionFloor(VisitMode);
+        if (SaveData.instance == null || SaveData.instance.data == null)
+        {
+            return;
+        }
 
-        if (SaveData.instance == null || SaveData.instance.data == null || string.IsNullOrEmpty(floorData))
+        string floorData = SaveData.instance.GetExtensionFloor(VisitMode);
+
+        if (string.IsNullOrEmpty(floorData))
         {
             return;
         }
@@ -195,9 +200,14 @@ public class ExtensionManager : MonoBehaviour
 
     public void Update()
     {
-        string floorData = (SaveData.instance == null || SaveData.instance.data == null) ? null : SaveData.instance.GetExtensionFloor(VisitMode);
+        if (SaveData.instance == null || SaveData.instance.data == null)
+        {
+            return;
+        }
 
-        if (SaveData.instance == null || SaveData.instance.data == null || floorData == null)
+        string floorData = SaveData.instance.GetExtensionFloor(VisitMode);
+
+        if (floorData == null)
         {
             return;
         }
