@@ -176,20 +176,7 @@ namespace JALNEDOR.AssetBundle
 
             if (CountMax == 0)
             {
-                IsLoading = false;
-                IsComplete = true;
-
-                if (_iAssetBundleManagerEvent != null)
-                {
-                    try
-                    {
-                        _iAssetBundleManagerEvent.OnComplete(_assetBundleLoaderFinishList, SuccessCount, FailureCount, FinishCount, CountMax, Progress, Time);
-                    }
-                    finally
-                    {
-                        _assetBundleLoaderFinishList = null;
-                    }
-                }
+                Complete();
                 return;
             }
 
@@ -326,24 +313,32 @@ namespace JALNEDOR.AssetBundle
             // needs FinishCount to reach CountMax exactly.
             if (IsComplete == false && FinishCount == CountMax)
             {
-                // This forces Progress to exactly 1 at completion, whatever the deltas added up
-                // to.
-                _progress = CountMax;
-                IsLoading = false;
-                IsComplete = true;
+                Complete();
+            }
+        }
 
-                if (_iAssetBundleManagerEvent != null)
+        /// <summary>
+        /// 完了: 読み込み中を終え、リスナーに OnComplete を渡して完了リストを手放す.
+        /// </summary>
+        private void Complete()
+        {
+            // This forces Progress to exactly 1 at completion, whatever the deltas added up
+            // to.
+            _progress = CountMax;
+            IsLoading = false;
+            IsComplete = true;
+
+            if (_iAssetBundleManagerEvent != null)
+            {
+                try
                 {
-                    try
-                    {
-                        // There is no catch here, so an exception from OnComplete propagates to
-                        // the reporting loader; the finally block still releases the list.
-                        _iAssetBundleManagerEvent.OnComplete(_assetBundleLoaderFinishList, SuccessCount, FailureCount, FinishCount, CountMax, Progress, Time);
-                    }
-                    finally
-                    {
-                        _assetBundleLoaderFinishList = null;
-                    }
+                    // There is no catch here, so an exception from OnComplete propagates to
+                    // the reporting loader; the finally block still releases the list.
+                    _iAssetBundleManagerEvent.OnComplete(_assetBundleLoaderFinishList, SuccessCount, FailureCount, FinishCount, CountMax, Progress, Time);
+                }
+                finally
+                {
+                    _assetBundleLoaderFinishList = null;
                 }
             }
         }
