@@ -54,23 +54,13 @@ namespace ObveZa.MonoBehaviour.WWW.Json {
 		                                   Action<JsonOperation> success,
 		                                   params string[] parameter
 		                                   ) {
-			if(Instance == null) {
-				Debug.Log("JsonManagerが見つかりませんでした。");
-				return null;
-			}
-			
-			return Instance.Connect(url, success, null, null, parameter);
+			return Create(url, success, null, null, parameter);
 		}
 		
 		public static JsonOperation Create(string url,
 		                                   params string[] parameter
 		                                   ) {
-			if(Instance == null) {
-				Debug.Log("JsonManagerが見つかりませんでした。");
-				return null;
-			}
-			
-			return Instance.Connect(url, null, null, null, parameter);
+			return Create(url, null, null, null, parameter);
 		}
 		#endregion
 		
