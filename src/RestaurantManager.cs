@@ -321,13 +321,7 @@ public class RestaurantManager : MonoBehaviour
             // 料理運勢でかつレベルがあれば、報酬追加
             if (SaveData.instance.GetFortuneTellingType() == FortuneTellingManager.Type.Study && !string.IsNullOrEmpty(recipe.need_level))
             {
-                var split = recipe.need_level.Split(',')[0].Split('_');
-                if (split != null && split.Length >= 2)
-                {
-                    int level = 0;
-                    int.TryParse(split[1], out level);
-                    expCount += level * 2;
-                }
+                expCount += recipe.NeedLevel * 2;
             }
 
             // 料理財布でお金ボーナス加算
