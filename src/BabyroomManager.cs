@@ -287,7 +287,7 @@ public class BabyroomManager : MonoBehaviour
     /// </summary>
     public static void LoadCurrentBabyCare()
     {
-        CurrentBabyCare = GetBabyCare(SaveData.instance.data.babyCount);
+        CurrentBabyCare = GetBabyCare(Mathf.Min(SaveData.instance.data.babyCount, BabyCareNum));
     }
 
     /// <summary>

@@ -1970,8 +1970,8 @@ public class CatManager : MonoBehaviour
 		if(towerAnimIdx % 2 == 1)
 		{
 			transform.localPosition = Vector3.Lerp(
-				(towerAnimIdx == 1 ? towerUpPos : towerDownPos),
 				(towerAnimIdx == 1 ? towerDownPos : towerUpPos),
+				(towerAnimIdx == 1 ? towerUpPos : towerDownPos),
 				1f - motionDeltaTimer / towerMoveTime
 			);
 		}

@@ -111,6 +111,10 @@ public class CircleRotation : MonoBehaviour
             this.onlyMode = true;
             this.onlyIndex = lastActiveIndex;
         }
+        else
+        {
+            this.onlyMode = false;
+        }
         if (this.setAngleFromIndex != -1)
         {
             for (int itemIndex = this.itemList.Count - 1; itemIndex >= 0; itemIndex--)

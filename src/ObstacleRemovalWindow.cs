@@ -77,7 +77,6 @@ public class ObstacleRemovalWindow : MonoBehaviour {
 	public void Open(FurnitureManager furnitureManager) {
 		if(this.furnitureManager != null)	return;
 
-		this.furnitureManager	= furnitureManager;
 		if(furnitureManager == null || furnitureManager.mstBuilding == null)	return;
 
 		// 音再生
@@ -95,6 +94,7 @@ public class ObstacleRemovalWindow : MonoBehaviour {
 		if(needItemId == 0)	{
 			return;
 		}
+		this.furnitureManager	= furnitureManager;
 
 		int	itemNum	= SaveData.instance.GetItemCityNumFromItemId(needItemId);
 		expandButton.color	= (itemNum >= mstBuilding.money) ? Color.white : Color.gray;

@@ -180,6 +180,14 @@ namespace Tests
 			string offline = Run.WithEnvironment(ToTown + ToNursery + "tap BabyroomListItem.SelectAnimal\ntap BabyroomListWindow.DecideNextBaby\nframes 5\n"
 				+ "show BabyroomManager.errorWindow.openFlag\n", data, "GAME_SERVER_URL", "none");
 			Assert.Contains("BabyroomManager.errorWindow.openFlag = True", offline);
+
+			// the 51st baby, past the 50 care rows, is raised on the last row
+			SQLitePCL.Batteries_V2.Init();
+			using (var db = new SQLite.SQLiteConnection(System.IO.Path.Combine(data, "user.bytes")))
+				db.Execute("UPDATE Tbl_Data_Int SET Data = 50 WHERE Id = ?", (int)SaveData.tbl_data_int_index.babyCount);
+			string past = Run.Player(ToTown + ToNursery + "tap BabyroomListItem.SelectAnimal\ntap BabyroomListWindow.DecideNextBaby\nframes 5\n" + Feed(1)
+				+ "show SaveData.instance.data.babyCareCount\nshow BabyroomManager.CurrentBabyCare.count\n", data);
+			Assert.Contains("SaveData.instance.data.babyCareCount = 1\nBabyroomManager.CurrentBabyCare.count = 107", past.Replace("\r", ""));
 		}
 	}
 }

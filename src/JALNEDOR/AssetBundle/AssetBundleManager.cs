@@ -26,6 +26,10 @@ namespace JALNEDOR.AssetBundle
         /// Start and released after OnComplete.
         /// </summary>
         private List<AssetBundleLoader> _assetBundleLoaderFinishList;
+        /// <summary>
+        /// The loaders of the current run, finished or not, so that Stop reaches those still loading.
+        /// </summary>
+        private AssetBundleLoader[] _assetBundleLoaderArray = new AssetBundleLoader[0];
         private IAssetBundleManagerEvent _iAssetBundleManagerEvent;
 
         /// <summary>
@@ -181,7 +185,7 @@ namespace JALNEDOR.AssetBundle
             }
 
             // The array is a copy of the list, so the loader manager receives a snapshot.
-            AssetBundleLoaderManager.LoadAssetBundleFromCacheOrDownload(_assetBundleLoadParameterList.ToArray());
+            _assetBundleLoaderArray = AssetBundleLoaderManager.LoadAssetBundleFromCacheOrDownload(_assetBundleLoadParameterList.ToArray());
         }
 
         /// <summary>
@@ -205,6 +209,10 @@ namespace JALNEDOR.AssetBundle
                 {
                     assetBundleLoader.Stop();
                 }
+            }
+            for (int i = 0, iMax = _assetBundleLoaderArray.Length; i < iMax; i++)
+            {
+                if (_assetBundleLoaderArray[i] != null) _assetBundleLoaderArray[i].Stop();
             }
 
             // Clearing this lets Start run again; the counters keep their values until then.
